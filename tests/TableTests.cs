@@ -5,7 +5,6 @@ using Xunit;
 
 public class TableTests
 {
-    // SetLoadFileCallback adds with +=, so the callbacks are registered once for all tests.
     static TableTests()
     {
         TableLoader.RegisterAll(typeof(Table_Item).Assembly);

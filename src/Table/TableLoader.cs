@@ -49,8 +49,15 @@ public class AssetLoader : Singleton<AssetLoader>
 /// </summary>
 public static class TableLoader
 {
+    static bool registered;
+
     public static void RegisterAll(Assembly assembly)
     {
+        if (registered)
+        {
+            return;
+        }
+        registered = true;
         foreach (Type type in assembly.GetTypes())
         {
             if (!type.IsSubclassOf(typeof(Table)) || !type.Name.StartsWith("Table_"))

@@ -36,24 +36,26 @@ namespace hcore
             servlets[servlet.InterfaceName() + "#" + servlet.Id] = servlet;
         }
 
-        /// <summary>Connects to the address Resources/Settings.txt names (ServerAddress, ServerPort).</summary>
-        public NetSession Connect()
+        /// <summary>A line KEY=VALUE of Resources/Settings.txt, or an environment variable KEY over it.</summary>
+        public static string Setting(string key, string defaultValue)
         {
-            string host = "127.0.0.1";
-            int port = 17301;
             string path = Path.Combine(AppContext.BaseDirectory, "Resources", "Settings.txt");
-            if (File.Exists(path))
+            string value = Environment.GetEnvironmentVariable(key);
+            if (value == null && File.Exists(path))
             {
                 foreach (string line in File.ReadAllLines(path))
                 {
-                    string[] kv = line.Split(new[] { '=' }, 2);
-                    if (kv[0].Trim() == "ServerAddress")
-                        host = kv[1].Trim();
-                    else if (kv[0].Trim() == "ServerPort")
-                        port = int.Parse(kv[1].Trim());
+                    if (line.StartsWith(key + "="))
+                        value = line.Substring(key.Length + 1).Trim();
                 }
             }
-            return Connect(host, port);
+            return value ?? defaultValue;
+        }
+
+        /// <summary>Connects to the game server the settings name (ServerAddress, ServerPort).</summary>
+        public NetSession Connect()
+        {
+            return Connect(Setting("ServerAddress", "127.0.0.1"), int.Parse(Setting("ServerPort", "17301")));
         }
 
         public NetSession Connect(string host, int port)

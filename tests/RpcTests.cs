@@ -147,14 +147,14 @@ public class RpcTests
     public void SerializerSkipsUnknownFieldsAndRejectsWrongTypes()
     {
         NetOutStream outStream = new NetOutStream();
-        Serializer.Save(outStream, new Extra());
-        Serializer.Save(outStream, 1, typeof(string), "5");
+        Serializer.Save(outStream, 1, typeof(Extra), new Extra());
+        Serializer.Save(outStream, 2, typeof(string), "5");
         NetInStream inStream = new NetInStream(outStream.ToArray());
-        ItemData item = Serializer.Load<ItemData>(inStream);
-        Assert.Equal(new[] { 7L, 3 }, new[] { item.uuid, item.itemId });
-        ushort tag = inStream.ReadCount();
+        object item = null;
+        Serializer.Load(inStream, Serializer.ParseDataType(inStream.ReadCount()), typeof(ItemData), ref item);
+        Assert.Equal(new[] { 7L, 3 }, new[] { ((ItemData)item).uuid, ((ItemData)item).itemId });
         object value = null;
-        Assert.Throws<runtime_exception>(() => Serializer.Load(inStream, Serializer.ParseDataType(tag), typeof(int), ref value));
+        Assert.Throws<runtime_exception>(() => Serializer.Load(inStream, Serializer.ParseDataType(inStream.ReadCount()), typeof(int), ref value));
         Assert.True(inStream.AtEnd());
     }
 }

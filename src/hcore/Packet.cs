@@ -39,20 +39,6 @@ namespace hcore
             return defaultValue;
         }
 
-        public void Set<T>(int key, T value)
-        {
-            values[key] = value;
-        }
-
-        public NetBuffer Save()
-        {
-            NetOutStream outStream = new NetOutStream();
-            outStream.WriteCount(values.Count);
-            foreach (KeyValuePair<int, object> v in values)
-                Serializer.Save(outStream, v.Key, v.Value.GetType(), v.Value);
-            return new NetBuffer(outStream.ToArray());
-        }
-
         static Type PlainType(Serializer.DataType dataType)
         {
             switch (dataType)

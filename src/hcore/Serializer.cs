@@ -95,11 +95,6 @@ namespace hcore
             return (T)value;
         }
 
-        public static void Save<T>(NetOutStream outStream, T value)
-        {
-            WriteFields(outStream, typeof(T), value);
-        }
-
         public static void SkipBuffer(DataType dataType, NetInStream inStream)
         {
             int size;

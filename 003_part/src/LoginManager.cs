@@ -14,7 +14,7 @@ public class LoginManager : BaseManager<LoginManager>
     /// </summary>
     private void OnSwitchSceneEnd(E_SwitchSceneEnd evt)
     {
-        if (GameSceneManager.instance.CurSceneId != (int)SceneName.Login)
+        if (GameSceneManager.instance.CurSceneId != (int)SceneId.Login)
         {
             return;
         }

@@ -45,6 +45,8 @@ public class RoleData
     [ProtoMember(2)] public string name;
     [ProtoMember(3)] public int diamond;
     [ProtoMember(4)] public int ticket;
+    [ProtoMember(5)] public int gender;
+    [ProtoMember(6)] public int level;
 }
 
 public class VariableData

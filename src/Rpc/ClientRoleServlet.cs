@@ -155,3 +155,54 @@ public abstract class ClientRoleServlet : Servlet
         }
     }
 }
+
+/// <summary>The server's sender of the ClientRole pushes the client's servlet handles.</summary>
+public class ClientRoleProxy : ObjectProxy
+{
+    public ClientRoleProxy(string inf, long id)
+        : base(inf, id)
+    {
+    }
+
+    public void syncVariableData(List<VariableData> variableData)
+    {
+        AsyncCall call = new AsyncCall();
+        call.Init(syncVariableData_method.MethodId(), syncVariableData_method.OneWay(), null);
+        call.SetCount(1);
+        call.Set(1, variableData);
+        OutGoing(syncVariableData_method, call);
+    }
+    public static Method syncVariableData_method = new Method("syncVariableData", 1, false, 10000);
+
+    public void onMoneyChanged(int diamondCount, int ticketCount)
+    {
+        AsyncCall call = new AsyncCall();
+        call.Init(onMoneyChanged_method.MethodId(), onMoneyChanged_method.OneWay(), null);
+        call.SetCount(2);
+        call.Set(1, diamondCount);
+        call.Set(2, ticketCount);
+        OutGoing(onMoneyChanged_method, call);
+    }
+    public static Method onMoneyChanged_method = new Method("onMoneyChanged", 3, false, 10000);
+
+    public void onLevelChanged(byte level)
+    {
+        AsyncCall call = new AsyncCall();
+        call.Init(onLevelChanged_method.MethodId(), onLevelChanged_method.OneWay(), null);
+        call.SetCount(1);
+        call.Set(1, level);
+        OutGoing(onLevelChanged_method, call);
+    }
+    public static Method onLevelChanged_method = new Method("onLevelChanged", 5, false, 10000);
+
+    public void notice(int noticeType, string content)
+    {
+        AsyncCall call = new AsyncCall();
+        call.Init(notice_method.MethodId(), notice_method.OneWay(), null);
+        call.SetCount(2);
+        call.Set(1, noticeType);
+        call.Set(2, content);
+        OutGoing(notice_method, call);
+    }
+    public static Method notice_method = new Method("notice", 10, false, 10000);
+}

@@ -3,6 +3,7 @@ public static class RpcInit
 {
     public static void InitAll()
     {
+        login.Init();
         role.Init();
         role_achievement.Init();
         role_avatar.Init();

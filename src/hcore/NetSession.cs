@@ -28,14 +28,20 @@ namespace hcore
             this.client = client;
             client.NoDelay = true;
             stream = client.GetStream();
+        }
+
+        /// <summary>Starts reading: what arrives is queued for Update from then on.</summary>
+        NetSession Start()
+        {
             Thread reader = new Thread(Read);
             reader.IsBackground = true;
             reader.Start();
+            return this;
         }
 
         public static NetSession Connect(string host, int port)
         {
-            return new NetSession(new TcpClient(host, port));
+            return new NetSession(new TcpClient(host, port)).Start();
         }
 
         /// <summary>Accepts connections on loopback; each new session goes to onAccept during Update.</summary>
@@ -55,6 +61,7 @@ namespace hcore
                             System.Instance.Add(session);
                             onAccept(session);
                         });
+                        session.Start();
                     }
                 }
                 catch (Exception)
@@ -199,7 +206,7 @@ namespace hcore
             pending.Remove(replyId);
             if (kind == Error)
             {
-                call.Fail(new runtime_exception(inStream.ReadString()));
+                call.Fail(new InternerErrorException(inStream.ReadString()));
                 return;
             }
             call.done = true;

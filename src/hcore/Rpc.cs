@@ -13,6 +13,14 @@ namespace hcore
     }
 
     /// <summary>Hooks the generated proxies raise around every two-way call.</summary>
+    /// <summary>An error the server raised while handling a call (its error reply).</summary>
+    public class InternerErrorException : runtime_exception
+    {
+        public InternerErrorException(string message) : base(message)
+        {
+        }
+    }
+
     public static class share
     {
         public static Action<ObjectProxy> on_start_rpc;

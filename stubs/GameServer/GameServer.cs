@@ -1,6 +1,7 @@
 // Stand-in for the game server (which cannot be had): a console program on loopback that serves the
 // first commit's server skeletons through hcore, one session per connected client.
 using System;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
 using hcore;
@@ -12,7 +13,11 @@ public static class GameServer
         RpcInit.InitAll();
         return NetSession.Listen(port, delegate(NetSession session)
         {
-            session.Add(new ServerRole());
+            ServerSession state = new ServerSession { session = session };
+            session.Add(new ServerLogin(state));
+            session.Add(new ServerRole(state));
+            session.Add(new ServerRoleInfo(state));
+            session.Add(new ServerRoleScene(state));
         });
     }
 
@@ -29,15 +34,103 @@ public static class GameServer
     }
 }
 
+/// <summary>What the server keeps: accounts with their roles, and the exchange codes it honours.</summary>
+public static class ServerData
+{
+    public static Dictionary<string, List<RoleData>> accounts = new Dictionary<string, List<RoleData>>();
+    public static Dictionary<long, Dictionary<int, long>> variables = new Dictionary<long, Dictionary<int, long>>();
+    public static Dictionary<string, int> exchangeCodes = new Dictionary<string, int> { { "WELCOME", 100 } };
+    public static HashSet<string> usedCodes = new HashSet<string>();
+    public static long nextUuid = 10001;
+
+    public static bool NameTaken(string name)
+    {
+        foreach (List<RoleData> roles in accounts.Values)
+        {
+            if (roles.Exists(r => r.name == name))
+                return true;
+        }
+        return false;
+    }
+}
+
+/// <summary>One client's connection: its account and its logged-in role.</summary>
+public class ServerSession
+{
+    public string openId;
+    public RoleData role;
+    public NetSession session;
+    public int sceneId;
+
+    public ClientRoleProxy ClientRole()
+    {
+        return new ClientRoleProxy("ClientRole", role.uuid) { Session = session };
+    }
+}
+
+public class ServerLogin : LoginServlet
+{
+    ServerSession state;
+
+    public ServerLogin(ServerSession state) : base(false, 0)
+    {
+        this.state = state;
+    }
+
+    public override List<RoleListData> loadRoleList(string openId, string openKey)
+    {
+        if (string.IsNullOrEmpty(openId))
+            throw new runtime_exception("no account");
+        state.openId = openId;
+        if (!ServerData.accounts.ContainsKey(openId))
+            ServerData.accounts[openId] = new List<RoleData>();
+        return ServerData.accounts[openId].ConvertAll(r => new RoleListData { uuid = r.uuid, zoneId = 1, name = r.name });
+    }
+
+    public override RoleData login(long uuid, int zoneId)
+    {
+        RoleData role = state.openId == null ? null : ServerData.accounts[state.openId].Find(r => r.uuid == uuid);
+        if (role == null)
+            throw new runtime_exception("role " + uuid + " not found");
+        state.role = role;
+        return role;
+    }
+
+    public override RoleListData createRole(string name, byte sex, int headId, string inviteCode, List<int> avatarParts, List<byte> avatarColors)
+    {
+        if (state.openId == null)
+            throw new runtime_exception("no account");
+        if (string.IsNullOrEmpty(name) || ServerData.NameTaken(name))
+            throw new runtime_exception("name " + name + " refused");
+        RoleData role = new RoleData { uuid = ServerData.nextUuid++, name = name, gender = sex, level = 1 };
+        ServerData.accounts[state.openId].Add(role);
+        ServerData.variables[role.uuid] = new Dictionary<int, long>();
+        return new RoleListData { uuid = role.uuid, zoneId = 1, name = name };
+    }
+}
+
 /// <summary>The Role interface of one client's session.</summary>
 public class ServerRole : RoleServlet
 {
-    public ServerRole() : base(false, 0)
+    ServerSession state;
+
+    public ServerRole(ServerSession state) : base(false, 0)
     {
+        this.state = state;
     }
 
+    /// <summary>Sends the logged-in role its money, level and variables.</summary>
     public override void postLogin()
     {
+        if (state.role == null)
+            return;
+        ClientRoleProxy client = state.ClientRole();
+        client.onMoneyChanged(state.role.diamond, state.role.ticket);
+        client.onLevelChanged((byte)state.role.level);
+        List<VariableData> variables = new List<VariableData>();
+        foreach (KeyValuePair<int, long> pair in ServerData.variables[state.role.uuid])
+            variables.Add(new VariableData { key = pair.Key, value = pair.Value });
+        client.syncVariableData(variables);
     }
 
     /// <summary>Runs no command: answers with the one it got.</summary>
@@ -48,5 +141,87 @@ public class ServerRole : RoleServlet
 
     public override void reConnect()
     {
+    }
+}
+
+public class ServerRoleInfo : RoleInfoServlet
+{
+    ServerSession state;
+
+    public ServerRoleInfo(ServerSession state) : base(false, 0)
+    {
+        this.state = state;
+    }
+
+    public override void changeName(string name)
+    {
+        if (state.role == null || string.IsNullOrEmpty(name) || ServerData.NameTaken(name))
+            throw new runtime_exception("name " + name + " refused");
+        state.role.name = name;
+    }
+
+    /// <summary>A known code, once a role, adds its diamonds; the result comes as a notice.</summary>
+    public override void useExchangeCode(string code)
+    {
+        int diamond;
+        if (state.role == null)
+            return;
+        if (!ServerData.exchangeCodes.TryGetValue(code ?? "", out diamond))
+        {
+            state.ClientRole().notice(0, "兑换码无效");
+            return;
+        }
+        if (!ServerData.usedCodes.Add(state.role.uuid + "/" + code))
+        {
+            state.ClientRole().notice(0, "兑换码已使用");
+            return;
+        }
+        state.role.diamond += diamond;
+        state.ClientRole().onMoneyChanged(state.role.diamond, state.role.ticket);
+        state.ClientRole().notice(0, "兑换成功，获得钻石" + diamond);
+    }
+}
+
+public class ServerRoleScene : RoleSceneServlet
+{
+    ServerSession state;
+
+    public ServerRoleScene(ServerSession state) : base(false, 0)
+    {
+        this.state = state;
+    }
+
+    /// <summary>Opening the tower puts the role in the game scene.</summary>
+    public override void sendSimulationMessage(NetBuffer msgBuffer)
+    {
+        ushort code;
+        object msg = RoleScene.FromBuffer(msgBuffer, out code);
+        if (state.role == null)
+            return;
+        if (msg is MsgOpenMagicTowerScene)
+        {
+            state.sceneId = (int)SceneId.Game;
+            reEnter();
+            return;
+        }
+        LogSystem<LogicLog>.Warn("message " + (MessageId)code + " is not served");
+    }
+
+    public override void reEnter()
+    {
+        if (state.sceneId == 0)
+            return;
+        MsgResponseEnterScene enter = new MsgResponseEnterScene { sceneClassId = state.sceneId, sceneId = state.sceneId, sceneResPath = ((SceneId)state.sceneId).ToString() };
+        new ClientRoleSceneProxy("ClientRoleScene", state.role.uuid) { Session = state.session }.sendSimulationMessage(RoleScene.ToBuffer(enter));
+    }
+
+    public override NetBuffer queryCombatInfoByAttr(int gameObjectId, NetBuffer attrData)
+    {
+        throw new runtime_exception("queryCombatInfoByAttr is not served");
+    }
+
+    public override Vector3f queryPlayerScenePos(long uuid)
+    {
+        throw new runtime_exception("player " + uuid + " is in no scene");
     }
 }

@@ -73,5 +73,6 @@ namespace UnityEngine
         public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
+        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
     }
 }

@@ -6,7 +6,64 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        string mName;
+        internal bool destroyed;
+
+        public virtual string name { get { return mName; } set { mName = value; } }
+
+        public static void Destroy(Object obj)
+        {
+            if (!ReferenceEquals(obj, null) && !obj.destroyed)
+            {
+                obj.DestroyImp();
+            }
+        }
+
+        internal virtual void DestroyImp()
+        {
+            destroyed = true;
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            GameObject go = original as GameObject;
+            Component comp = original as Component;
+            GameObject copy = Prefabs.Clone(go != null ? go : comp.gameObject, null);
+            return go != null ? (T)(Object)copy : (T)(Object)copy.GetComponent(comp.GetType());
+        }
+
+        public static GameObject Instantiate(GameObject original, Transform parent)
+        {
+            return Prefabs.Clone(original, parent);
+        }
+
+        // Unity's "fake null": a destroyed object compares equal to null.
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = ReferenceEquals(a, null) || a.destroyed;
+            bool bNull = ReferenceEquals(b, null) || b.destroyed;
+            return aNull || bNull ? aNull == bNull : ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public static implicit operator bool(Object obj)
+        {
+            return obj != null;
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Object && this == (Object)other;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
     }
 
     public class TextAsset : Object
@@ -16,9 +73,14 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>Assets are the files under Resources/ beside the build output; a text asset is PATH.txt.</summary>
+        /// <summary>Assets are the files under Resources/ beside the build output; a text asset is PATH.txt,
+        /// a prefab is built from the component class of its name (see Prefabs).</summary>
         public static T Load<T>(string path) where T : Object
         {
+            if (typeof(T) == typeof(GameObject))
+            {
+                return (T)(Object)Prefabs.Load(path);
+            }
             if (typeof(T) == typeof(TextAsset))
             {
                 string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");

@@ -1,0 +1,81 @@
+using UnityEngine;
+
+public static class Utils
+{
+    /// <summary>A short notice in the middle of the screen that fades out.</summary>
+    public static void CenterNotice(string content)
+    {
+        PopupNoticeUIBehavior.Show(content);
+    }
+
+    /// <summary>A notice box with an OK button, queued with the other pop-ups.</summary>
+    public static void PopUpNotice(string content)
+    {
+        EventManager.DispatchEvent(new E_PopUpNotice(content));
+    }
+}
+
+public static class NguiUtils
+{
+    public static void CleanGrid(GameObject grid)
+    {
+        for (int i = grid.transform.childCount - 1; i >= 0; i--)
+        {
+            Object.Destroy(grid.transform.GetChild(i).gameObject);
+        }
+    }
+}
+
+public static class Expand
+{
+    public static Object InstantiateObject(GameObject prefab, Transform parent, string name)
+    {
+        GameObject obj = Object.Instantiate(prefab, parent);
+        obj.name = name;
+        return obj;
+    }
+}
+
+namespace hutil
+{
+    /// <summary>Fires once (or, repeating, every period) after the given seconds of game time.</summary>
+    public class SimpleTimer
+    {
+        float mPeriod;
+        float mNext;
+        bool mRepeat;
+        bool mDone;
+
+        public SimpleTimer(int seconds, bool repeat)
+        {
+            mPeriod = seconds;
+            mRepeat = repeat;
+            mNext = Time.time + seconds;
+        }
+
+        public bool At()
+        {
+            if (mDone || Time.time + 1e-4f < mNext)
+            {
+                return false;
+            }
+            mNext += mPeriod;
+            mDone = !mRepeat;
+            return true;
+        }
+    }
+}
+
+public static class LogicConst
+{
+    public const int RoleNickMaxLength = 12;
+}
+
+/// <summary>Usage statistics: counted in the log.</summary>
+public static class StatisticUtils
+{
+    public static void Statistic(string key, int count)
+    {
+        GameLog.Debug("statistic " + key + " " + count);
+    }
+}

@@ -1,0 +1,159 @@
+// Stand-in for the NGUI plug-in: widgets hold their values; UIGrid lays rows out plainly; tweens finish after
+// their duration. Only the members the project's code calls.
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+    public int width = 100;
+    public int height = 100;
+
+    public void ResetAndUpdateAnchors()
+    {
+    }
+}
+
+public class UILabel : UIWidget
+{
+    public string text = "";
+}
+
+public class UISprite : UIWidget
+{
+    public string spriteName = "";
+    public float fillAmount = 1f;
+}
+
+public class UITexture : UIWidget
+{
+}
+
+public class UIButton : MonoBehaviour
+{
+    public bool isEnabled = true;
+}
+
+public class UIInput : MonoBehaviour
+{
+    public string value = "";
+    public string defaultText = "";
+    public int characterLimit;
+}
+
+/// <summary>A toggle; a change calls the onChange method (NGUI's EventDelegate) on the window above it; so does a slider's.</summary>
+public class UIToggle : MonoBehaviour
+{
+    public string onChange;
+    bool mValue;
+
+    public bool value
+    {
+        get { return mValue; }
+        set
+        {
+            bool changed = mValue != value;
+            mValue = value;
+            if (changed)
+            {
+                Notify(this, onChange);
+            }
+        }
+    }
+
+    /// <summary>As NGUI: only a shown widget notifies.</summary>
+    internal static void Notify(Component widget, string method)
+    {
+        for (Transform t = widget.transform; method != null && widget.gameObject.activeInHierarchy && t != null; t = t.parent)
+        {
+            foreach (MonoBehaviour mb in t.GetComponents<MonoBehaviour>())
+            {
+                if (mb.Call(method, null))
+                {
+                    return;
+                }
+            }
+        }
+    }
+}
+
+public class UISlider : MonoBehaviour
+{
+    public string onChange;
+    float mValue;
+
+    public float value
+    {
+        get { return mValue; }
+        set
+        {
+            bool changed = mValue != value;
+            mValue = value;
+            if (changed)
+            {
+                UIToggle.Notify(this, onChange);
+            }
+        }
+    }
+}
+
+public class UIScrollView : MonoBehaviour
+{
+}
+
+/// <summary>Places the active children in columns of maxPerLine rows (0: one column), cell by cell.</summary>
+public class UIGrid : MonoBehaviour
+{
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+    public int maxPerLine;
+
+    public void Reposition()
+    {
+        int i = 0;
+        for (int c = 0; c < transform.childCount; c++)
+        {
+            Transform child = transform.GetChild(c);
+            if (!child.gameObject.activeSelf)
+            {
+                continue;
+            }
+            int column = maxPerLine > 0 ? i / maxPerLine : 0;
+            int row = maxPerLine > 0 ? i % maxPerLine : i;
+            child.localPosition = new Vector3(column * cellWidth, -row * cellHeight, 0f);
+            i++;
+        }
+    }
+}
+
+public class UITweener : MonoBehaviour
+{
+    public float duration = 2f;
+    public float tweenFactor;
+
+    public void ResetToBeginning()
+    {
+        tweenFactor = 0f;
+    }
+
+    public void PlayForward()
+    {
+        enabled = true;
+    }
+
+    void Update()
+    {
+        tweenFactor = Mathf.Min(1f, tweenFactor + Time.deltaTime / duration);
+        if (tweenFactor >= 1f)
+        {
+            enabled = false;
+        }
+    }
+}
+
+/// <summary>Fades its object (and all under it) from `from` to `to`; at alpha 0 the screen no longer shows it.</summary>
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to;
+
+    public float value { get { return from + (to - from) * tweenFactor; } }
+}

@@ -10,8 +10,10 @@ public static class Host
 {
     public static int Main(string[] args)
     {
+        bool quit = false;
+        Application.quitting += () => quit = true;
         Start();
-        for (string line = Console.ReadLine(); line != null; line = Console.ReadLine())
+        for (string line = Console.ReadLine(); line != null && !quit; line = Console.ReadLine())
         {
             if (line.Trim() == "quit")
             {

@@ -9,7 +9,7 @@ public class UiTests
 {
     static UiTests()
     {
-        Host.Start();
+        StartedGame.Ensure();
     }
 
     static string Raise(ModuleEvent evt, int frames = 1)

@@ -19,7 +19,7 @@ public class LoginTests
         return TextScreen.Render();
     }
 
-    /// <summary>Opens the login window anew with no role, as on a start; a first start has no saved account.</summary>
+    /// <summary>Opens the login window anew with no role, connected, as on a start; a first start has no saved account.</summary>
     static void Restart(bool first = true)
     {
         if (first)
@@ -27,6 +27,7 @@ public class LoginTests
             File.Delete("PlayerPrefs.txt");
         }
         Role.Instance = null;
+        hcore.System.Instance.Connect();
         UnityEngine.Object.Destroy(UIManager.Root.Find(L).gameObject);
         LoginManager.ShowLoginUI();
         Host.Execute("wait 2");

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using hcore;
 
 // The records the RPC interfaces carry (generated proto data); fields by [ProtoMember] index.
@@ -57,56 +56,38 @@ public class VariableData
 
 public class RoleOfflineData
 {
-    [ProtoMember(1)] public long offlineTime;
 }
 
 public class ClientMissionData
 {
-    [ProtoMember(1)] public int missionId;
-    [ProtoMember(2)] public int rate;
 }
 
 public class TeamData
 {
-    [ProtoMember(1)] public long teamId;
-    [ProtoMember(2)] public string name;
-    [ProtoMember(3)] public List<TeamMemberData> members;
 }
 
 public class RoleTeamData
 {
-    [ProtoMember(1)] public long teamId;
 }
 
 public class TeamApplyData
 {
-    [ProtoMember(1)] public long uuid;
-    [ProtoMember(2)] public string name;
 }
 
 public class TeamInviteData
 {
-    [ProtoMember(1)] public long teamId;
-    [ProtoMember(2)] public string teamName;
-    [ProtoMember(3)] public string invitorName;
 }
 
 public class TeamInfoSetData
 {
-    [ProtoMember(1)] public long teamId;
-    [ProtoMember(2)] public string name;
 }
 
 public class TradeDealInfo
 {
-    [ProtoMember(1)] public long tradeId;
-    [ProtoMember(2)] public int stocks;
-    [ProtoMember(3)] public float price;
 }
 
 public class RoleTradeData
 {
-    [ProtoMember(1)] public Dictionary<long, int> stocks;
 }
 
 public enum ChatChannel
@@ -116,28 +97,19 @@ public enum ChatChannel
 
 public class RoomIdentity
 {
-    [ProtoMember(1)] public int roomId;
-    [ProtoMember(2)] public string name;
 }
 
 public class RoomInfo
 {
-    [ProtoMember(1)] public RoomIdentity identity;
-    [ProtoMember(2)] public int playerCount;
 }
 
 public class RankData
 {
-    [ProtoMember(1)] public long uuid;
-    [ProtoMember(2)] public string name;
-    [ProtoMember(3)] public int value;
 }
 
 public class DynamicRankFullPlayerData
 {
     [ProtoMember(1)] public long uuid;
-    [ProtoMember(2)] public string name;
     [ProtoMember(3)] public int subType;
-    [ProtoMember(4)] public int time;
     [ProtoMember(5)] public NetBuffer extData;
 }

@@ -6,11 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public class RequireComponent : Attribute
     {
@@ -402,7 +397,6 @@ namespace UnityEngine
         public const float fixedStep = 1f / 30f;
         public static float deltaTime { get { return fixedStep; } }
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     /// <summary>Unity's player loop: each step advances the clock by one fixed frame, then calls Start (once) and
@@ -412,12 +406,9 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 
-        public static IList<GameObject> Roots { get { return roots; } }
-
         public static void Step()
         {
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
                 if (!mb.destroyed && mb.isActiveAndEnabled && !mb.started)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's prefab assets and Instantiate: there are no prefab files, so a prefab is built from the
-// component class of its name. The root carries that component; each serialized widget field (public or
-// [SerializeField], of a Component or GameObject type) gets a child named after the field, filled the same way.
+// component class of its name. The root carries that component; each serialized widget field (public, of a
+// Component or GameObject type) gets a child named after the field, filled the same way.
 // What a class does not say comes from Resources/View.txt, one line a field:
 //   Prefab/field/path [: ComponentType] [= child/path, # = array index] [ArrayLength] [field=value...]
 // and, for the objects the prefab wires up in the editor (buttons, inputs), Prefab/+child/path [: ComponentType].
@@ -105,7 +105,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+            return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && f.IsPublic;
         }
 
         static bool IsWidget(Type t)

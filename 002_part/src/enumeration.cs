@@ -9,6 +9,7 @@ public enum MessageId
 	MID_NONE = 0,
     //sync attr
     MID_MsgSyncAttrs,
+	IDMSGSYNCATTRS = MID_MsgSyncAttrs,
 	MID_MsgSyncAttrsDB,
 	MID_MsgSyncAttrToSimulation,
 	MID_MsgAvatarChange,
@@ -20,6 +21,7 @@ public enum MessageId
 	MID_MsgQueryAttrInfoRet,
 	MID_MsgQueryCombatInfo =173,
 	MID_MsgQueryCombatInfoRet,
+	IDMSGQUERYCOMBATINFORET = MID_MsgQueryCombatInfoRet,
 
     //move
 	MID_MsgCreateVehicle = 7,

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using hcore;
-using hUtil;
+using hutil;
 using UnityEngine;
 
 
@@ -58,13 +58,14 @@ public class ShoppingCartData
 public class PlayerShoppingData
 {
     private List<ShoppingCartData> _shoppingCartDataList;
+    private long _roleUuid;
 
 
     public List<ShoppingCartData> ShoppingCartDataList
     {
         get
         {
-            if (_shoppingCartDataList == null)
+            if (_shoppingCartDataList == null || _roleUuid != Role.Instance.Uuid)
             {
                 LoadAllShoppingCartData();
             }
@@ -77,7 +78,8 @@ public class PlayerShoppingData
     private void LoadAllShoppingCartData()
     {
         // An empty or missing save gives an empty list.
-        string shoppingCartDataJson = PlayerPrefs.GetString(Role.Instance.Uuid + "_ShoppingCartData", "");
+        _roleUuid = Role.Instance.Uuid;
+        string shoppingCartDataJson = PlayerPrefs.GetString(_roleUuid + "_ShoppingCartData", "");
         if (shoppingCartDataJson.Length == 0)
         {
             _shoppingCartDataList = new List<ShoppingCartData>();
@@ -95,7 +97,7 @@ public class PlayerShoppingData
         if (_shoppingCartDataList != null)
         {
             string shoppingCartDataJson = Serializer.ToJson(typeof(List<ShoppingCartData>), _shoppingCartDataList);
-            PlayerPrefs.SetString(Role.Instance.Uuid + "_ShoppingCartData", shoppingCartDataJson);
+            PlayerPrefs.SetString(_roleUuid + "_ShoppingCartData", shoppingCartDataJson);
         }
     }
     

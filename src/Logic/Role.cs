@@ -41,6 +41,7 @@ public class Role
         RoleData = roleData;
         new ClientRole(true, roleData.uuid);
         new RoleScene.ClientRoleScene(true, roleData.uuid);
+        RoleAreas.Create(roleData.uuid);
     }
 
     /// <summary>Asks the server for the role's data; E_PostLogin follows its first variable sync.</summary>

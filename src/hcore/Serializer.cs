@@ -38,7 +38,7 @@ namespace hcore
     /// buffers, lists, dictionaries and data classes carry an int byte length (-1 for null), so an
     /// unknown field can be skipped whole.
     /// </summary>
-    public static class Serializer
+    public static partial class Serializer
     {
         public enum DataType
         {

@@ -18,6 +18,8 @@ public static class GameServer
             session.Add(new ServerRole(state));
             session.Add(new ServerRoleInfo(state));
             session.Add(new ServerRoleScene(state));
+            session.Add(new ServerRoleShop(state));
+            session.Add(new ServerRoleSkillPackage(state));
         });
     }
 
@@ -61,6 +63,7 @@ public class ServerSession
     public RoleData role;
     public NetSession session;
     public int sceneId;
+    public Vector3f position;
 
     public ClientRoleProxy ClientRole()
     {
@@ -93,6 +96,7 @@ public class ServerLogin : LoginServlet
         if (role == null)
             throw new runtime_exception("role " + uuid + " not found");
         state.role = role;
+        ServerOnline.sessions[uuid] = state;
         return role;
     }
 
@@ -211,7 +215,7 @@ public class ServerRoleScene : RoleSceneServlet
     {
         if (state.sceneId == 0)
             return;
-        MsgResponseEnterScene enter = new MsgResponseEnterScene { sceneClassId = state.sceneId, sceneId = state.sceneId, sceneResPath = ((SceneId)state.sceneId).ToString() };
+        MsgResponseEnterScene enter = new MsgResponseEnterScene { sceneClassId = state.sceneId, sceneId = state.sceneId, enterPos = state.position, sceneResPath = ((SceneId)state.sceneId).ToString() };
         new ClientRoleSceneProxy("ClientRoleScene", state.role.uuid) { Session = state.session }.sendSimulationMessage(RoleScene.ToBuffer(enter));
     }
 
@@ -222,6 +226,9 @@ public class ServerRoleScene : RoleSceneServlet
 
     public override Vector3f queryPlayerScenePos(long uuid)
     {
-        throw new runtime_exception("player " + uuid + " is in no scene");
+        ServerSession player;
+        if (!ServerOnline.sessions.TryGetValue(uuid, out player) || player.sceneId == 0)
+            throw new runtime_exception("player " + uuid + " is in no scene");
+        return player.position;
     }
 }

@@ -122,15 +122,31 @@ public class RoleAreaTests
         Assert.Equal(9, RoleOther.Instance.flowers);
     }
 
+    class Target : UnityEngine.MonoBehaviour
+    {
+        public object got;
+
+        void Ping(string arg)
+        {
+            got = arg;
+        }
+    }
+
     [Fact]
     public void ServerCommandRunsOnTheClient()
     {
         long uuid = LogIn("callback", "回调");
+        UnityEngine.GameObject go = new UnityEngine.GameObject("CmdTarget");
+        go.transform.SetParent(UIManager.Root);
+        Target target = go.AddComponent<Target>();
         RoleCallBackProxy callBack = new RoleCallBackProxy("RoleCallBack", uuid) { Session = Server(uuid) };
         List<string> replies = new List<string>();
         callBack.handleCmd(new List<string> { "nowhere" }, replies.Add);
-        Until(() => replies.Count == 1);
-        Assert.Equal("not found: nowhere", replies[0]);
+        callBack.handleCmd(new List<string> { "CmdTarget", "Ping", "hi" }, replies.Add);
+        Until(() => replies.Count == 2);
+        UnityEngine.Object.Destroy(go);
+        Assert.Equal(new[] { "not found: nowhere", "ok" }, replies);
+        Assert.Equal("hi", target.got);
     }
 
     [Fact]

@@ -8,6 +8,10 @@ public struct Vector3f
     [ProtoMember(2)] public float y;
     [ProtoMember(3)] public float z;
 
+    public Vector3f(float x, float y) : this(x, y, 0f)
+    {
+    }
+
     public Vector3f(float x, float y, float z)
     {
         this.x = x;

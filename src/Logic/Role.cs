@@ -30,17 +30,20 @@ public class Role
     public static Role Instance;
 
     public RoleData RoleData;
+    public LogicObject logicObject;
     bool postLogined;
 
     public long Uuid { get { return RoleData.uuid; } }
     public string Name { get { return RoleData.name; } }
     public int Gender { get { return RoleData.gender; } }
+    public int logicObjectId { get { return logicObject.logicObjectId; } }
 
     public Role(RoleData roleData)
     {
         RoleData = roleData;
         new ClientRole(true, roleData.uuid);
         new RoleScene.ClientRoleScene(true, roleData.uuid);
+        new RolePackage.ClientRolePackage(true, roleData.uuid);
     }
 
     /// <summary>Asks the server for the role's data; E_PostLogin follows its first variable sync.</summary>

@@ -81,7 +81,7 @@ public class MagicTowerSceneManager : Singleton<MagicTowerSceneManager>
 }
 
 /// <summary>The role's tower data; made when the role enters the tower.</summary>
-public class RoleMagicTower
+public partial class RoleMagicTower
 {
     public static RoleMagicTower Instance;
 

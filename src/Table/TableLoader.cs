@@ -42,6 +42,12 @@ public class AssetLoader : Singleton<AssetLoader>
         UnityEngine.TextAsset asset = UnityEngine.Resources.Load<UnityEngine.TextAsset>(path);
         return asset == null ? null : asset.text;
     }
+
+    /// <summary>Art is not shipped: the texture is a blank placeholder named after the path.</summary>
+    public void LoadTexture(string path, System.Action<UnityEngine.Texture2D> onLoaded)
+    {
+        onLoaded(new UnityEngine.Texture2D { name = path.Substring(path.LastIndexOf('/') + 1) });
+    }
 }
 
 /// <summary>

@@ -25,6 +25,27 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
+    public Texture mainTexture;
+}
+
+/// <summary>Plays the sprites namePrefix0, namePrefix1...: the stand-in only keeps the prefix.</summary>
+public class UISpriteAnimation : MonoBehaviour
+{
+    public string namePrefix = "";
+
+    public void ResetToBeginning()
+    {
+    }
+}
+
+public class UIPanel : MonoBehaviour
+{
+    public Vector2 clipOffset;
+
+    public Transform cachedTransform
+    {
+        get { return transform; }
+    }
 }
 
 public class UIButton : MonoBehaviour
@@ -57,6 +78,11 @@ public class UIToggle : MonoBehaviour
                 Notify(this, onChange);
             }
         }
+    }
+
+    public void Set(bool state)
+    {
+        value = state;
     }
 
     /// <summary>As NGUI: only a shown widget notifies.</summary>
@@ -97,6 +123,7 @@ public class UISlider : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
+    public UIPanel panel;
 }
 
 /// <summary>Places the active children in columns of maxPerLine rows (0: one column), cell by cell.</summary>
@@ -124,10 +151,12 @@ public class UIGrid : MonoBehaviour
     }
 }
 
+/// <summary>A tween; when it ends it calls the onFinished method (NGUI's EventDelegate) on the object above it.</summary>
 public class UITweener : MonoBehaviour
 {
     public float duration = 2f;
     public float tweenFactor;
+    public string onFinished;
 
     public void ResetToBeginning()
     {
@@ -142,10 +171,27 @@ public class UITweener : MonoBehaviour
     void Update()
     {
         tweenFactor = Mathf.Min(1f, tweenFactor + Time.deltaTime / duration);
+        Apply();
         if (tweenFactor >= 1f)
         {
             enabled = false;
+            UIToggle.Notify(this, onFinished);
         }
+    }
+
+    protected virtual void Apply()
+    {
+    }
+}
+
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void Apply()
+    {
+        transform.localPosition = from + (to - from) * tweenFactor;
     }
 }
 

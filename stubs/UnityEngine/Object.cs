@@ -71,6 +71,15 @@ namespace UnityEngine
         public string text;
     }
 
+    /// <summary>Art is a blank placeholder that keeps only its name.</summary>
+    public class Texture : Object
+    {
+    }
+
+    public class Texture2D : Texture
+    {
+    }
+
     public static class Resources
     {
         /// <summary>Assets are the files under Resources/ beside the build output; a text asset is PATH.txt,

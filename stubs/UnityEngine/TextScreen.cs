@@ -50,6 +50,11 @@ namespace UnityEngine
             {
                 return " [" + sprite.spriteName + (sprite.fillAmount < 1f ? " fill " + sprite.fillAmount.ToString("0.00") : "") + "]";
             }
+            UITexture texture = comp as UITexture;
+            if (texture != null && texture.enabled && texture.mainTexture != null && !string.IsNullOrEmpty(texture.mainTexture.name))
+            {
+                return " <" + texture.mainTexture.name + ">";
+            }
             if (comp is UIInput)
             {
                 UIInput input = (UIInput)comp;

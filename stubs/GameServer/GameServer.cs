@@ -11,6 +11,7 @@ public static class GameServer
     public static TcpListener Start(int port)
     {
         RpcInit.InitAll();
+        TableLoader.RegisterAll(typeof(Table_MagicTower).Assembly);
         return NetSession.Listen(port, delegate(NetSession session)
         {
             ServerSession state = new ServerSession { session = session };
@@ -202,8 +203,11 @@ public class ServerRoleScene : RoleSceneServlet
         {
             state.sceneId = (int)SceneId.Game;
             reEnter();
+            MagicTowerServer.Enter(state);
             return;
         }
+        if (MagicTowerServer.Handle(state, msg))
+            return;
         LogSystem<LogicLog>.Warn("message " + (MessageId)code + " is not served");
     }
 

@@ -77,10 +77,8 @@ public class MagicTowerUtils
             NodeItem currentItem = openList[0];
             for (int i = 0, icount = openList.Count; i < icount; i++)
             {
-                // A node replaces the current pick only if its fCost is no higher and its hCost is
-                // strictly lower. Because of the strict hCost test, a node with a lower fCost but
-                // an equal or higher hCost is not chosen here.
-                if (openList[i].fCost <= currentItem.fCost && openList[i].hCost < currentItem.hCost)
+                // The lowest fCost is picked; on equal fCost, the lower hCost.
+                if (openList[i].fCost < currentItem.fCost || openList[i].fCost == currentItem.fCost && openList[i].hCost < currentItem.hCost)
                 {
                     currentItem = openList[i];
                 }

@@ -114,6 +114,8 @@ public class RankData
 public class DynamicRankFullPlayerData
 {
     [ProtoMember(1)] public long uuid;
+    [ProtoMember(2)] public string name;
     [ProtoMember(3)] public int subType;
+    [ProtoMember(4)] public long time;
     [ProtoMember(5)] public NetBuffer extData;
 }

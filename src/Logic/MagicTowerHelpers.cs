@@ -90,6 +90,11 @@ public static class ItemUtils
         return count > 1 ? name + "*" + count : name;
     }
 
+    public static string GetItemCountDesc(Table_Item item, int count)
+    {
+        return GetItemDesc(item.Id, count);
+    }
+
     public static string GetItemsDesc(List<int> itemIds, List<int> counts)
     {
         List<string> descs = new List<string>();

@@ -159,6 +159,7 @@ public class LoginLogic : Singleton<LoginLogic>
         Proxy().login(uuid, zoneId, (roleData) =>
         {
             VariableSystem.values.Clear();
+            IdentityGenerator.ZoneId = zoneId;
             Role.Instance = new Role(roleData);
             Role.Instance.postLogin();
             ok(roleData);

@@ -266,6 +266,12 @@ public class RoleShop
         new ClientRoleShop(true, uuid);
     }
 
+    /// <summary>Buys the goods; the server pushes the money and the items.</summary>
+    public void buy(List<GoodsData> goods, Callback ok, Callback<runtime_exception> err)
+    {
+        ((RoleShopProxy)hcore.System.Instance.CreateProxy("RoleShop", Role.Instance.Uuid)).buy(goods, ok, err);
+    }
+
     class ClientRoleShop : ClientRoleShopServlet
     {
         public ClientRoleShop(bool reg, long id) : base(reg, id)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -31,6 +32,12 @@ public class RolePackage
     public bool hasEnoughItem(int itemId, int count)
     {
         return getItemCount(itemId) >= count;
+    }
+
+    /// <summary>Exchanges the cost of an exchange row for its rewards; the callback gets the items gained.</summary>
+    public void exchange(int exchangeId, Action<List<int>, List<int>> callback)
+    {
+        ((RolePackageProxy)hcore.System.Instance.CreateProxy("RolePackage", Role.Instance.Uuid)).exchange(exchangeId, callback);
     }
 
     void Sync(ItemData data, bool notice)

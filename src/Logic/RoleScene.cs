@@ -32,6 +32,12 @@ public class RoleScene
         ((RoleSceneProxy)hcore.System.Instance.CreateProxy("RoleScene", Role.Instance.Uuid)).sendSimulationMessage(ToBuffer(msg));
     }
 
+    /// <summary>The combat attributes a creature of that GameObject row has with those attributes.</summary>
+    public void queryCombatInfoByAttr(int gameObjectId, NetBuffer attrData, Callback<NetBuffer> callback)
+    {
+        ((RoleSceneProxy)hcore.System.Instance.CreateProxy("RoleScene", Role.Instance.Uuid)).queryCombatInfoByAttr(gameObjectId, attrData, callback);
+    }
+
     /// <summary>A message as its MessageId code (MID_ and its class name) and then its fields.</summary>
     public static NetBuffer ToBuffer(object msg)
     {

@@ -28,6 +28,12 @@ public static class NguiUtils
 
 public static class Expand
 {
+    /// <summary>Not null, and not a destroyed engine object.</summary>
+    public static bool IsValid(object obj)
+    {
+        return obj != null && (!(obj is Object) || (Object)obj != null);
+    }
+
     public static Object InstantiateObject(GameObject prefab, Transform parent, string name)
     {
         GameObject obj = Object.Instantiate(prefab, parent);
@@ -69,6 +75,7 @@ namespace hutil
 public static class LogicConst
 {
     public const int RoleNickMaxLength = 12;
+    public const int Diamond2Ticket = 100;
 }
 
 /// <summary>Usage statistics: counted in the log.</summary>

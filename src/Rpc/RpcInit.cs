@@ -7,6 +7,7 @@ public static class RpcInit
         role.Init();
         role_achievement.Init();
         role_avatar.Init();
+        role_package.Init();
         role_rank.Init();
         role_scene.Init();
         role_shop.Init();

@@ -71,3 +71,45 @@ public class RoleRankProxyFactory : IProxyFactory
 		return new RoleRankProxy(RoleRankProxy.interface_name(), id);
 	}
 }
+
+public abstract class RoleRankServlet : SessionServlet
+{
+	public abstract List<DynamicRankFullPlayerData> loadDynamicRank(int rankType, int zoneId);
+
+	public RoleRankServlet(bool reg, long id)
+		: base(reg, id)
+	{
+	}
+
+	public override string InterfaceName()
+	{
+		return "RoleRank";
+	}
+
+	public override void Process(NetInStream inStream, NetOutStream outStream, int method_id, byte service_type)
+	{
+		object[] param = new object[4];
+		if (method_id != 2)
+		{
+			LogSystem<LogicLog>.Error("method " + method_id + " not found in " + "RoleRankServlet!");
+			return;
+		}
+		uint param_count = inStream.ReadCount();
+		for (uint param_i = 0; param_i < param_count; ++param_i)
+		{
+			ushort param_head = (ushort)inStream.ReadCount();
+			ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
+			Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
+			if (param_fieldId == 1 || param_fieldId == 3)
+			{
+				Serializer.Load(inStream, param_dataType, typeof(int), ref param[param_fieldId]);
+			}
+			else
+			{
+				Serializer.SkipBuffer(param_dataType, inStream);
+				LogSystem<LogicLog>.Warn("method " + method_id + " param " + param_fieldId + " not found in " + "RoleRankServlet!");
+			}
+		}
+		Serializer.Save(outStream, 2, typeof(List<DynamicRankFullPlayerData>), loadDynamicRank((int)param[1], (int)param[3]));
+	}
+}

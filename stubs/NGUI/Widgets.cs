@@ -6,6 +6,7 @@ public class UIWidget : MonoBehaviour
 {
     public int width = 100;
     public int height = 100;
+    public Color color = Color.white;
 
     public void ResetAndUpdateAnchors()
     {
@@ -46,6 +47,11 @@ public class UIPanel : MonoBehaviour
     {
         get { return transform; }
     }
+}
+
+public class UICamera : MonoBehaviour
+{
+    public static Camera currentCamera = new Camera();
 }
 
 public class UIButton : MonoBehaviour

@@ -119,7 +119,7 @@ public class RpcTests
             RoleShopProxy shop = (RoleShopProxy)hcore.System.Instance.CreateProxy("RoleShop", 1);
             shop.buy(new List<GoodsData>(), () => order.Add("ok"), e => order.Add("caller"));
             Pump(() => order.Count == 4);
-            Assert.Equal(new[] { "start", "end", "caller", "share buy is not served" }, order);
+            Assert.Equal(new[] { "start", "end", "caller", "share not in the tower" }, order);
 
             TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
             silent.Start();

@@ -28,7 +28,7 @@ public class UiTests
     [Fact]
     public void StartReachesLoginSceneWithUiRoot()
     {
-        Assert.Equal(1, GameSceneManager.instance.CurSceneId);
+        Assert.Equal(1, StartedGame.StartSceneId);
         Assert.Contains("UI Root", TextScreen.Render());
     }
 

@@ -20,6 +20,7 @@ public static class GameServer
             session.Add(new ServerRoleInfo(state));
             session.Add(new ServerRoleScene(state));
             session.Add(new ServerRoleShop(state));
+            session.Add(new ServerRolePackage(state));
             session.Add(new ServerRoleSkillPackage(state));
         });
     }

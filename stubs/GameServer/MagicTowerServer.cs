@@ -109,15 +109,48 @@ public class MagicTowerServer
             return;
         }
         explored.Add(node.Id);
-        ItemData item = items.Find(i => i.itemId == node.getParamByIndex(0));
+        Give(node.getParamByIndex(0), node.Count);
+        Send(new MsgMagicTowerExploreNode { pos = new Vector3f(pos.x, pos.y, floor) });
+    }
+
+    /// <summary>The role's tower; null before its first entry.</summary>
+    public static MagicTowerServer Of(ServerSession state)
+    {
+        MagicTowerServer tower;
+        return state.role != null && towers.TryGetValue(state.role.uuid, out tower) ? tower : null;
+    }
+
+    public int Count(int itemId)
+    {
+        ItemData item = items.Find(i => i.itemId == itemId);
+        return item == null ? 0 : item.count;
+    }
+
+    /// <summary>Adds the items to the role's stack of that item (made if it has none), and pushes it.</summary>
+    public void Give(int itemId, int count)
+    {
+        ItemData item = items.Find(i => i.itemId == itemId);
         if (item == null)
         {
-            item = new ItemData { uuid = ServerData.nextUuid++, itemId = node.getParamByIndex(0) };
+            item = new ItemData { uuid = ServerData.nextUuid++, itemId = itemId };
             items.Add(item);
         }
-        item.count += node.Count;
+        item.count += count;
         Package().onSyncItem(item);
-        Send(new MsgMagicTowerExploreNode { pos = new Vector3f(pos.x, pos.y, floor) });
+    }
+
+    /// <summary>Takes the items from the role's stack (Count says it holds them), and pushes what is left.</summary>
+    public void Take(int itemId, int count)
+    {
+        ItemData item = items.Find(i => i.itemId == itemId);
+        item.count -= count;
+        if (item.count > 0)
+        {
+            Package().onSyncItem(item);
+            return;
+        }
+        items.Remove(item);
+        Package().onRemoveItem(item.uuid);
     }
 
     Table_MagicTowerNode NodeAt(int cx, int cy)

@@ -25,7 +25,7 @@ public class ServerRoleShop : RoleShopServlet
 
     public override void buy(List<GoodsData> goodsList)
     {
-        throw new runtime_exception("buy is not served");
+        MagicTowerShopServer.Buy(state, goodsList);
     }
 
     /// <summary>No store can be asked to check the receipt: it is refused unless a test set it paid.</summary>

@@ -61,18 +61,10 @@ public class UIButton : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    public string value = "";
-    public string defaultText = "";
-    public int characterLimit;
-}
-
-/// <summary>A toggle; a change calls the onChange method (NGUI's EventDelegate) on the window above it; so does a slider's.</summary>
-public class UIToggle : MonoBehaviour
-{
     public string onChange;
-    bool mValue;
+    string mValue = "";
 
-    public bool value
+    public string value
     {
         get { return mValue; }
         set
@@ -81,6 +73,58 @@ public class UIToggle : MonoBehaviour
             mValue = value;
             if (changed)
             {
+                UIToggle.Notify(this, onChange);
+            }
+        }
+    }
+
+    public string defaultText = "";
+    public int characterLimit;
+}
+
+/// <summary>A toggle; a change calls the onChange method (NGUI's EventDelegate) on the window above it; so does a slider's.</summary>
+public class UIToggle : MonoBehaviour
+{
+    public string onChange;
+    /// <summary>Of the toggles under one root with the same group (not 0), one at most is on.</summary>
+    public int group;
+    public bool startsActive;
+    bool mValue;
+
+    void Start()
+    {
+        if (startsActive)
+        {
+            value = true;
+        }
+    }
+
+    public bool value
+    {
+        get { return mValue; }
+        set
+        {
+            bool changed = mValue != value;
+            mValue = value;
+            if (changed && value && group != 0)
+            {
+                foreach (UIToggle other in transform.root.GetComponentsInChildren<UIToggle>(true))
+                {
+                    if (other != this && other.group == group)
+                    {
+                        other.value = false;
+                    }
+                }
+            }
+            if (changed)
+            {
+                foreach (UIToggledObjects objects in GetComponents<UIToggledObjects>())
+                {
+                    foreach (GameObject obj in objects.activate)
+                    {
+                        obj.SetActive(value);
+                    }
+                }
                 Notify(this, onChange);
             }
         }
@@ -105,6 +149,12 @@ public class UIToggle : MonoBehaviour
             }
         }
     }
+}
+
+/// <summary>Shows its objects while the toggle beside it is on.</summary>
+public class UIToggledObjects : MonoBehaviour
+{
+    public GameObject[] activate = new GameObject[0];
 }
 
 public class UISlider : MonoBehaviour

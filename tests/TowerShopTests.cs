@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The tower's shop, exchange wheel and copy info, through the started program and the server stand-in. The map
+/// window is not in the build yet: a cell's window is opened as the map opens it (its Show, with whether the
+/// hero stands next to the cell).
+/// </summary>
+public class TowerShopTests
+{
+    const string A = "PrivateLoginUIBehavior/AutoLoginPanel", Shop = "MagicTowerShopUIBehavior/ItemContainer/ItemGrid/",
+        Buy = "MagicTowerBuyItemUIBehavior/", Wheel = "MagicTowerExchangeUIBehavior/", Box = "MessageBoxUIBehavior/Buttons";
+
+    static void Until(Func<bool> done)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(5);
+        while (!done() && DateTime.UtcNow < end)
+        {
+            Host.Execute("wait 1");
+        }
+        Assert.True(done());
+    }
+
+    /// <summary>A new role, in the tower on floor 1; returns its session on the server.</summary>
+    internal static ServerSession EnterTower(string phone, string name)
+    {
+        StartedGame.Ensure();
+        LoginTests.PhoneLogin(phone);
+        LoginTests.CreateRole(name);
+        StartedGame.Until(A);
+        RoleMagicTower.Instance = null;
+        LoginTests.Do("click " + A + "/EnterGameButton OnBtnEnterGame");
+        Until(() => RoleMagicTower.Instance != null);
+        return ServerOnline.sessions[Role.Instance.Uuid];
+    }
+
+    /// <summary>Buys count of the shop's row; returns the screen once the reply or the refusal shows.</summary>
+    static string BuyRow(int row, int count, string shows)
+    {
+        LoginTests.Do("click " + Shop + row + " OnClickItem");
+        LoginTests.Do("set " + Buy + "BuyCountInput " + count);
+        LoginTests.Do("click " + Buy + "BuyButton OnBtnBuy");
+        return StartedGame.Until(shows);
+    }
+
+    static int Held(int itemId)
+    {
+        return RolePackage.Instance.getItemCount(itemId);
+    }
+
+    [Fact]
+    public void ShopBuysOneOrSeveralInDiamondsAndTopsUpTicketsWithDiamonds()
+    {
+        ServerSession server = EnterTower("13900000110", "商人");
+        MagicTowerShopUIBehavior.Show(1, true);
+        string screen = LoginTests.Do("click " + Shop + "0 OnClickItem");
+        Assert.Contains(Shop + "1/PriceLabel \"300*金币\"", screen);
+        Assert.Contains(Shop + "2/PriceLabel \"50*钻石\"", screen);
+        Assert.Contains(Buy + "DescLabel \"用于强化装备\"", screen);
+        Assert.Contains(Buy + "TotalPriceLabel \"30*钻石\"", LoginTests.Do("set " + Buy + "BuyCountInput 3"));
+
+        Assert.Contains("钻石不足！", BuyRow(0, 1, "钻石不足"));
+        LoginTests.Do("click " + Box + "0 OnBtn1");
+        server.role.diamond = 200;
+        server.role.ticket = 250;
+        Role.Instance.postLogin();
+        Until(() => Role.Instance.RoleData.diamond == 200);
+
+        Assert.Contains("购买成功！", BuyRow(0, 3, "购买成功"));
+        Until(() => Held(102000040) == 3);
+        // a weapon is bought one piece a line
+        BuyRow(2, 2, "购买成功");
+        Until(() => Held(207000012) == 2);
+        Assert.Equal(70, Role.Instance.RoleData.diamond);
+
+        // 300 tickets with 250: one diamond tops them up once confirmed
+        Assert.Contains("金币不足，是否用钻石补足？", BuyRow(1, 1, "补足"));
+        LoginTests.Do("click " + Box + "0 OnBtn1");
+        Until(() => Held(102000160) == 1);
+        Assert.Equal(69, Role.Instance.RoleData.diamond);
+        Assert.Equal(50, Role.Instance.RoleData.ticket);
+    }
+
+    [Fact]
+    public void ShopRefusesFarAwayShortOfMoneyAndWhatTheServerRefuses()
+    {
+        ServerSession server = EnterTower("13900000120", "穷人");
+        server.role.diamond = 20;
+        server.role.ticket = 100;
+        Role.Instance.postLogin();
+        Until(() => Role.Instance.RoleData.diamond == 20);
+        MagicTowerShopUIBehavior.Show(1, false);
+        Assert.Contains("需要走到商店附近才能购买！", BuyRow(0, 1, "商店附近"));
+
+        MagicTowerShopUIBehavior.Show(1, true);
+        // 100 tickets and 20 diamonds make 2100 tickets at most
+        Assert.Contains("金币不足！", BuyRow(1, 8, "金币不足"));
+        LoginTests.Do("click " + Box + "0 OnBtn1");
+        // the server holds less than the client was told: nothing is paid or given
+        server.role.diamond = 5;
+        Assert.Contains("购买失败！", BuyRow(0, 2, "购买失败"));
+        Assert.Equal(5, server.role.diamond);
+        Assert.Equal(0, MagicTowerServer.Of(server).Count(102000040));
+    }
+
+    [Fact]
+    public void WheelExchangesItsCostForItsRewardsNextToIt()
+    {
+        ServerSession server = EnterTower("13900000130", "转轮");
+        MagicTowerExchangeUIBehavior.Show(1, false);
+        Assert.Contains("需要走到轮盘附近才能使用！", LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange"));
+
+        MagicTowerExchangeUIBehavior.Show(1, true);
+        string screen = TextScreen.Render();
+        Assert.Contains(Wheel + "NameLabel \"幸运转盘\"", screen);
+        Assert.Contains(Wheel + "NeedItemLabel \"强化药剂\"", screen);
+        Assert.Contains(Wheel + "ItemContainer/ItemGrid/1/NameLabel \"铁剑\"", screen);
+        Assert.Contains(Wheel + "ItemContainer/ItemGrid/1/CountLabel \"*1\"", screen);
+        // without the cost the server refuses: nothing is gained
+        LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange");
+        MagicTowerServer.Of(server).Give(102000040, 1);
+        Until(() => Held(102000040) == 1);
+        Assert.Equal(0, Held(102000160));
+
+        LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange");
+        Assert.Contains("转动轮盘成功，获得物品复活药水、铁剑", StartedGame.Until("转动轮盘成功"));
+        Until(() => Held(207000012) == 1);
+        Assert.Equal(0, Held(102000040));
+        Assert.Contains("MagicTowerItemInfoUIBehavior", LoginTests.Do("click " + Wheel + "ItemContainer/ItemGrid/1 OnClickItem"));
+    }
+
+    [Fact]
+    public void CopyInfoTellsTheCopysRulesAndFirstReward()
+    {
+        EnterTower("13900000140", "秘境");
+        MagicTowerCopyInfoUIBehavior.Show(1001);
+        string screen = TextScreen.Render();
+        Assert.Contains("MagicTowerCopyInfoUIBehavior/RequireLevelLabel \"1 ~ 5\"", screen);
+        Assert.Contains("1级秘境；每日0点重置；消灭所有魔怪即可通过秘境；首次通过该秘境可以获得奖励：复活药水！", screen);
+    }
+}

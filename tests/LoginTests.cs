@@ -46,7 +46,7 @@ public class LoginTests
         return code.Success ? code.Groups[1].Value : null;
     }
 
-    static string PhoneLogin(string phone)
+    internal static string PhoneLogin(string phone)
     {
         Restart();
         Do("set " + P + "/CodeInput " + RequestCode(phone));
@@ -54,7 +54,7 @@ public class LoginTests
         return StartedGame.Until(S);
     }
 
-    static string CreateRole(string name)
+    internal static string CreateRole(string name)
     {
         Do("set " + S + "/NameInput " + name);
         return Do("click " + S + "/OkButton OnBtnSetInfo " + S + "/NameInput " + S + "/MaleToggle");

@@ -74,7 +74,7 @@ public partial class HomeSceneManager : Singleton<HomeSceneManager> {
 				Transform parent = logicObj.gameObjectTransform.parent;
 				// Walks up past every fitment ancestor to the first non-fitment transform, the
 				// original scene parent.
-				while (parent.GetComponent<Fitment> () != null) {
+				while (parent.GetComponent<FitmentGfx> () != null) {
 					parent = parent.parent;
 				}
 				logicObj.gameObjectTransform.parent = parent;
@@ -122,14 +122,13 @@ public partial class HomeSceneManager : Singleton<HomeSceneManager> {
 			// is also true for the item itself, so it is removed there too.
 			foreach (var item in _AllFitmentObjects) {
 				if (item.Value.gameObjectTransform.IsChildOf (logicObj.gameObjectTransform)) {
-					item.Value.Destroy ();
 					_lstRemove.Add (item.Key);
 				}
 			}
 			foreach (var key in _lstRemove) {
+				_AllFitmentObjects[key].Destroy ();
 				_AllFitmentObjects.Remove (key);
 			}
-			logicObj.Destroy ();
 			_AllFitmentObjects.Remove (a.fitmentItemId);
 		}
 		// Sent even when the id is unknown, so listeners still clear it.

@@ -1,5 +1,6 @@
 public class Item
 {
+    public long ItemUuid;
 }
 
 public class ItemPet : Item

@@ -14,6 +14,15 @@ public struct Vector3f
         this.y = y;
         this.z = z;
     }
+
+    public Vector3f(UnityEngine.Vector3 v) : this(v.x, v.y, v.z)
+    {
+    }
+
+    public UnityEngine.Vector3 value
+    {
+        get { return new UnityEngine.Vector3(x, y, z); }
+    }
 }
 
 public class SkillData

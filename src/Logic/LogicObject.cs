@@ -41,13 +41,14 @@ public class LogicComponent
 
 /// <summary>
 /// An object of the game's logic (player, pet, monster, furniture) with its components. Start gives it its
-/// Unity object; Destroy removes both.
+/// Unity object at once and calls onReady on the next frame, when its model would have loaded; Destroy removes both.
 /// </summary>
 public class LogicObject
 {
     public readonly int logicObjectId;
     public readonly int flags;
     public GameObject gameObject;
+    public LogicTransform transform = new LogicTransform();
     readonly List<LogicComponent> mComponents = new List<LogicComponent>();
 
     public LogicObject(int id, int flags)
@@ -95,13 +96,16 @@ public class LogicObject
     public void Start(Action onReady)
     {
         gameObject = new GameObject("LogicObject" + logicObjectId);
+        gameObject.transform.SetParent(LogicObjectManager.instance.Root);
+        gameObject.transform.localPosition = transform.Position.value;
+        gameObject.transform.localRotation = Quaternion.Euler(transform.Angle.value);
         foreach (LogicComponent component in mComponents.ToArray())
         {
             component.Start();
         }
         if (onReady != null)
         {
-            onReady();
+            MainLogic.Instance.Post(onReady);
         }
     }
 
@@ -134,10 +138,31 @@ public class LogicObject
     }
 }
 
+/// <summary>Where a logic object stands and how it is turned (Euler angles), given to its Unity object on Start.</summary>
+public class LogicTransform
+{
+    public Vector3f Position;
+    public Vector3f Angle;
+}
+
 /// <summary>Every logic object alive, by id.</summary>
 public class LogicObjectManager : Singleton<LogicObjectManager>
 {
     public readonly Dictionary<int, LogicObject> AllLogicObjects = new Dictionary<int, LogicObject>();
+    GameObject mRoot;
+
+    /// <summary>The scene object that logic objects are put under when they start.</summary>
+    public Transform Root
+    {
+        get
+        {
+            if (mRoot == null)
+            {
+                mRoot = new GameObject("LogicObjects");
+            }
+            return mRoot.transform;
+        }
+    }
 
     public LogicObject GetLogicObject(int id)
     {

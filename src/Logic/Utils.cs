@@ -34,6 +34,12 @@ public static class Expand
         obj.name = name;
         return obj;
     }
+
+    /// <summary>Puts child under parent, keeping its local position and turn.</summary>
+    public static void SetParent(Transform child, Transform parent)
+    {
+        child.SetParent(parent);
+    }
 }
 
 namespace hutil

@@ -8,6 +8,7 @@ public static class RpcInit
         role_achievement.Init();
         role_avatar.Init();
         role_rank.Init();
+        role_package.Init();
         role_scene.Init();
         role_shop.Init();
         role_skill_package.Init();

@@ -18,6 +18,7 @@ public static class GameServer
             session.Add(new ServerRole(state));
             session.Add(new ServerRoleInfo(state));
             session.Add(new ServerRoleScene(state));
+            session.Add(new ServerRolePackage(state));
         });
     }
 

@@ -125,6 +125,19 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                T found = t.gameObject.GetComponent<T>();
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return default(T);
+        }
+
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> found = new List<T>();

@@ -122,4 +122,70 @@ public class HomeTests : IDisposable
         Assert.True(vase == null);
         Assert.Equal(new[] { 203L }, new List<long>(ServerHome.homes[uuid].fitmentData.Keys));
     }
+
+    [Fact]
+    public void EditModeGivesEveryFitmentItsHandlesUntilItEnds()
+    {
+        EnterHome(0, new Dictionary<long, FitmentData> { { 301, At(3001, 0, 0) } });
+        EventManager.DispatchEvent(new E_StartEdit());
+        Assert.True(T(301).GetComponent<EditableObjectGfx>().enabled);
+        ServerHome.PlaceFitment(uuid, 302, At(3002, 0, 1));
+        Until(() => home.GetFitment(302) != null);
+        Assert.True(T(302).GetComponent<EditableObjectGfx>().enabled);
+        EventManager.DispatchEvent(new E_EndEdit());
+        Assert.False(T(301).GetComponent<EditableObjectGfx>().enabled || T(302).GetComponent<EditableObjectGfx>().enabled);
+        Assert.Equal(2, home.GetFitmentCountByComponent<EditableObjectGfx>());
+        home.ShowAllFitments(false);
+        Assert.Equal(0, home.GetFitmentCountByComponent<FitmentGfx>());
+    }
+
+    /// <summary>The scene's queries as the camera, picking, walking, loading and equipping code ask them.</summary>
+    static string Ask(GameObject on)
+    {
+        E_CollectSelectObjectMask mask = new E_CollectSelectObjectMask(1);
+        E_GetCameraScaleRange scale = new E_GetCameraScaleRange(1, 9f);
+        E_CheckCanMoveOn move = new E_CheckCanMoveOn(on);
+        E_CheckEnterSceneComplete done = new E_CheckEnterSceneComplete();
+        E_CheckEnableMoveRigidbody body = new E_CheckEnableMoveRigidbody(true);
+        E_CheckEnableControlMoveRigidbody control = new E_CheckEnableControlMoveRigidbody(false);
+        E_CheckCanEquipItem car = new E_CheckCanEquipItem(501001, true);
+        E_CheckCanEquipItem bike = new E_CheckCanEquipItem(501002, true);
+        foreach (ModuleEvent e in new ModuleEvent[] { mask, scale, move, done, body, control, car, bike })
+        {
+            EventManager.DispatchEvent(e);
+        }
+        return string.Join(" ", mask.mask, scale.scaleMax, move.canMoveOn, done.completed, body.enable, control.enable, car.can, bike.can);
+    }
+
+    [Fact]
+    public void HomeAnswersTheSceneQueriesAndRefusesAVehicleIndoors()
+    {
+        EnterHome(0, new Dictionary<long, FitmentData> { { 401, At(3001, 0, 0) }, { 402, At(3002, 0, 1) } });
+        GameObject tile = new GameObject("tile");
+        tile.transform.SetParent(T(401));
+        Assert.Equal("4097 4.5 True False False True False True", Ask(tile));
+        Assert.Contains("该坐骑不能在室内使用！", Host.Execute("screen"));
+        Assert.Equal("4097 4.5 False False False True False True", Ask(T(402).gameObject));
+        LeaveForTower();
+        Assert.Equal("1 9 False True True False True True", Ask(tile));
+    }
+
+    [Fact]
+    public void VideoFitmentClickChoosesAVideoOrOffersItsMenu()
+    {
+        EnterHome(0, new Dictionary<long, FitmentData> { { 501, At(3002, 0, 0) } });
+        Fitment tv = home.GetFitment(501).GetComponent<Fitment>();
+        events.Clear();
+        EventManager.DispatchEvent(new E_OnClickVideoFitment(tv, new Item { ItemUuid = 501 }));
+        ((E_ChooseVideo)events.Find(e => e is E_ChooseVideo)).onChoose(new MediaData { ownerUuid = uuid, uuid = 77, path = "v/77.mp4" });
+        Until(() => ServerHome.videos.ContainsKey(501));
+        Assert.Equal(uuid + " 77 v/77.mp4", ServerHome.videos[501].ownerUuid + " " + ServerHome.videos[501].uuid + " " + ServerHome.videos[501].path);
+        tv.gfx.videoUuid = 77;
+        EventManager.DispatchEvent(new E_OnClickVideoFitment(tv, new Item { ItemUuid = 501 }));
+        string screen = Host.Execute("screen");
+        Assert.Contains("PopMenuUIBehavior/m_ItemGrid/0/m_BtnLabel \"选择视频\"", screen);
+        Assert.Contains("PopMenuUIBehavior/m_ItemGrid/1/m_BtnLabel \"全屏播放\"", screen);
+        Host.Execute("click PopMenuUIBehavior/m_ItemGrid/1 OnBtnClick");
+        Assert.Equal(77, ((E_ShowMediaByUuid)events.Find(e => e is E_ShowMediaByUuid)).uuid);
+    }
 }

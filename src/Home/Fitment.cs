@@ -79,15 +79,6 @@ public class HomeEditManager : Singleton<HomeEditManager>
     }
 }
 
-/// <summary>Stand-in for the path-finding plug-in's navigation mesh: nothing navigates here, so a rebuild is only logged.</summary>
-public class DynamicNavMeshManager : Singleton<DynamicNavMeshManager>
-{
-    public void RebuildNavMesh()
-    {
-        GameLog.Debug("navmesh rebuilt");
-    }
-}
-
 public static class HomeUtils
 {
     /// <summary>A fitment turns about the vertical axis only.</summary>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The role's items, as the server's ClientRolePackage pushes them: a synced item that is new, or more of one,
-/// is a gain (E_GainItem).
+/// is a gain (E_GainItem). Changes go to the server's RolePackage interface.
 /// </summary>
 public class RolePackage
 {
@@ -26,6 +26,12 @@ public class RolePackage
             }
         }
         return count;
+    }
+
+    /// <summary>Puts the media (a video of ownerUuid's, at path) on the video fitment item.</summary>
+    public void setFitmentVideo(long itemUuid, long ownerUuid, long mediaUuid, string path)
+    {
+        ((RolePackageProxy)hcore.System.Instance.CreateProxy("RolePackage", Role.Instance.Uuid)).setFitmentVideo(itemUuid, ownerUuid, mediaUuid, path);
     }
 
     public bool hasEnoughItem(int itemId, int count)

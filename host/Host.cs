@@ -159,7 +159,8 @@ public static class Host
             Type type = assembly.GetType(typeName);
             if (type != null && typeof(Component).IsAssignableFrom(type))
             {
-                new GameObject(typeName).AddComponent(type);
+                // as the scene holds it: built from its class, with its widget fields wired
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeName)).SetActive(true);
                 return "";
             }
         }

@@ -11,6 +11,7 @@ public class GameMain : MonoBehaviour
 {
     void Awake()
     {
+        DontDestroyOnLoad(gameObject);
         Assembly game = typeof(GameMain).Assembly;
         InitOnLoadAttribute.RunAll(game);
         foreach (Type type in game.GetTypes())

@@ -227,9 +227,9 @@ public class BounceSceneManager : Singleton<BounceSceneManager>
     //deal with memory problems
     private void OnSceneChanged(E_SwitchSceneEnd a)
     {
-        // Drops references when leaving scene 8 so destroyed objects are not touched; OnUpdate
+        // Drops references when leaving the Bounce scene so destroyed objects are not touched; OnUpdate
         // then stops on the null transform.
-        if(Singleton<GameSceneManager>.instance.CurSceneId!=8)
+        if(Singleton<GameSceneManager>.instance.CurSceneId!=(int)SceneId.Bounce)
         {
             _gameNode = null;
             _playerBC=null;

@@ -30,6 +30,11 @@ public partial class JoystickManagerImp : JoystickManager
         EventManager.RegisterEventHandler<E_HideJoyStick>(OnHideJoyStick);
     }
 
+    void OnShowJoyStick(E_ShowJoyStick evt)
+    {
+        ShowJoyStick();
+    }
+
     void OnHideJoyStick(E_HideJoyStick evt)
     {
         HideJoyStick();

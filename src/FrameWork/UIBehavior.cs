@@ -18,6 +18,7 @@ public static class UIManager
             if (sRoot == null)
             {
                 sRoot = new GameObject("UI Root");
+                UnityEngine.Object.DontDestroyOnLoad(sRoot);
             }
             return sRoot.transform;
         }

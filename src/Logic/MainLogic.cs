@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The scene switch: E_SwitchSceneStart (step 1: about to leave, step 2: left), the new id, E_SwitchSceneEnd.
+/// The scene switch: E_SwitchSceneStart (step 1: about to leave, step 2: left), the new scene in place of the old one,
+/// the new id, E_SwitchSceneEnd.
 /// </summary>
 public class GameSceneManager : Singleton<GameSceneManager>
 {
@@ -13,6 +14,7 @@ public class GameSceneManager : Singleton<GameSceneManager>
     {
         EventManager.DispatchEvent(new E_SwitchSceneStart(1));
         EventManager.DispatchEvent(new E_SwitchSceneStart(2));
+        UnityEngine.SceneManagement.SceneManager.LoadScene(sceneId, UnityEngine.SceneManagement.LoadSceneMode.Single);
         CurSceneId = sceneId;
         EventManager.DispatchEvent(new E_SwitchSceneEnd());
     }

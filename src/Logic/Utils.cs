@@ -28,6 +28,11 @@ public static class NguiUtils
 
 public static class Expand
 {
+    public static void SetParent(GameObject child, GameObject parent)
+    {
+        child.transform.SetParent(parent.transform);
+    }
+
     public static Object InstantiateObject(GameObject prefab, Transform parent, string name)
     {
         GameObject obj = Object.Instantiate(prefab, parent);

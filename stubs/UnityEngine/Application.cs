@@ -71,9 +71,20 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        /// <summary>Engine scenes are not part of this build: loading one adds what an empty scene holds, nothing.</summary>
+        /// <summary>Engine scenes are not part of this build: loading one adds what an empty scene holds, nothing;
+        /// loading one in place of the others (Single) destroys every object not kept by DontDestroyOnLoad.</summary>
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
         {
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (GameObject root in EngineLoop.roots.ToArray())
+                {
+                    if (!root.persistent)
+                    {
+                        Object.Destroy(root);
+                    }
+                }
+            }
         }
     }
 }

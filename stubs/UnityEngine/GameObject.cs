@@ -22,6 +22,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool prefab;
         internal bool active = true;
+        internal bool persistent;
 
         public GameObject() : this("New Game Object")
         {
@@ -179,6 +180,7 @@ namespace UnityEngine
                     comp.DestroyImp();
                 }
             }
+            transform.destroyed = true;
             destroyed = true;
         }
     }
@@ -245,6 +247,19 @@ namespace UnityEngine
         {
             get { return mParent == null ? localPosition : mParent.position + localPosition; }
             set { localPosition = mParent == null ? value : value - mParent.position; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return localRotation.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
+        }
+
+        public void LookAt(Vector3 target)
+        {
+            Vector3 d = target - position;
+            double yaw = Math.Atan2(d.x, d.z), pitch = -Math.Atan2(d.y, Math.Sqrt(d.x * d.x + d.z * d.z));
+            eulerAngles = new Vector3((float)(pitch * 180 / Math.PI), (float)(yaw * 180 / Math.PI), 0f);
         }
 
         public void SetParent(Transform newParent)
@@ -417,6 +432,7 @@ namespace UnityEngine
                     Send(mb, "Start");
                 }
             }
+            Physics.Simulate(Time.deltaTime);
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
                 if (!mb.destroyed && mb.isActiveAndEnabled)

@@ -14,6 +14,11 @@ namespace UnityEngine
             this.y = y;
         }
 
+        public static implicit operator Vector3(Vector2 v)
+        {
+            return new Vector3(v.x, v.y, 0f);
+        }
+
         public override string ToString()
         {
             return "(" + x + ", " + y + ")";
@@ -69,6 +74,7 @@ namespace UnityEngine
     {
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
+        public static double Abs(double d) { return Math.Abs(d); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Min(float a, float b) { return Math.Min(a, b); }

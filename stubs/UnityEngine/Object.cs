@@ -24,6 +24,13 @@ namespace UnityEngine
             destroyed = true;
         }
 
+        /// <summary>The object (a root) outlives the scene: loading another one leaves it.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target is Component ? ((Component)target).gameObject : (GameObject)target;
+            go.persistent = true;
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             GameObject go = original as GameObject;
@@ -80,6 +87,10 @@ namespace UnityEngine
             if (typeof(T) == typeof(GameObject))
             {
                 return (T)(Object)Prefabs.Load(path);
+            }
+            if (typeof(T) == typeof(AudioClip))
+            {
+                return (T)(Object)new AudioClip { name = path };
             }
             if (typeof(T) == typeof(TextAsset))
             {

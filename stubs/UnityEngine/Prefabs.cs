@@ -3,7 +3,8 @@
 // Component or GameObject type) gets a child named after the field, filled the same way.
 // What a class does not say comes from Resources/View.txt, one line a field:
 //   Prefab/field/path [: ComponentType] [= child/path, # = array index] [ArrayLength] [field=value...]
-// and, for the objects the prefab wires up in the editor (buttons, inputs), Prefab/+child/path [: ComponentType].
+// and, for the objects the prefab wires up in the editor (buttons, inputs), Prefab/+child/path [: ComponentType];
+// "Prefab [: ComponentType] active" saves a prefab shown.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,8 +36,10 @@ namespace UnityEngine
             try
             {
                 prefab = new GameObject(name);
-                prefab.active = false;
-                Fill(prefab, name + "/", prefab.AddComponent(type), 0);
+                // windows are saved hidden; a view line "Name ... active" saves the prefab shown
+                prefab.active = Array.IndexOf(Spec(name), "active") > 0;
+                // a blank placeholder (art) is a view line "Name : Transform"
+                Fill(prefab, name + "/", type == typeof(Transform) ? prefab.transform : prefab.AddComponent(type), 0);
                 foreach (string[] spec in view.Values)
                 {
                     if (spec[0].StartsWith(name + "/+"))

@@ -30,7 +30,7 @@ public static class UIManager
 /// activates the window, then sends OnShow to it and its UIMonoBehaviour children; hiding runs OnHideImp, sends
 /// OnHide, then deactivates it.
 /// </summary>
-public abstract class UIBehavior : MonoBehaviour
+public class UIBehavior : MonoBehaviour
 {
     static readonly Dictionary<string, UIBehavior> sWindows = new Dictionary<string, UIBehavior>();
 

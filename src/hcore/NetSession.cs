@@ -184,8 +184,8 @@ namespace hcore
                 }
                 catch (Exception e)
                 {
-                    error = e.Message;
-                    LogSystem<LogicLog>.Error(interfaceName + "." + methodId + ": " + e.Message);
+                    error = e.GetBaseException().Message;
+                    LogSystem<LogicLog>.Error(interfaceName + "." + methodId + ": " + e.GetBaseException());
                 }
                 if (callId == 0)
                     return;

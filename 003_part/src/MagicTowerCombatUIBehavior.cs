@@ -257,7 +257,7 @@ public class MagicTowerCombatUIBehavior : SingletonUIBehaviour<MagicTowerCombatU
         }
         else if (evt.type == (int)DamageBoardType.DBT_MP)
         {
-            log = GetName(evt.objId) + "受到了伤害，生命值-" + evt.value + "。";
+            log = GetName(evt.objId) + "受到了伤害，魔法值-" + evt.value + "。";
         }
         else
         {

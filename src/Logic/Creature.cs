@@ -50,7 +50,7 @@ public class E_CombatAttrChanged : ModuleEvent
 }
 
 /// <summary>A living part of a logic object: its level, HP/MP/SP and their maxima, as the server syncs them.</summary>
-public class Creature : LogicComponent
+public partial class Creature : LogicComponent
 {
     public long Uuid;
     public string Name { get; set; }
@@ -98,6 +98,7 @@ public class Creature : LogicComponent
         attrs.Load(msg.attrData ?? new NetBuffer());
         foreach (int type in msg.attrTypes)
         {
+            bool wasAlive = !creature.Die;
             int value = attrs.Get<int>(type);
             switch (type)
             {
@@ -107,6 +108,10 @@ public class Creature : LogicComponent
             case AttributeTypeDef.CurSp: creature.SP = value; break;
             }
             EventManager.DispatchEvent(new E_AttrChanged(creature.logicObjectId, type));
+            if (wasAlive && creature.Die)
+            {
+                EventManager.DispatchEvent(new E_Die(creature.logicObjectId));
+            }
         }
         Packet combatAttrs = new Packet();
         combatAttrs.Load(msg.combatAttrData ?? new NetBuffer());

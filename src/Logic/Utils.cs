@@ -34,6 +34,17 @@ public static class Expand
         obj.name = name;
         return obj;
     }
+
+    /// <summary>NGUI's colour code: "rrggbb".</summary>
+    public static string ColorToHex(Color color)
+    {
+        return Hex(color.r) + Hex(color.g) + Hex(color.b);
+    }
+
+    static string Hex(float value)
+    {
+        return ((int)(Mathf.Max(0f, Mathf.Min(1f, value)) * 255)).ToString("x2");
+    }
 }
 
 namespace hutil

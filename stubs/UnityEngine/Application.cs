@@ -19,6 +19,15 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Unity's console: the standard error stream.</summary>
+    public static class Debug
+    {
+        public static void Log(object message)
+        {
+            Console.Error.WriteLine(message);
+        }
+    }
+
     /// <summary>Preferences kept in PlayerPrefs.txt of the working folder, a KEY TAB VALUE line each.</summary>
     public static class PlayerPrefs
     {

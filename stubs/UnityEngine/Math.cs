@@ -65,6 +65,25 @@ namespace UnityEngine
         }
     }
 
+    public struct Color
+    {
+        public float r, g, b, a;
+
+        public Color(float r, float g, float b) : this(r, g, b, 1f)
+        {
+        }
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public static Color white { get { return new Color(1f, 1f, 1f); } }
+    }
+
     public static class Mathf
     {
         public static float Abs(float f) { return Math.Abs(f); }

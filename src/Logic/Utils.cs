@@ -45,6 +45,17 @@ public static class Expand
     {
         child.SetParent(parent);
     }
+
+    /// <summary>NGUI's colour code: "rrggbb".</summary>
+    public static string ColorToHex(Color color)
+    {
+        return Hex(color.r) + Hex(color.g) + Hex(color.b);
+    }
+
+    static string Hex(float value)
+    {
+        return ((int)(Mathf.Max(0f, Mathf.Min(1f, value)) * 255)).ToString("x2");
+    }
 }
 
 namespace hutil

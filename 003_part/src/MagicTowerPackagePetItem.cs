@@ -1,4 +1,5 @@
 using FrameWork;
+using hcore;
 using UnityEngine;
 using System.Collections.Generic;
 /// <summary>

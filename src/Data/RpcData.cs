@@ -40,6 +40,9 @@ public class ItemData
     [ProtoMember(3)] public int count;
     [ProtoMember(4)] public SkillData skillData;
     [ProtoMember(5)] public WeaponData weaponData;
+    [ProtoMember(6)] public PetData petData;
+    [ProtoMember(7)] public long ownerUuid;
+    [ProtoMember(8)] public bool dressed;
 }
 
 public class RoleData

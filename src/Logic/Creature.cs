@@ -8,6 +8,8 @@ public static class AttributeTypeDef
     public const int CurHP = 3;
     public const int CurMp = 4;
     public const int CurSp = 5;
+    /// <summary>The MP a creature has grown to (by absorbing crystals); a level-up needs it at its level's MaxPower - 1.</summary>
+    public const int MaxMp = 6;
 }
 
 /// <summary>Combat attribute codes (keys of MsgSyncAttrs.combatAttrData, E_CombatAttrChanged.changedAttrType).</summary>

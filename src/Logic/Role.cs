@@ -45,6 +45,9 @@ public class Role
         new RoleScene.ClientRoleScene(true, roleData.uuid);
         RoleAreas.Create(roleData.uuid);
         new RolePackage.ClientRolePackage(true, roleData.uuid);
+        new RoleSkillPackage.ClientRoleSkillPackage(true, roleData.uuid);
+        new RoleWeaponPackage.ClientRoleWeaponPackage(true, roleData.uuid);
+        new RolePetPackage.ClientRolePetPackage(true, roleData.uuid);
     }
 
     /// <summary>Asks the server for the role's data; E_PostLogin follows its first variable sync.</summary>

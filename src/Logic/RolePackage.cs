@@ -1,19 +1,13 @@
+using System;
 using System.Collections.Generic;
+using hcore;
 
 /// <summary>
-/// The role's items, as the server's ClientRolePackage pushes them: a synced item that is new, or more of one,
-/// is a gain (E_GainItem).
+/// The role's items, as the server's ClientRolePackage pushes them; the player's item requests go to RolePackage.
 /// </summary>
-public class RolePackage
+public class RolePackage : ItemPackage<Item>
 {
     public static RolePackage Instance = new RolePackage();
-
-    readonly Dictionary<long, Item> mItems = new Dictionary<long, Item>();
-
-    public IEnumerable<Item> getAllItems()
-    {
-        return mItems.Values;
-    }
 
     public int getItemCount(int itemId)
     {
@@ -33,20 +27,34 @@ public class RolePackage
         return getItemCount(itemId) >= count;
     }
 
-    void Sync(ItemData data, bool notice)
+    protected override void Fill(Item item, ItemData data)
     {
-        Item item;
-        int had = mItems.TryGetValue(data.uuid, out item) ? item.Count : 0;
-        if (item == null)
-        {
-            item = new Item { ItemUuid = data.uuid, ItemId = data.itemId, OwnerUuid = Role.Instance.Uuid };
-            mItems[data.uuid] = item;
-        }
-        item.Count = data.count;
-        if (notice && data.count > had)
-        {
-            EventManager.DispatchEvent(new E_GainItem(item));
-        }
+    }
+
+    protected override ModuleEvent Gain(Item item)
+    {
+        return new E_GainItem(item);
+    }
+
+    RolePackageProxy Proxy()
+    {
+        return (RolePackageProxy)hcore.System.Instance.CreateProxy("RolePackage", Role.Instance.Uuid);
+    }
+
+    public void useItem(int itemId, int count, long targetUuid, int param1, int param2, Callback onOk)
+    {
+        Proxy().useItem(itemId, count, targetUuid, param1, param2, onOk);
+    }
+
+    /// <summary>Opens an item (or pays an exchange) by its Table_Exchange row; the gains come back.</summary>
+    public void exchange(int exchangeId, Action<List<int>, List<int>> onOk)
+    {
+        Proxy().exchange(exchangeId, onOk);
+    }
+
+    public void recycleItem(int itemId, int count, Callback onOk)
+    {
+        Proxy().recycleItem(itemId, count, onOk);
     }
 
     /// <summary>The client side of the package push, made with the role.</summary>
@@ -59,20 +67,17 @@ public class RolePackage
 
         public override void onSyncItem(ItemData data)
         {
-            Instance.Sync(data, true);
+            Instance.SyncOne(data);
         }
 
         public override void onRemoveItem(long itemUuid)
         {
-            Instance.mItems.Remove(itemUuid);
+            Instance.Remove(itemUuid);
         }
 
         public override void onSyncItems(List<ItemData> data)
         {
-            foreach (ItemData item in data)
-            {
-                Instance.Sync(item, false);
-            }
+            Instance.SyncAll(data);
         }
 
         public override void onRecvReward(int rewardId, int noticeId)

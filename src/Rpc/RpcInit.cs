@@ -6,6 +6,8 @@ public static class RpcInit
         login.Init();
         role.Init();
         role_achievement.Init();
+        role_package.Init();
+        role_pet_package.Init();
         role_avatar.Init();
         role_rank.Init();
         role_scene.Init();

@@ -201,3 +201,64 @@ public class RoleWeaponPackageProxyFactory : IProxyFactory
 		return new RoleWeaponPackageProxy(RoleWeaponPackageProxy.interface_name(), id);
 	}
 }
+
+/// <summary>
+/// Incoming side. Process decodes the arguments by field index and calls the matching abstract method;
+/// enhanceWeapon and combineWeapon write their result at index 0.
+/// </summary>
+public abstract class RoleWeaponPackageServlet : Servlet
+{
+	public abstract void equip(long uuid, long weaponUuid);
+
+	public abstract void unequip(long uuid, long weaponUuid);
+
+	public abstract bool enhanceWeapon(long weaponUuid);
+
+	public abstract bool combineWeapon(long dstWeaponUuid, long weaponUuid);
+
+	public abstract void recycle(long itemUuid);
+
+	public RoleWeaponPackageServlet(bool reg, long id) : base(reg, id) {}
+
+	public override string InterfaceName()
+	{
+		return "RoleWeaponPackage";
+	}
+
+	static readonly System.Type[][] paramTypes = {
+		null,
+		new System.Type[] { typeof(long), typeof(long) },
+		new System.Type[] { typeof(long), typeof(long) },
+		new System.Type[] { typeof(long) },
+		new System.Type[] { typeof(long), typeof(long) },
+		new System.Type[] { typeof(long) },
+	};
+
+	public override void Process(NetInStream inStream, NetOutStream outStream, int method_id, byte service_type)
+	{
+		if (method_id < 1 || method_id >= paramTypes.Length)
+		{
+			LogSystem<LogicLog>.Error("method " + method_id + " not found in RoleWeaponPackageServlet!");
+			return;
+		}
+		object[] p = RpcCalls.LoadParams(inStream, paramTypes[method_id], "RoleWeaponPackageServlet");
+		switch (method_id)
+		{
+		case 1:
+			equip((long)p[1], (long)p[2]);
+			break;
+		case 2:
+			unequip((long)p[1], (long)p[2]);
+			break;
+		case 3:
+			Serializer.Save(outStream, 0, typeof(bool), enhanceWeapon((long)p[1]));
+			break;
+		case 4:
+			Serializer.Save(outStream, 0, typeof(bool), combineWeapon((long)p[1], (long)p[2]));
+			break;
+		case 5:
+			recycle((long)p[1]);
+			break;
+		}
+	}
+}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using hcore;
 
 /// <summary>
-/// Fusion data keyed by Id: the weight rate, the level weight formula and three required item slots (id, count formula).
+/// Fusion data keyed by Id: the weight rate, the level weight formula and three required item slots (id, count formula), and the slot the weapon goes in.
 /// </summary>
 public class Table_Weapon : Table {
 	[TableMemberAttribute(0, true, false)]
@@ -14,6 +14,8 @@ public class Table_Weapon : Table {
 	public string CombineLevelWeight;
 	public int[] CombineRequireItemId = new int[3];
 	public string[] CombineRequireItemCount = new string[3];
+	[TableMemberAttribute(9, false, false)]
+	public int PartType;
 	//==========================================
 	public void Load(List<string> columns) {
 		try { 
@@ -36,6 +38,9 @@ public class Table_Weapon : Table {
 				CombineRequireItemId[2] = int.Parse(columns[7]);
 			}
 			CombineRequireItemCount[2] = columns[8];
+			if (columns[9] != "") {
+				PartType = int.Parse(columns[9]);
+			}
 			
 			_map.Add(this.Id, this);
 		}

@@ -77,7 +77,7 @@ public class E_ShowInputBox : ModuleEvent
 
 public class E_ShowMagicTowerInputBox : E_ShowInputBox
 {
-    public E_ShowMagicTowerInputBox(string title, int maxLength, Action<string> onOk) : base(title, maxLength, onOk)
+    public E_ShowMagicTowerInputBox(string title, int maxLength, Action<string> onOk, string hint = "", bool immediately = true) : base(title, maxLength, onOk, hint)
     {
     }
 }

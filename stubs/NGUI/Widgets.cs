@@ -6,6 +6,7 @@ public class UIWidget : MonoBehaviour
 {
     public int width = 100;
     public int height = 100;
+    public Color color = Color.white;
 
     public void ResetAndUpdateAnchors()
     {
@@ -124,6 +125,10 @@ public class UISlider : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
     public UIPanel panel;
+
+    public void ResetPosition()
+    {
+    }
 }
 
 /// <summary>Places the active children in columns of maxPerLine rows (0: one column), cell by cell.</summary>
@@ -149,6 +154,17 @@ public class UIGrid : MonoBehaviour
             i++;
         }
     }
+}
+
+/// <summary>The camera NGUI's events come through.</summary>
+public static class UICamera
+{
+    public static Camera currentCamera = new Camera();
+}
+
+/// <summary>Lays its active children out in one column, like UIGrid.</summary>
+public class UITable : UIGrid
+{
 }
 
 /// <summary>A tween; when it ends it calls the onFinished method (NGUI's EventDelegate) on the object above it.</summary>

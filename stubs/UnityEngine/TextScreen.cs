@@ -46,9 +46,10 @@ namespace UnityEngine
                 return " \"" + ((UILabel)comp).text + "\"";
             }
             UISprite sprite = comp as UISprite;
-            if (sprite != null && (sprite.spriteName != "" || sprite.fillAmount < 1f))
+            if (sprite != null && (sprite.spriteName != "" || sprite.fillAmount < 1f || sprite.color.a < 1f))
             {
-                return " [" + sprite.spriteName + (sprite.fillAmount < 1f ? " fill " + sprite.fillAmount.ToString("0.00") : "") + "]";
+                return " [" + sprite.spriteName + (sprite.fillAmount < 1f ? " fill " + sprite.fillAmount.ToString("0.00") : "")
+                    + (sprite.color.a < 1f ? " alpha " + sprite.color.a.ToString("0.00") : "") + "]";
             }
             UITexture texture = comp as UITexture;
             if (texture != null && texture.enabled && texture.mainTexture != null && !string.IsNullOrEmpty(texture.mainTexture.name))

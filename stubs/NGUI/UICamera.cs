@@ -7,6 +7,7 @@ public class UICamera : MonoBehaviour
     public delegate void VoidDelegate(GameObject go);
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
+    public static Camera currentCamera = new Camera();
     public static VoidDelegate onDragStart;
     public static VectorDelegate onDrag;
     public static VoidDelegate onDragEnd;

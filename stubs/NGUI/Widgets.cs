@@ -132,6 +132,10 @@ public class UIScrollView : MonoBehaviour
     {
         dragAmount = new Vector2(x, y);
     }
+
+    public void ResetPosition()
+    {
+    }
 }
 
 /// <summary>Places the active children in columns of maxPerLine rows (0: one column), cell by cell.</summary>

@@ -6,6 +6,12 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+        /// <summary>The host delivers clicks by path, so a screen point maps as is.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            return position;
+        }
+
         /// <summary>The scene's main camera; a scene always holds one, so the first call places it.</summary>
         public static Camera main
         {

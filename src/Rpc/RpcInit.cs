@@ -9,6 +9,7 @@ public static class RpcInit
         role_package.Init();
         role_pet_package.Init();
         role_avatar.Init();
+        role_package.Init();
         role_rank.Init();
         role_package.Init();
         role_scene.Init();

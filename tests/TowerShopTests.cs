@@ -30,7 +30,6 @@ public class TowerShopTests
         LoginTests.PhoneLogin(phone);
         LoginTests.CreateRole(name);
         StartedGame.Until(A);
-        RoleMagicTower.Instance = null;
         LoginTests.Do("click " + A + "/EnterGameButton OnBtnEnterGame");
         Until(() => RoleMagicTower.Instance != null);
         return ServerOnline.sessions[Role.Instance.Uuid];
@@ -53,7 +52,7 @@ public class TowerShopTests
     [Fact]
     public void ShopBuysOneOrSeveralInDiamondsAndTopsUpTicketsWithDiamonds()
     {
-        ServerSession server = EnterTower("13900000110", "商人");
+        ServerSession server = EnterTower("13911000001", "商人");
         MagicTowerShopUIBehavior.Show(1, true);
         string screen = LoginTests.Do("click " + Shop + "0 OnClickItem");
         Assert.Contains(Shop + "1/PriceLabel \"300*金币\"", screen);
@@ -86,7 +85,7 @@ public class TowerShopTests
     [Fact]
     public void ShopRefusesFarAwayShortOfMoneyAndWhatTheServerRefuses()
     {
-        ServerSession server = EnterTower("13900000120", "穷人");
+        ServerSession server = EnterTower("13911000002", "穷人");
         server.role.diamond = 20;
         server.role.ticket = 100;
         Role.Instance.postLogin();
@@ -108,7 +107,7 @@ public class TowerShopTests
     [Fact]
     public void WheelExchangesItsCostForItsRewardsNextToIt()
     {
-        ServerSession server = EnterTower("13900000130", "转轮");
+        ServerSession server = EnterTower("13911000003", "转轮");
         MagicTowerExchangeUIBehavior.Show(1, false);
         Assert.Contains("需要走到轮盘附近才能使用！", LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange"));
 
@@ -134,7 +133,7 @@ public class TowerShopTests
     [Fact]
     public void CopyInfoTellsTheCopysRulesAndFirstReward()
     {
-        EnterTower("13900000140", "秘境");
+        EnterTower("13911000004", "秘境");
         MagicTowerCopyInfoUIBehavior.Show(1001);
         string screen = TextScreen.Render();
         Assert.Contains("MagicTowerCopyInfoUIBehavior/RequireLevelLabel \"1 ~ 5\"", screen);

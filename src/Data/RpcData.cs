@@ -18,6 +18,15 @@ public struct Vector3f
         this.y = y;
         this.z = z;
     }
+
+    public Vector3f(UnityEngine.Vector3 v) : this(v.x, v.y, v.z)
+    {
+    }
+
+    public UnityEngine.Vector3 value
+    {
+        get { return new UnityEngine.Vector3(x, y, z); }
+    }
 }
 
 public class SkillData
@@ -40,6 +49,9 @@ public class ItemData
     [ProtoMember(3)] public int count;
     [ProtoMember(4)] public SkillData skillData;
     [ProtoMember(5)] public WeaponData weaponData;
+    [ProtoMember(6)] public PetData petData;
+    [ProtoMember(7)] public long ownerUuid;
+    [ProtoMember(8)] public bool dressed;
 }
 
 public class RoleData

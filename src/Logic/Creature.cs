@@ -8,6 +8,8 @@ public static class AttributeTypeDef
     public const int CurHP = 3;
     public const int CurMp = 4;
     public const int CurSp = 5;
+    /// <summary>The MP a creature has grown to (by absorbing crystals); a level-up needs it at its level's MaxPower - 1.</summary>
+    public const int MaxMp = 6;
 }
 
 /// <summary>Combat attribute codes (keys of MsgSyncAttrs.combatAttrData, E_CombatAttrChanged.changedAttrType).</summary>
@@ -50,7 +52,7 @@ public class E_CombatAttrChanged : ModuleEvent
 }
 
 /// <summary>A living part of a logic object: its level, HP/MP/SP and their maxima, as the server syncs them.</summary>
-public class Creature : LogicComponent
+public partial class Creature : LogicComponent
 {
     public long Uuid;
     public string Name { get; set; }
@@ -98,6 +100,7 @@ public class Creature : LogicComponent
         attrs.Load(msg.attrData ?? new NetBuffer());
         foreach (int type in msg.attrTypes)
         {
+            bool wasAlive = !creature.Die;
             int value = attrs.Get<int>(type);
             switch (type)
             {
@@ -107,6 +110,10 @@ public class Creature : LogicComponent
             case AttributeTypeDef.CurSp: creature.SP = value; break;
             }
             EventManager.DispatchEvent(new E_AttrChanged(creature.logicObjectId, type));
+            if (wasAlive && creature.Die)
+            {
+                EventManager.DispatchEvent(new E_Die(creature.logicObjectId));
+            }
         }
         Packet combatAttrs = new Packet();
         combatAttrs.Load(msg.combatAttrData ?? new NetBuffer());

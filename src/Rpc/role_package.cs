@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using hcore;
 
+// RolePackage: the role's item requests (use, open through the exchange table, sell, a video fitment's video), in the generated style.
+
 public class role_package
 {
 	public static void Init()
@@ -21,28 +23,37 @@ public class RolePackageProxy : ObjectProxy
 	{
 	}
 
-	/// <summary>
-	/// The gained item ids and counts come back at ProtoParam 2 and 3.
-	/// </summary>
-	public static Method exchange_method = new Method("exchange", 1, false, 10000);
+	public static Method useItem_method = new Method("useItem", 1, false, 10000);
+	public void useItem(int itemId, int count, long targetUuid, int param1, int param2, Callback callback, Callback<runtime_exception> exception_callback = null)
+	{
+		RpcCalls.Send(this, useItem_method, new RpcCalls.VoidCall { onSuccess = callback }, exception_callback, itemId, count, targetUuid, param1, param2);
+	}
+
+	/// <summary>The out lists come back at their ProtoParam indices 2 and 3.</summary>
+	public static Method exchange_method = new Method("exchange", 2, false, 10000);
 	public void exchange(int exchangeId, Action<List<int>, List<int>> callback, Callback<runtime_exception> exception_callback = null)
 	{
-		if (share.on_start_rpc != null)
-			share.on_start_rpc(this);
-		exchangeCall call = new exchangeCall();
-		call.Init(exchange_method.MethodId(), exchange_method.OneWay(), delegate(runtime_exception e) {
-			if (share.on_end_rpc != null)
-				share.on_end_rpc();
-			if (exception_callback != null)
-				exception_callback(e);
-			if (share.exception_callback != null)
-				share.exception_callback(e);
-		});
-		call.onSuccess = callback;
-		call.SetCount(1);
-		call.Set(1, exchangeId);
-		OutGoing(exchange_method, call);
-		call.WaitTimeout(exchange_method.Timeout());
+		RpcCalls.Send(this, exchange_method, new exchangeCall { onSuccess = callback }, exception_callback, exchangeId);
+	}
+
+	public static Method recycleItem_method = new Method("recycleItem", 3, false, 10000);
+	public void recycleItem(int itemId, int count, Callback callback, Callback<runtime_exception> exception_callback = null)
+	{
+		RpcCalls.Send(this, recycleItem_method, new RpcCalls.VoidCall { onSuccess = callback }, exception_callback, itemId, count);
+	}
+
+	/// <summary>设置视频装饰物的视频</summary>
+	public static Method setFitmentVideo_method = new Method("setFitmentVideo", 4, true, 10000);
+	public void setFitmentVideo(long itemUuid, long ownerUuid, long mediaUuid, string path)
+	{
+		AsyncCall call = new AsyncCall();
+		call.Init(setFitmentVideo_method.MethodId(), setFitmentVideo_method.OneWay(), null);
+		call.SetCount(4);
+		call.Set(1, itemUuid);
+		call.Set(2, ownerUuid);
+		call.Set(3, mediaUuid);
+		call.Set(4, path);
+		OutGoing(setFitmentVideo_method, call);
 	}
 
 	public class exchangeCall : AsyncCall
@@ -72,48 +83,61 @@ public class RolePackageProxyFactory : IProxyFactory
 	}
 }
 
-public abstract class RolePackageServlet : SessionServlet
+/// <summary>
+/// Incoming side. Process decodes the arguments by field index and calls the matching abstract method;
+/// exchange writes its out lists at indices 2 and 3.
+/// </summary>
+public abstract class RolePackageServlet : Servlet
 {
+	public abstract void useItem(int itemId, int count, long targetUuid, int param1, int param2);
+
 	public abstract void exchange(int exchangeId, out List<int> itemIds, out List<int> itemCounts);
 
-	public RolePackageServlet(bool reg, long id)
-		: base(reg, id)
-	{
-	}
+	public abstract void recycleItem(int itemId, int count);
+
+	public abstract void setFitmentVideo(long itemUuid, long ownerUuid, long mediaUuid, string path);
+
+	public RolePackageServlet(bool reg, long id) : base(reg, id) {}
 
 	public override string InterfaceName()
 	{
 		return "RolePackage";
 	}
 
+	static readonly Type[][] paramTypes = {
+		null,
+		new Type[] { typeof(int), typeof(int), typeof(long), typeof(int), typeof(int) },
+		new Type[] { typeof(int) },
+		new Type[] { typeof(int), typeof(int) },
+		new Type[] { typeof(long), typeof(long), typeof(long), typeof(string) },
+	};
+
 	public override void Process(NetInStream inStream, NetOutStream outStream, int method_id, byte service_type)
 	{
-		object[] param = new object[2];
-		if (method_id != 1)
+		if (method_id < 1 || method_id >= paramTypes.Length)
 		{
-			LogSystem<LogicLog>.Error("method " + method_id + " not found in " + "RolePackageServlet!");
+			LogSystem<LogicLog>.Error("method " + method_id + " not found in RolePackageServlet!");
 			return;
 		}
-		uint param_count = inStream.ReadCount();
-		for (uint param_i = 0; param_i < param_count; ++param_i)
+		object[] p = RpcCalls.LoadParams(inStream, paramTypes[method_id], "RolePackageServlet");
+		switch (method_id)
 		{
-			ushort param_head = (ushort)inStream.ReadCount();
-			ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
-			Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
-			if (param_fieldId == 1)
-			{
-				Serializer.Load(inStream, param_dataType, typeof(int), ref param[1]);
-			}
-			else
-			{
-				Serializer.SkipBuffer(param_dataType, inStream);
-				LogSystem<LogicLog>.Warn("method " + method_id + " param " + param_fieldId + " not found in " + "RolePackageServlet!");
-			}
+		case 1:
+			useItem((int)p[1], (int)p[2], (long)p[3], (int)p[4], (int)p[5]);
+			break;
+		case 2:
+			List<int> itemIds;
+			List<int> itemCounts;
+			exchange((int)p[1], out itemIds, out itemCounts);
+			Serializer.Save(outStream, 2, typeof(List<int>), itemIds);
+			Serializer.Save(outStream, 3, typeof(List<int>), itemCounts);
+			break;
+		case 3:
+			recycleItem((int)p[1], (int)p[2]);
+			break;
+		case 4:
+			setFitmentVideo((long)p[1], (long)p[2], (long)p[3], (string)p[4]);
+			break;
 		}
-		List<int> itemIds;
-		List<int> itemCounts;
-		exchange((int)param[1], out itemIds, out itemCounts);
-		Serializer.Save(outStream, 2, typeof(List<int>), itemIds);
-		Serializer.Save(outStream, 3, typeof(List<int>), itemCounts);
 	}
 }

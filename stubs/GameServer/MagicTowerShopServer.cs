@@ -52,19 +52,9 @@ public static class MagicTowerShopServer
             tower.Give(shop.ItemId, ShopUtils.GetCount(shop.getPriceByIndex(goods.priceIndex)) * System.Math.Max(goods.count, 1));
         }
     }
-}
 
-/// <summary>Exchanges the cost items of an exchange row for all of its gain items.</summary>
-public class ServerRolePackage : RolePackageServlet
-{
-    ServerSession state;
-
-    public ServerRolePackage(ServerSession state) : base(false, 0)
-    {
-        this.state = state;
-    }
-
-    public override void exchange(int exchangeId, out List<int> itemIds, out List<int> itemCounts)
+    /// <summary>Exchanges the cost items of an exchange row for all of its gain items.</summary>
+    public static void Exchange(ServerSession state, int exchangeId, out List<int> itemIds, out List<int> itemCounts)
     {
         MagicTowerServer tower = MagicTowerServer.Of(state);
         Table_Exchange exchange = Table_Exchange.getById(exchangeId);

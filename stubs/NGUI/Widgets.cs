@@ -49,11 +49,6 @@ public class UIPanel : MonoBehaviour
     }
 }
 
-public class UICamera : MonoBehaviour
-{
-    public static Camera currentCamera = new Camera();
-}
-
 public class UIButton : MonoBehaviour
 {
     public bool isEnabled = true;
@@ -180,6 +175,17 @@ public class UISlider : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
     public UIPanel panel;
+    public bool shouldMoveVertically;
+    public Vector2 dragAmount;
+
+    public void SetDragAmount(float x, float y, bool updateScrollbars)
+    {
+        dragAmount = new Vector2(x, y);
+    }
+
+    public void ResetPosition()
+    {
+    }
 }
 
 /// <summary>Places the active children in columns of maxPerLine rows (0: one column), cell by cell.</summary>
@@ -205,6 +211,11 @@ public class UIGrid : MonoBehaviour
             i++;
         }
     }
+}
+
+/// <summary>Lays its active children out in one column, like UIGrid.</summary>
+public class UITable : UIGrid
+{
 }
 
 /// <summary>A tween; when it ends it calls the onFinished method (NGUI's EventDelegate) on the object above it.</summary>

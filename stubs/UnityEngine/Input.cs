@@ -1,17 +1,9 @@
-// Stand-in for Unity's input and camera: the pointer has no device (it stays at the origin), and the
-// camera has no projection (a screen point is the world point).
+// Stand-in for the Unity engine (UnityEngine): the mouse, only the members the project's
+// code calls. The host delivers clicks by path, so the mouse stays at the origin and the camera maps it as is.
 namespace UnityEngine
 {
     public static class Input
     {
         public static Vector3 mousePosition;
-    }
-
-    public class Camera : Behaviour
-    {
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return position;
-        }
     }
 }

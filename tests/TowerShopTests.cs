@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// The tower's shop, exchange wheel and copy info, through the started program and the server stand-in. The map
-/// window is not in the build yet: a cell's window is opened as the map opens it (its Show, with whether the
-/// hero stands next to the cell).
-/// </summary>
+/// <summary>The tower's shop, exchange wheel and copy info, opened from their cells on floor 1 of the map.</summary>
 public class TowerShopTests
 {
-    const string A = "PrivateLoginUIBehavior/AutoLoginPanel", Shop = "MagicTowerShopUIBehavior/ItemContainer/ItemGrid/",
+    const string A = "PrivateLoginUIBehavior/AutoLoginPanel", Cell = "MagicTowerMainWnd/CellContainer/ItemGrid/", Shop = "MagicTowerShopUIBehavior/ItemContainer/ItemGrid/",
         Buy = "MagicTowerBuyItemUIBehavior/", Wheel = "MagicTowerExchangeUIBehavior/", Box = "MessageBoxUIBehavior/Buttons";
 
     static void Until(Func<bool> done)
@@ -35,6 +31,19 @@ public class TowerShopTests
         return ServerOnline.sessions[Role.Instance.Uuid];
     }
 
+    /// <summary>Clicks the map's cell at (x, y); to a road cell the hero walks.</summary>
+    static string ClickCell(int x, int y)
+    {
+        return LoginTests.Do("click " + Cell + (y * MagicTowerUtils.TowerWidth + x) + " OnClickItem");
+    }
+
+    static void WalkTo(int x, int y)
+    {
+        ClickCell(x, y);
+        MagicTowerPlayerItem hero = SingletonUIBehaviour<MagicTowerMainWnd>.instance.PlayerItem;
+        Until(() => hero.x == x && hero.y == y);
+    }
+
     /// <summary>Buys count of the shop's row; returns the screen once the reply or the refusal shows.</summary>
     static string BuyRow(int row, int count, string shows)
     {
@@ -53,7 +62,8 @@ public class TowerShopTests
     public void ShopBuysOneOrSeveralInDiamondsAndTopsUpTicketsWithDiamonds()
     {
         ServerSession server = EnterTower("13911000001", "商人");
-        MagicTowerShopUIBehavior.Show(1, true);
+        WalkTo(7, 2);
+        ClickCell(7, 3);
         string screen = LoginTests.Do("click " + Shop + "0 OnClickItem");
         Assert.Contains(Shop + "1/PriceLabel \"300*金币\"", screen);
         Assert.Contains(Shop + "2/PriceLabel \"50*钻石\"", screen);
@@ -90,10 +100,11 @@ public class TowerShopTests
         server.role.ticket = 100;
         Role.Instance.postLogin();
         Until(() => Role.Instance.RoleData.diamond == 20);
-        MagicTowerShopUIBehavior.Show(1, false);
+        ClickCell(7, 3);
         Assert.Contains("需要走到商店附近才能购买！", BuyRow(0, 1, "商店附近"));
 
-        MagicTowerShopUIBehavior.Show(1, true);
+        WalkTo(6, 3);
+        ClickCell(7, 3);
         // 100 tickets and 20 diamonds make 2100 tickets at most
         Assert.Contains("金币不足！", BuyRow(1, 8, "金币不足"));
         LoginTests.Do("click " + Box + "0 OnBtn1");
@@ -108,11 +119,11 @@ public class TowerShopTests
     public void WheelExchangesItsCostForItsRewardsNextToIt()
     {
         ServerSession server = EnterTower("13911000003", "转轮");
-        MagicTowerExchangeUIBehavior.Show(1, false);
+        ClickCell(7, 1);
         Assert.Contains("需要走到轮盘附近才能使用！", LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange"));
 
-        MagicTowerExchangeUIBehavior.Show(1, true);
-        string screen = TextScreen.Render();
+        WalkTo(6, 1);
+        string screen = ClickCell(7, 1);
         Assert.Contains(Wheel + "NameLabel \"幸运转盘\"", screen);
         Assert.Contains(Wheel + "NeedItemLabel \"强化药剂\"", screen);
         Assert.Contains(Wheel + "ItemContainer/ItemGrid/1/NameLabel \"铁剑\"", screen);
@@ -134,8 +145,7 @@ public class TowerShopTests
     public void CopyInfoTellsTheCopysRulesAndFirstReward()
     {
         EnterTower("13911000004", "秘境");
-        MagicTowerCopyInfoUIBehavior.Show(1001);
-        string screen = TextScreen.Render();
+        string screen = ClickCell(7, 5);
         Assert.Contains("MagicTowerCopyInfoUIBehavior/RequireLevelLabel \"1 ~ 5\"", screen);
         Assert.Contains("1级秘境；每日0点重置；消灭所有魔怪即可通过秘境；首次通过该秘境可以获得奖励：复活药水！", screen);
     }

@@ -37,7 +37,7 @@ public class TableTests
         Assert.Empty(Table_RandomName.getListByType(4));
         Assert.Equal(400, Table_CreatureLevel.getByKey(1, 2).MaxPower);
         Assert.Null(Table_CreatureLevel.getByKey(1, 3));
-        Assert.Equal(6, Table_MagicTowerNode.getListByLevelId(1).Count);
+        Assert.Equal(9, Table_MagicTowerNode.getListByLevelId(1).Count);
         Assert.Empty(Table_MagicTowerNode.getListByLevelId(9));
     }
 

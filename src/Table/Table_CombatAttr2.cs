@@ -3,13 +3,15 @@ using System.Collections.Generic;
 using hcore;
 
 /// <summary>
-/// One combat attribute row keyed by Id: its talent row.
+/// One combat attribute row keyed by Id: its talent row and its skills ("id,id": the first it can pay for is used).
 /// </summary>
 public class Table_CombatAttr2 : Table {
 	[TableMemberAttribute(0, true, false)]
 	public int Id;
 	[TableMemberAttribute(1, false, false)]
 	public int TalentId;
+	[TableMemberAttribute(2, false, false)]
+	public string Skills;
 	//==========================================
 	public void Load(List<string> columns) {
 		try { 
@@ -19,6 +21,7 @@ public class Table_CombatAttr2 : Table {
 			if (columns[1] != "") {
 				TalentId = int.Parse(columns[1]);
 			}
+			Skills = columns[2];
 			
 			_map.Add(this.Id, this);
 		}

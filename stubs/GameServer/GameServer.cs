@@ -225,7 +225,9 @@ public class ServerRoleScene : RoleSceneServlet
 
     public override NetBuffer queryCombatInfoByAttr(int gameObjectId, NetBuffer attrData)
     {
-        throw new runtime_exception("queryCombatInfoByAttr is not served");
+        Packet attrs = new Packet();
+        attrs.Load(attrData);
+        return MagicTowerServer.Attrs(MagicTowerCombatServer.CombatAttrs(gameObjectId, attrs.Get<int>(AttributeTypeDef.Level, 1)));
     }
 
     public override Vector3f queryPlayerScenePos(long uuid)

@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using hcore;
 
-public class MagicTowerServer
+public partial class MagicTowerServer
 {
     static readonly Dictionary<long, MagicTowerServer> towers = new Dictionary<long, MagicTowerServer>();
 
@@ -56,6 +56,10 @@ public class MagicTowerServer
         if (!towers.TryGetValue(state.role.uuid, out tower))
         {
             return false;
+        }
+        if (tower.HandleCombat(msg))
+        {
+            return true;
         }
         if (msg is MsgMagicTowerPlayerMove)
         {
@@ -142,7 +146,7 @@ public class MagicTowerServer
     }
 
     /// <summary>Attributes as a Packet reads them: a count, then one field a key.</summary>
-    static NetBuffer Attrs(Dictionary<int, int> values)
+    internal static NetBuffer Attrs(Dictionary<int, int> values)
     {
         NetOutStream outStream = new NetOutStream();
         outStream.WriteCount(values.Count);

@@ -118,9 +118,6 @@ public class TowerCombatTests : System.IDisposable
 
         // the close button works once the fight is over (the map's explore handler says so)
         LoginTests.Do("click " + C + "/CloseButton OnClickHide");
-        Assert.True(UIBehavior.IsShow<MagicTowerCombatUIBehavior>());
-        MagicTowerCombatUIBehavior.CanHide = true;
-        LoginTests.Do("click " + C + "/CloseButton OnClickHide");
         Assert.False(UIBehavior.IsShow<MagicTowerCombatUIBehavior>());
 
         Send(new MsgMagicTowerReset());

@@ -6,8 +6,12 @@ public static class RpcInit
         login.Init();
         role.Init();
         role_achievement.Init();
+        role_package.Init();
+        role_pet_package.Init();
         role_avatar.Init();
+        role_package.Init();
         role_rank.Init();
+        role_package.Init();
         role_scene.Init();
         role_shop.Init();
         role_skill_package.Init();

@@ -21,6 +21,7 @@ public static class GameServer
             session.Add(new ServerRoleScene(state));
             session.Add(new ServerRoleShop(state));
             session.Add(new ServerRoleSkillPackage(state));
+            session.Add(new ServerRolePackage(state));
         });
     }
 

@@ -346,7 +346,7 @@ public class MagicTowerMainWnd : SingletonUIBehaviour<MagicTowerMainWnd>
                 Table_MagicTowerCopy copy = Table_MagicTowerCopy.getById(item.node.getParamByIndex(0));
                 if (Role.Instance.logicObject.GetComponent<Creature>().Level > copy.MaxLevel || Role.Instance.logicObject.GetComponent<Creature>().Level < copy.MinLevel)
                 {
-                    EventManager.DispatchEvent(new E_MagicTowerCenterNotice("当前等级太高，无法进入该秘境！"));
+                    EventManager.DispatchEvent(new E_MagicTowerCenterNotice(Role.Instance.logicObject.GetComponent<Creature>().Level > copy.MaxLevel ? "当前等级太高，无法进入该秘境！" : "当前等级太低，无法进入该秘境！"));
                     return;
                 }
 

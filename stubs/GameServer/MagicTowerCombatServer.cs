@@ -319,7 +319,14 @@ public partial class MagicTowerServer
             explored.AddRange(group.ConvertAll(n => n.Id));
             Send(new MsgMagicTowerExploreNode { pos = new Vector3f(pos.x, pos.y, floor) });
         }
-        SyncAttrs();
+    }
+
+    /// <summary>Tells the hero's attributes that changed (only those: a Level among them is a level-up to the client).</summary>
+    void SyncChanged(List<int> types)
+    {
+        Dictionary<int, int> changed = new Dictionary<int, int>();
+        types.ForEach(t => changed[t] = attrs[t]);
+        Send(new MsgSyncAttrs { uuid = Uuid, attrData = Attrs(changed), combatAttrData = Attrs(combatAttrs), attrTypes = types });
     }
 
     /// <summary>The node's monster at the node's level: its combat attributes and its skills at that level.</summary>
@@ -366,7 +373,7 @@ public partial class MagicTowerServer
             return;
         }
         attrs[AttributeTypeDef.CurHP] = combatAttrs[CombatAttrTypeDef.MaxHP];
-        SyncAttrs();
+        SyncChanged(new List<int> { AttributeTypeDef.CurHP });
     }
 
     bool Pay(int diamonds)
@@ -394,10 +401,15 @@ public partial class MagicTowerServer
         x = first.DownEntryPosX;
         y = first.DownEntryPosY;
         explored.Clear();
+        List<int> changed = new List<int> { AttributeTypeDef.CurHP, AttributeTypeDef.CurMp };
+        if (attrs[AttributeTypeDef.Level] != 1)
+        {
+            changed.Add(AttributeTypeDef.Level);
+        }
         attrs[AttributeTypeDef.Level] = 1;
         attrs[AttributeTypeDef.CurHP] = combatAttrs[CombatAttrTypeDef.MaxHP];
         attrs[AttributeTypeDef.CurMp] = combatAttrs[CombatAttrTypeDef.MaxMp];
-        SyncAttrs();
+        SyncChanged(changed);
         SendEnter();
     }
 

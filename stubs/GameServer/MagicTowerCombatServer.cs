@@ -237,13 +237,17 @@ public partial class MagicTowerServer
     int returnX;
     int returnY;
 
+    /// <summary>First the hero's attack, defense and agility for its level (the maxima are the role's own state).</summary>
     bool HandleCombat(object msg)
     {
-        foreach (KeyValuePair<int, int> pair in MagicTowerCombatServer.CombatAttrs(HeroGameObjectId, attrs[AttributeTypeDef.Level]))
+        if (Table_CreatureLevel.getByKey((int)CreatureType.PLAYER, attrs[AttributeTypeDef.Level]) != null)
         {
-            if (pair.Key > CombatAttrTypeDef.MaxSp)
+            foreach (KeyValuePair<int, int> pair in MagicTowerCombatServer.CombatAttrs(HeroGameObjectId, attrs[AttributeTypeDef.Level]))
             {
-                combatAttrs[pair.Key] = pair.Value;
+                if (pair.Key > CombatAttrTypeDef.MaxSp)
+                {
+                    combatAttrs[pair.Key] = pair.Value;
+                }
             }
         }
         if (msg is MsgMagicTowerHitMonster)

@@ -39,7 +39,7 @@ public class TowerCombatTests : System.IDisposable
     }
 
     /// <summary>As a restart leaves it: in the login scene with no tower role nor logic objects.</summary>
-    static void Restart()
+    internal static void Restart()
     {
         RoleMagicTower.Instance = null;
         GameSceneManager.instance.ChangeScene((int)SceneId.Login);

@@ -4,10 +4,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The tower's shop, exchange wheel and copy info, opened from their cells on floor 1 of the map.</summary>
-public class TowerShopTests
+public class TowerShopTests : IDisposable
 {
     const string A = "PrivateLoginUIBehavior/AutoLoginPanel", Cell = "MagicTowerMainWnd/CellContainer/ItemGrid/", Shop = "MagicTowerShopUIBehavior/ItemContainer/ItemGrid/",
         Buy = "MagicTowerBuyItemUIBehavior/", Wheel = "MagicTowerExchangeUIBehavior/", Box = "MessageBoxUIBehavior/Buttons";
+
+    public void Dispose()
+    {
+        TowerCombatTests.Restart();
+    }
 
     static void Until(Func<bool> done)
     {
@@ -27,7 +32,7 @@ public class TowerShopTests
         LoginTests.CreateRole(name);
         StartedGame.Until(A);
         LoginTests.Do("click " + A + "/EnterGameButton OnBtnEnterGame");
-        Until(() => RoleMagicTower.Instance != null);
+        Until(() => RoleMagicTower.Instance != null && TextScreen.Render().Contains("MagicTowerMainWnd/LevelLabel \"第 1 层\""));
         return ServerOnline.sessions[Role.Instance.Uuid];
     }
 
@@ -37,11 +42,12 @@ public class TowerShopTests
         return LoginTests.Do("click " + Cell + (y * MagicTowerUtils.TowerWidth + x) + " OnClickItem");
     }
 
+    /// <summary>Walks to the cell; the server hears of the walk once the hero stands there.</summary>
     static void WalkTo(int x, int y)
     {
         ClickCell(x, y);
         MagicTowerPlayerItem hero = SingletonUIBehaviour<MagicTowerMainWnd>.instance.PlayerItem;
-        Until(() => hero.x == x && hero.y == y);
+        Until(() => hero.x == x && hero.y == y && !hero.MoveTween.enabled);
     }
 
     /// <summary>Buys count of the shop's row; returns the screen once the reply or the refusal shows.</summary>
@@ -118,7 +124,7 @@ public class TowerShopTests
     [Fact]
     public void WheelExchangesItsCostForItsRewardsNextToIt()
     {
-        ServerSession server = EnterTower("13911000003", "转轮");
+        EnterTower("13911000003", "转轮");
         ClickCell(7, 1);
         Assert.Contains("需要走到轮盘附近才能使用！", LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange"));
 
@@ -128,16 +134,19 @@ public class TowerShopTests
         Assert.Contains(Wheel + "NeedItemLabel \"强化药剂\"", screen);
         Assert.Contains(Wheel + "ItemContainer/ItemGrid/1/NameLabel \"铁剑\"", screen);
         Assert.Contains(Wheel + "ItemContainer/ItemGrid/1/CountLabel \"*1\"", screen);
-        // without the cost the server refuses: nothing is gained
+        // without the cost the server refuses: nothing is gained; two are picked up on the way back
         LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange");
-        MagicTowerServer.Of(server).Give(102000040, 1);
-        Until(() => Held(102000040) == 1);
+        WalkTo(4, 4);
+        ClickCell(4, 5);
+        Until(() => Held(102000040) == 2);
         Assert.Equal(0, Held(102000160));
+        WalkTo(6, 1);
+        ClickCell(7, 1);
 
         LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange");
         Assert.Contains("转动轮盘成功，获得物品复活药水、铁剑", StartedGame.Until("转动轮盘成功"));
         Until(() => Held(207000012) == 1);
-        Assert.Equal(0, Held(102000040));
+        Assert.Equal(1, Held(102000040));
         Assert.Contains("MagicTowerItemInfoUIBehavior", LoginTests.Do("click " + Wheel + "ItemContainer/ItemGrid/1 OnClickItem"));
     }
 

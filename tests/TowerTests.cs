@@ -1,13 +1,19 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
-public class TowerTests
+public class TowerTests : System.IDisposable
 {
     const string A = "PrivateLoginUIBehavior/AutoLoginPanel";
 
     static TowerTests()
     {
         StartedGame.Ensure();
+    }
+
+    public void Dispose()
+    {
+        GameSceneManager.instance.ChangeScene((int)SceneId.Login);
     }
 
     static void Wait(System.Func<bool> done)
@@ -61,9 +67,130 @@ public class TowerTests
         }
         finally
         {
-            GameSceneManager.instance.ChangeScene((int)SceneId.Login);
             MainLogic.GameMessageDispatcher.RemoveMessageHandler((ushort)ServerMessageDef.SMSG_MAGICTOWER_PLAYER_ENTER_LEVEL, onEnter);
             MainLogic.GameMessageDispatcher.RemoveMessageHandler((ushort)ProtoCommon.MagicTower.MSG_MTExploreNode, onExplore);
         }
+    }
+
+    const string W = "MagicTowerMainWnd", Cells = W + "/CellContainer/ItemGrid/", Menu = W + "/MenuRoot/";
+
+    /// <summary>Logs a new role in and enters the tower through the login window; returns the map's screen.</summary>
+    static string EnterTower(string phone)
+    {
+        LoginTests.PhoneLogin(phone);
+        LoginTests.CreateRole("塔" + phone.Substring(phone.Length - 3));
+        StartedGame.Until(A);
+        LoginTests.Do("click " + A + "/EnterGameButton OnBtnEnterGame");
+        StartedGame.Until(W + "/LevelLabel");
+        Host.Execute("wait 2");
+        return TextScreen.Render();
+    }
+
+    /// <summary>Clicks the cell, then runs frames until the hero stops and the server has answered.</summary>
+    static string Click(int x, int y)
+    {
+        LoginTests.Do("click " + Cells + (y * 29 + x) + " OnClickItem");
+        for (int i = 0; i < 300 && Hero.IsMoving; i++)
+        {
+            Host.Execute("wait 1");
+        }
+        Host.Execute("wait 3");
+        return TextScreen.Render();
+    }
+
+    static MagicTowerPlayerItem Hero
+    {
+        get { return MagicTowerMainWnd.instance.PlayerItem; }
+    }
+
+    [Fact]
+    public void MapShowsTheFloorAndTheHeroWalksAroundTheWall()
+    {
+        string screen = EnterTower("13900000081");
+        Assert.Contains(W + "/LevelLabel \"第 1 层\"", screen);
+        Assert.Contains(Cells + "36/ItemTexture <lottery>", screen);
+        Assert.Contains(Menu + "PlayerInfoBar/HPLabel \"100/100\"", screen);
+        Assert.DoesNotContain(Menu + "PlayerInfoBar/SPSprite", screen);
+        Assert.Equal(1, Hero.x);
+
+        Click(10, 5);
+        Assert.Equal(1, Hero.x);
+        Assert.Equal(1, Hero.y);
+
+        // round the wall of column 10 through its gap in rows 15-17: 10 + 14 + 14 cells, not a cell more
+        Click(11, 1);
+        Assert.Equal(11, Hero.x);
+        Assert.Equal(1, Hero.y);
+        Assert.False(Hero.IsMoving);
+
+        // the server kept the walk: it hands over the boost potion two cells off the path only from next to it
+        Click(4, 4);
+        List<string> notices = new List<string>();
+        System.Action<E_MagicTowerCenterNotice> onNotice = evt => notices.Add(evt.Content);
+        EventManager.RegisterEventHandler(onNotice);
+        Click(4, 5);
+        EventManager.RemoveEventHandler(onNotice);
+        Assert.Equal(new[] { "获得物品强化药剂*2！", "您获得了一瓶强化药剂，打开背包可以进行使用！" }, notices);
+        Assert.DoesNotContain(Cells + "149/ItemTexture", TextScreen.Render());
+    }
+
+    [Fact]
+    public void StairsGoDownAndUpWithinTheTower()
+    {
+        EnterTower("13900000082");
+        Click(0, 1);
+        Assert.Contains("第 1 层", TextScreen.Render());
+        Assert.Equal(1, Hero.x);
+
+        Assert.Contains("第 2 层", Click(28, 17));
+        Assert.Equal(1, Hero.x);
+        Assert.Contains("请在达到100级后再来吧！", Click(28, 17));
+        Assert.Contains("第 1 层", Click(0, 1));
+        Assert.Equal(27, Hero.x);
+        Assert.Equal(17, Hero.y);
+    }
+
+    [Fact]
+    public void CellsOpenTheirWindowsAndMenusSwitch()
+    {
+        EnterTower("13900000083");
+        Assert.Contains("MagicTowerCopyInfoUIBehavior/RequireLevelLabel \"1 ~ 5\"", Click(7, 5));
+        Assert.Contains("MagicTowerItemInfoUIBehavior/NameLabel \"强化药剂\"", Click(4, 5));
+
+        LoginTests.Do("click " + Menu + "PlayerInfoBar OnBtnPlayerInfoBar");
+        Assert.Contains("MagicTowerCombatInfoUIBehavior/HpLabel \"100/100\"", StartedGame.Until("MagicTowerCombatInfoUIBehavior"));
+        Assert.Contains("MagicTowerChatWnd", LoginTests.Do("click " + Menu + "ChatButton OnBtnChat"));
+        string screen = LoginTests.Do("click " + Menu + "HideMenusButton OnBtnHideMenus");
+        Assert.Contains(W + "/HideMenusToggle (on)", screen);
+        Assert.DoesNotContain(Menu, screen);
+        Assert.Contains(Menu + "LeaveButton", LoginTests.Do("click " + W + "/ShowMenusButton OnBtnShowMenus"));
+        Assert.Contains("PrivateLoginUIBehavior/AutoLoginPanel", LoginTests.Do("click " + Menu + "LeaveButton OnBtnLeave"));
+    }
+
+    [Fact]
+    public void PathFindingTakesTheShortestWayOverWalkableCells()
+    {
+        EnterTower("13900000084");
+        List<MagicTowerCellItem> cells = new List<MagicTowerCellItem>();
+        for (int i = 0; i < 29 * 19; i++)
+        {
+            cells.Add(MagicTowerMainWnd.instance.GetCell(i % 29, i / 29));
+        }
+        // open floor: the Manhattan length, ending on the target and not holding the start
+        List<MagicTowerCellItem> path = MagicTowerUtils.FindingPath(cells, 11, 2, 20, 9);
+        Assert.Equal(16, path.Count);
+        Assert.Same(cells[9 * 29 + 20], path[path.Count - 1]);
+        Assert.DoesNotContain(cells[2 * 29 + 11], path);
+        // monsters and items block the way until explored; the wall has no way through
+        Assert.Equal(4, MagicTowerUtils.FindingPath(cells, 5, 2, 5, 4).Count);
+        cells[3 * 29 + 5].Explored = true;
+        Assert.Equal(2, MagicTowerUtils.FindingPath(cells, 5, 2, 5, 4).Count);
+        Assert.Empty(MagicTowerUtils.FindingPath(cells, 1, 1, 10, 5));
+        Assert.Empty(MagicTowerUtils.FindingPath(cells, 1, 1, 1, 1));
+        Assert.True(cells[1 * 29 + 7].canMoveTo);
+        Assert.False(cells[1 * 29 + 3].canMoveTo);
+
+        Assert.True(MagicTowerUtils.isNeighbour(Hero, cells[1 * 29 + 2]));
+        Assert.False(MagicTowerUtils.isNeighbour(Hero, cells[2 * 29 + 2]));
     }
 }

@@ -207,8 +207,7 @@ public class ServerRoleScene : RoleSceneServlet
         if (msg is MsgOpenMagicTowerScene)
         {
             state.sceneId = (int)SceneId.Game;
-            reEnter();
-            MagicTowerServer.Enter(state);
+            MagicTowerServer.Enter(state, reEnter);
             return;
         }
         if (MagicTowerServer.Handle(state, msg))

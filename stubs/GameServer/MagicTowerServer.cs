@@ -1,6 +1,7 @@
 // Stand-in for the game server's tower (which cannot be had): keeps each role's floor, cell, explored nodes, items
 // and attributes in memory, reads the floors from the same Resources/Table files as the client, and answers the
 // client's tower messages with the messages and pushes the client waits for.
+using System;
 using System.Collections.Generic;
 using hcore;
 
@@ -36,8 +37,11 @@ public class MagicTowerServer
         get { return state.role.uuid; }
     }
 
-    /// <summary>The role's tower, made on its first entry; the hero's logic object id is its uuid's low bits.</summary>
-    public static void Enter(ServerSession state)
+    /// <summary>
+    /// The role's tower, made on its first entry; the hero's logic object id is its uuid's low bits. The hero's data
+    /// goes before the scene is entered, so that it does not read as changes in the tower.
+    /// </summary>
+    public static void Enter(ServerSession state, Action enterScene)
     {
         MagicTowerServer tower;
         if (!towers.TryGetValue(state.role.uuid, out tower))
@@ -47,6 +51,7 @@ public class MagicTowerServer
         tower.Send(new MsgSyncRoleMagicTowerData { uuid = tower.Uuid, logicObjectId = (int)tower.Uuid });
         tower.SyncAttrs();
         tower.Package().onSyncItems(tower.items);
+        enterScene();
         tower.SendEnter();
     }
 

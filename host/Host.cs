@@ -159,8 +159,8 @@ public static class Host
             Type type = assembly.GetType(typeName);
             if (type != null && typeof(Component).IsAssignableFrom(type))
             {
-                // as the scene holds it: built from its class, with its widget fields wired
-                UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeName)).SetActive(true);
+                // as the scene holds it: built from its class, with its widget fields wired, under the UI root that clicks reach
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeName), UIManager.Root).SetActive(true);
                 return "";
             }
         }

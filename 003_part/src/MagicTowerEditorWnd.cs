@@ -187,12 +187,13 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 
 	public void OnBtnSetLevel()
 	{
-		// When parsing fails, int.TryParse still writes 0 into CurLevelId, and the view is not
-		// refreshed.
-		if (!int.TryParse(LevelInput.value, out CurLevelId))
+		// A mistyped level keeps the floor being edited.
+		int levelId;
+		if (!int.TryParse(LevelInput.value, out levelId))
 		{
 			return;
 		}
+		CurLevelId = levelId;
         // Ids above 1000 choose the dungeon layout, which is 11 rows high. Ids of 1000 or less
         // choose the normal 19-row floor.
         if (CurLevelId > 1000)
@@ -933,6 +934,10 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
                 {
                     skip();
                 }
+                if (curNodeIndex >= allRoads.Count)
+                {
+                    return;
+                }
                 int exchangeId = GenerateExchange(mTable.Level);
                 item = allRoads[curNodeIndex];
                 ++curNodeIndex;
@@ -948,6 +953,10 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
                 {
                     skip();
                 }
+                if (curNodeIndex >= allRoads.Count)
+                {
+                    return;
+                }
                 int shopId = GenerateShop(mTable.Level);
                 item = allRoads[curNodeIndex];
                 ++curNodeIndex;
@@ -962,6 +971,10 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
                 if (curNodeIndex < allRoads.Count && allRoads[curNodeIndex].x == mTable.UpEntryPosX && allRoads[curNodeIndex].y == mTable.UpEntryPosY)
                 {
                     skip();
+                }
+                if (curNodeIndex >= allRoads.Count)
+                {
+                    return;
                 }
                 int copyId = GenerateCopyId(mTable.Level);
                 item = allRoads[curNodeIndex];
@@ -1432,7 +1445,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
             }
 
             {
-                if (rand.Next(1) == 0)
+                if (rand.Next(2) == 0)
                 {
                     if (mTable.Level <= 5)
                     {
@@ -1465,7 +1478,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
                 List<int> petItemCounts = new List<int>();
                 List<int> petItemRatios = new List<int>();
 
-                if (rand.Next(1) == 0)
+                if (rand.Next(2) == 0)
                 {
                     petItemIds.Add(102000020 + (level - 1) / 10);
                     petItemCounts.Add(1);
@@ -1480,7 +1493,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 
                 if (level > HighLevelThreshold)
                 {
-                    if (rand.Next(1) == 0)
+                    if (rand.Next(2) == 0)
                     {
                         petItemIds.Add(102000030 + (level - 1) / 10);
                         petItemCounts.Add(1);
@@ -2039,11 +2052,11 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
             itemCounts.Add(0);
 
             int petItemIdOffset;
-            if (mTable.Level <= 5)
+            if (level <= 5)
             {
                 petItemIdOffset = RandomUtils.RandomNumber(0, 2);
             }
-            else if (mTable.Level <= HighLevelThreshold)
+            else if (level <= HighLevelThreshold)
             {
                 petItemIdOffset = RandomUtils.RandomNumber(0, 4);
             }
@@ -2056,11 +2069,11 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
             itemCounts.Add(1 + (star + 1) / 2);
 
             int slotItemIdOffset;
-            if (mTable.Level <= 5)
+            if (level <= 5)
             {
                 slotItemIdOffset = RandomUtils.RandomNumber(0, 2);
             }
-            else if (mTable.Level <= HighLevelThreshold)
+            else if (level <= HighLevelThreshold)
             {
                 slotItemIdOffset = RandomUtils.RandomNumber(0, 4);
             }

@@ -9,6 +9,14 @@ public class MagicTowerUtils
     public static int MaxLevel = 100; 
     public static int SpriteLevel = 20;
 
+    public enum MAGIC_TOWER_TYPE
+    {
+        BLOCK = MagicTowerNodeTypeDef.Block,
+        ROAD = MagicTowerNodeTypeDef.Road,
+        ITEM = MagicTowerNodeTypeDef.Item,
+        MONSTER = MagicTowerNodeTypeDef.Monster,
+    }
+
     // --------- FindingPath ---------
     public class NodeItem
     {

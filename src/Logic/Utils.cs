@@ -28,6 +28,18 @@ public static class NguiUtils
 
 public static class Expand
 {
+    /// <summary>Shuffles the list in place.</summary>
+    public static void RandomSort(System.Collections.Generic.List<int> list)
+    {
+        for (int i = list.Count - 1; i > 0; i--)
+        {
+            int j = UnityEngine.Random.Range(0, i + 1);
+            int swap = list[i];
+            list[i] = list[j];
+            list[j] = swap;
+        }
+    }
+
     public static void SetParent(GameObject child, GameObject parent)
     {
         child.transform.SetParent(parent.transform);

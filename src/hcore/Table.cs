@@ -1,12 +1,13 @@
 using System;
 
+/// <summary>Base of every Table_X; global, as the level editor names it without hcore.</summary>
+public class Table
+{
+}
+
 namespace hcore
 {
     public delegate void LoadFileCallback();
-
-    public class Table
-    {
-    }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TableMemberAttribute : Attribute

@@ -364,6 +364,16 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal bool awoken;
         internal bool started;
+        internal readonly List<System.Collections.IEnumerator> coroutines = new List<System.Collections.IEnumerator>();
+
+        /// <summary>Runs to the first yield now; each later frame resumes it after Update (every yield waits a frame).</summary>
+        public void StartCoroutine(System.Collections.IEnumerator routine)
+        {
+            if (routine.MoveNext())
+            {
+                coroutines.Add(routine);
+            }
+        }
 
         internal void Activated(bool nowActive)
         {
@@ -452,6 +462,29 @@ namespace UnityEngine
                 {
                     Send(mb, "Update");
                 }
+            }
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+            {
+                foreach (System.Collections.IEnumerator routine in mb.coroutines.ToArray())
+                {
+                    if (mb.destroyed || !mb.gameObject.activeInHierarchy || !Resume(routine))
+                    {
+                        mb.coroutines.Remove(routine);
+                    }
+                }
+            }
+        }
+
+        static bool Resume(System.Collections.IEnumerator routine)
+        {
+            try
+            {
+                return routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+                return false;
             }
         }
 

@@ -45,6 +45,10 @@ public class TowerEditorTests : IDisposable
     static string[] ReadBack(string file)
     {
         Type table = Type.GetType("Table_" + Path.GetFileNameWithoutExtension(file) + ", Game");
+        if (table.GetMethod("Clear") != null)
+        {
+            table.GetMethod("Clear").Invoke(null, null);
+        }
         ((IDictionary)table.GetMethod("getIdMap").Invoke(null, null)).Clear();
         CsvParser csv = new CsvParser();
         csv.Load(File.ReadAllText(file), '\t');

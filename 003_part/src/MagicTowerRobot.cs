@@ -298,7 +298,7 @@ public class MagicTowerRobot:MonoBehaviour
             System.Action<Vector3f> tryAddCellPosToHandle = cellPos2 =>
             {
                 MagicTowerCellItem item = magicTowerMainWnd.GetCell((int)cellPos2.x, (int)cellPos2.y);
-                if (handled.Contains(cellPos2))
+                if (handled.Contains(cellPos2) || toHandle.Contains(cellPos2))
                 {
                     //已经处理过了
                     return;
@@ -379,7 +379,7 @@ public class MagicTowerRobot:MonoBehaviour
             System.Action<Vector3f> tryAddCellPosToHandle = cellPos2 =>
             {
                 MagicTowerCellItem item = magicTowerMainWnd.GetCell((int)cellPos2.x, (int)cellPos2.y);
-                if (handled.Contains(cellPos2))
+                if (handled.Contains(cellPos2) || toHandle.Contains(cellPos2))
                 {
                     //已经处理过了
                     return;

@@ -48,6 +48,7 @@ public class MagicTowerSkillCombineUIBehavior : UIBehavior
     /// </summary>
     private void Refresh()
     {
+        DescLabel.text = _skill.Table.Tips + MagicTowerUtils.GetSkillDesc(_skill.skillId, _skill.level);
         if (_wasteSkill == null)
         {
             NextLevelLabel.text = "";
@@ -98,7 +99,6 @@ public class MagicTowerSkillCombineUIBehavior : UIBehavior
 
         NextLevelLabel.text = _resultLevel.ToString();
 
-        DescLabel.text = _skill.Table.Tips + MagicTowerUtils.GetSkillDesc(_skill.skillId, _skill.level);
         NextDescLabel.text = _skill.Table.Tips + MagicTowerUtils.GetSkillDesc(_skill.skillId, _resultLevel);
 
         CostLabel.text = MagicTowerUtils.GetSkillCombineCostDesc(_skill, _resultLevel);

@@ -45,6 +45,7 @@ public class MagicTowerWeaponCombineUIBehavior : UIBehavior
 
     private void Refresh()
     {
+        DescLabel.text = _weapon.Table.Tips + MagicTowerUtils.GetWeaponDesc(_weapon.weaponId, _weapon.level);
         if (_wasteWeapon == null)
         {
             NextLevelLabel.text = "";
@@ -95,7 +96,6 @@ public class MagicTowerWeaponCombineUIBehavior : UIBehavior
 
         NextLevelLabel.text = _resultLevel.ToString();
 
-        DescLabel.text = _weapon.Table.Tips + MagicTowerUtils.GetWeaponDesc(_weapon.weaponId, _weapon.level);
         NextDescLabel.text = _weapon.Table.Tips + MagicTowerUtils.GetWeaponDesc(_weapon.weaponId, _resultLevel);
 
         CostLabel.text = MagicTowerUtils.GetWeaponCombineCostDesc(_weapon, _resultLevel);

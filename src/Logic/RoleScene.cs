@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using hcore;
 
 /// <summary>
@@ -45,10 +46,29 @@ public class RoleScene
     {
         NetInStream inStream = new NetInStream(buffer);
         code = inStream.ReadUInt16();
-        Type type = Type.GetType(Enum.GetName(typeof(MessageId), code).Substring(4));
+        Type type = MessageType(code);
         object msg = null;
         Serializer.Load(inStream, Serializer.ParseDataType(inStream.ReadCount()), type, ref msg);
         return msg;
+    }
+
+    static Dictionary<ushort, Type> sMessageTypes;
+
+    /// <summary>The message class of a code: its MID_ name (a code can have other names too) less the prefix.</summary>
+    static Type MessageType(ushort code)
+    {
+        if (sMessageTypes == null)
+        {
+            sMessageTypes = new Dictionary<ushort, Type>();
+            foreach (string name in Enum.GetNames(typeof(MessageId)))
+            {
+                if (name.StartsWith("MID_"))
+                {
+                    sMessageTypes[(ushort)(MessageId)Enum.Parse(typeof(MessageId), name)] = Type.GetType(name.Substring(4));
+                }
+            }
+        }
+        return sMessageTypes[code];
     }
 
     public class ClientRoleScene : ClientRoleSceneServlet

@@ -21,6 +21,9 @@ public static class GameServer
             session.Add(new ServerRoleScene(state));
             session.Add(new ServerRoleShop(state));
             session.Add(new ServerRoleSkillPackage(state));
+            session.Add(new ServerRolePackage(state));
+            session.Add(new ServerRoleWeaponPackage(state));
+            session.Add(new ServerRolePetPackage(state));
         });
     }
 
@@ -109,7 +112,8 @@ public class ServerLogin : LoginServlet
             throw new runtime_exception("name " + name + " refused");
         RoleData role = new RoleData { uuid = ServerData.nextUuid++, name = name, gender = sex, level = 1 };
         ServerData.accounts[state.openId].Add(role);
-        ServerData.variables[role.uuid] = new Dictionary<int, long>();
+        // not a build under review: the package shows the diamond panel
+        ServerData.variables[role.uuid] = new Dictionary<int, long> { { (int)VariableKey.VK_check_version, 0 } };
         return new RoleListData { uuid = role.uuid, zoneId = 1, name = name };
     }
 }
@@ -206,8 +210,7 @@ public class ServerRoleScene : RoleSceneServlet
         if (msg is MsgOpenMagicTowerScene)
         {
             state.sceneId = (int)SceneId.Game;
-            reEnter();
-            MagicTowerServer.Enter(state);
+            MagicTowerServer.Enter(state, reEnter);
             return;
         }
         if (MagicTowerServer.Handle(state, msg))

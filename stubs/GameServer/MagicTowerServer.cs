@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using hcore;
 
-public class MagicTowerServer
+public partial class MagicTowerServer
 {
     static readonly Dictionary<long, MagicTowerServer> towers = new Dictionary<long, MagicTowerServer>();
 
@@ -29,6 +29,7 @@ public class MagicTowerServer
         Table_MagicTower first = Table_MagicTower.getById(floor);
         x = first.DownEntryPosX;
         y = first.DownEntryPosY;
+        GiveStartingItems();
     }
 
     long Uuid
@@ -36,8 +37,9 @@ public class MagicTowerServer
         get { return state.role.uuid; }
     }
 
-    /// <summary>The role's tower, made on its first entry; the hero's logic object id is its uuid's low bits.</summary>
-    public static void Enter(ServerSession state)
+    /// <summary>The role's tower, made on its first entry; the hero's logic object id is its uuid's low bits. The hero
+    /// and the packages are synced before the scene switch (enterScene), the floor after it.</summary>
+    public static void Enter(ServerSession state, System.Action enterScene)
     {
         MagicTowerServer tower;
         if (!towers.TryGetValue(state.role.uuid, out tower))
@@ -46,7 +48,8 @@ public class MagicTowerServer
         }
         tower.Send(new MsgSyncRoleMagicTowerData { uuid = tower.Uuid, logicObjectId = (int)tower.Uuid });
         tower.SyncAttrs();
-        tower.Package().onSyncItems(tower.items);
+        tower.SyncPackages();
+        enterScene();
         tower.SendEnter();
     }
 
@@ -78,7 +81,7 @@ public class MagicTowerServer
         {
             tower.Send(new MsgQueryAttrInfoRet { attrData = Attrs(tower.attrs), combatAttrData = Attrs(tower.combatAttrs) });
         }
-        else
+        else if (!tower.HandlePackage(msg))
         {
             return false;
         }

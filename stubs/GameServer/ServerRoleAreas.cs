@@ -1,5 +1,5 @@
 // Part of the game server stand-in: the logged-in sessions by role, the shop's iOS receipt check (which
-// answers unpaid) and the skill bar and skill levels.
+// answers unpaid), the skill bar and skill levels, and the skill gems' requests (served by the tower).
 using System.Collections.Generic;
 using hcore;
 
@@ -70,26 +70,26 @@ public class ServerRoleSkillPackage : RoleSkillPackageServlet
 
     public override void equip(long uuid, long skillUuid)
     {
-        throw new runtime_exception("equip is not served");
+        MagicTowerServer.Of(state).DressSkill(uuid, skillUuid, true);
     }
 
     public override void unequip(long uuid, long skillUuid)
     {
-        throw new runtime_exception("unequip is not served");
+        MagicTowerServer.Of(state).DressSkill(uuid, skillUuid, false);
     }
 
     public override bool enhanceSkill(long skillUuid)
     {
-        throw new runtime_exception("enhanceSkill is not served");
+        return MagicTowerServer.Of(state).EnhanceSkill(skillUuid);
     }
 
     public override void recycle(long itemUuid)
     {
-        throw new runtime_exception("recycle is not served");
+        MagicTowerServer.Of(state).RecycleSkill(itemUuid);
     }
 
     public override bool combineSkill(long dstSkillUuid, long skillUuid)
     {
-        throw new runtime_exception("combineSkill is not served");
+        return MagicTowerServer.Of(state).CombineSkill(dstSkillUuid, skillUuid);
     }
 }

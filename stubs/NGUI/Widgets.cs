@@ -61,10 +61,13 @@ public class UIInput : MonoBehaviour
     public int characterLimit;
 }
 
-/// <summary>A toggle; a change calls the onChange method (NGUI's EventDelegate) on the window above it; so does a slider's.</summary>
+/// <summary>A toggle; a change calls the onChange method (NGUI's EventDelegate) on the window above it, with the
+/// widget as its bound parameter; so does a slider's.</summary>
 public class UIToggle : MonoBehaviour
 {
     public string onChange;
+    /// <summary>Toggles of one group (a number other than 0) under the same parent: one is on at a time.</summary>
+    public int group;
     bool mValue;
 
     public bool value
@@ -74,6 +77,14 @@ public class UIToggle : MonoBehaviour
         {
             bool changed = mValue != value;
             mValue = value;
+            for (int i = 0; value && group != 0 && transform.parent != null && i < transform.parent.childCount; i++)
+            {
+                UIToggle other = transform.parent.GetChild(i).GetComponent<UIToggle>();
+                if (other != null && other != this && other.group == group)
+                {
+                    other.value = false;
+                }
+            }
             if (changed)
             {
                 Notify(this, onChange);
@@ -93,7 +104,7 @@ public class UIToggle : MonoBehaviour
         {
             foreach (MonoBehaviour mb in t.GetComponents<MonoBehaviour>())
             {
-                if (mb.Call(method, null))
+                if (mb.Call(method, widget))
                 {
                     return;
                 }

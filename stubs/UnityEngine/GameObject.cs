@@ -382,7 +382,8 @@ namespace UnityEngine
             }
             try
             {
-                method.Invoke(this, method.GetParameters().Length == 0 ? null : new object[] { value });
+                ParameterInfo[] ps = method.GetParameters();
+                method.Invoke(this, ps.Length == 0 ? null : new object[] { ps[0].ParameterType.IsInstanceOfType(value) ? value : null });
             }
             catch (TargetInvocationException e)
             {

@@ -166,8 +166,8 @@ public class MagicTowerPetCombineUIBehavior : UIBehavior
             _dstSkillLevels.Add(_skillItems[i].level);
         }
 
-        // Each pass takes one weight per skill in list order, round robin; a skill at MaxLevel
-        // ends that pass early.
+        // Each pass takes one weight per skill in list order, round robin; a skill at MaxLevel (or
+        // with no enhance row) is passed over.
         while (skillCost > 0)
         {
             bool hasSuitableSkill = true;
@@ -180,6 +180,10 @@ public class MagicTowerPetCombineUIBehavior : UIBehavior
                 Table_SkillEnhance tableEnhance = Table_SkillEnhance.getById(skillItem.skillId);
 
                 int skillDstLevel = _dstSkillLevels[i];
+                if (tableEnhance == null || skillDstLevel >= tableEnhance.MaxLevel)
+                {
+                    continue;
+                }
                 int w = SimulationUtil.parseComplexValue(tableSkillExt.CombineLevelWeight, 0, skillDstLevel);
 
                 skillCost -= w;
@@ -189,16 +193,10 @@ public class MagicTowerPetCombineUIBehavior : UIBehavior
                     ++skillDstLevel;
                 }
 
-                if (skillDstLevel >= tableEnhance.MaxLevel)
-                {
-                    skillDstLevel = tableEnhance.MaxLevel;
-                    break;
-                }
-
                 _dstSkillLevels[i] = skillDstLevel;
 
                 // Any skill that could still take a level keeps the outer loop running; the loop
-                // exits only when a pass starts with a capped skill.
+                // exits when every skill is capped.
                 hasSuitableSkill = false;
             }
 

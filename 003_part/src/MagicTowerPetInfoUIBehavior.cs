@@ -193,9 +193,12 @@ public class MagicTowerPetInfoUIBehavior : SingletonUIBehaviour<MagicTowerPetInf
 
     public void OnBtnLevelUp()
     {
-        // Assumes the uuid is one of the player's own pets; otherwise itemPet is null and this
-        // throws.
+        // Only the player's own pets level up here.
         ItemPet itemPet = RolePetPackage.Instance.getByUuid(mUuid);
+        if (itemPet == null)
+        {
+            return;
+        }
         Table_Pet tablePet = Table_Pet.getById(itemPet.petData.petId);
         Table_Creature tableCreature = Table_Creature.getById(Table_GameObject.getById(tablePet.GameObjectId).CreatureId);
 

@@ -21,6 +21,11 @@ public class MagicTowerPetSkillItem : MonoBehaviour
 
     public void OnClickLevelUp()
     {
+        // another player's pet (owner 0): its skills are not the player's to enhance
+        if (ownerUuid == 0)
+        {
+            return;
+        }
         MagicTowerSkillEnhanceUIBehavior.Show(ownerUuid, _skillData);
     }
 }

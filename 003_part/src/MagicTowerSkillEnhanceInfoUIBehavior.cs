@@ -19,8 +19,8 @@ public class MagicTowerSkillEnhanceInfoUIBehavior : UIBehavior
     {
         var table = Table_SkillEnhance.getById(skillData.skillid);
 
-        // Opening is refused when one more enhance step would pass MaxLevel.
-        if (skillData.level + table.LevelUpStep > table.MaxLevel)
+        // Opening is refused when the skill has no enhance row or one more step would pass MaxLevel.
+        if (table == null || skillData.level + table.LevelUpStep > table.MaxLevel)
         {
             E_MagicTowerCenterNotice e = new E_MagicTowerCenterNotice("当前已经达到最高等级，无法升级！");
             EventManager.DispatchEvent(e);

@@ -21,8 +21,8 @@ public class MagicTowerSkillEnhanceUIBehavior : UIBehavior
     {
         var table = Table_SkillEnhance.getById(skillData.skillid);
 
-        // If one more step would pass MaxLevel, the window does not open.
-        if (skillData.level + table.LevelUpStep > table.MaxLevel)
+        // If the skill has no enhance row, or one more step would pass MaxLevel, the window does not open.
+        if (table == null || skillData.level + table.LevelUpStep > table.MaxLevel)
         {
             E_MagicTowerCenterNotice e = new E_MagicTowerCenterNotice("当前已经达到最高等级，无法升级！");
             EventManager.DispatchEvent(e);

@@ -457,7 +457,8 @@ public partial class MagicTowerServer
     }
 
     /// <summary>Fuses the waste pet into the pet: the pet's level rises by the waste's weight (while its creature
-    /// type has the level), and the waste's skills' weights go round the pet's skills, one level at a time.</summary>
+    /// type has the level), and the waste's skills' weights go round the pet's skills one level at a time, passing
+    /// over the capped ones, until a level costs more than is left.</summary>
     public bool CombinePet(long dstUuid, long wasteUuid)
     {
         ItemData dst = Find(pets, dstUuid);
@@ -482,12 +483,13 @@ public partial class MagicTowerServer
             foreach (ItemData skill in dstSkills)
             {
                 int cost = SimulationUtil.parseComplexValue(Table_SkillExt.getById(skill.skillData.skillid).CombineLevelWeight, 0, skill.skillData.level);
-                if (skillWeight >= cost && RaiseSkill(skill.skillData, cost) > skill.skillData.level)
-                {
-                    skillWeight -= cost;
-                    skill.skillData.level++;
-                    raised = true;
-                }
+                if (RaiseSkill(skill.skillData, cost) == skill.skillData.level)
+                    continue;
+                skillWeight -= cost;
+                if (skillWeight < 0)
+                    break;
+                skill.skillData.level++;
+                raised = true;
             }
         }
         RemovePet(waste);

@@ -61,6 +61,7 @@ public class TowerTests
         }
         finally
         {
+            GameSceneManager.instance.ChangeScene((int)SceneId.Login);
             MainLogic.GameMessageDispatcher.RemoveMessageHandler((ushort)ServerMessageDef.SMSG_MAGICTOWER_PLAYER_ENTER_LEVEL, onEnter);
             MainLogic.GameMessageDispatcher.RemoveMessageHandler((ushort)ProtoCommon.MagicTower.MSG_MTExploreNode, onExplore);
         }

@@ -25,7 +25,7 @@ public partial class MagicTowerServer
     }
 
     /// <summary>What a new role starts with: potions, crystals and a box; three skill gems (one in use), two swords
-    /// (one worn) and an armour; two live pets with a skill each, and a dead one.</summary>
+    /// (one worn) and an armour; two live pets with their skills, and a dead one.</summary>
     void GiveStartingItems()
     {
         attrs[AttributeTypeDef.MaxMp] = combatAttrs[CombatAttrTypeDef.MaxMp];
@@ -38,7 +38,9 @@ public partial class MagicTowerServer
         NewWeapon(207000013, 2);
         NewWeapon(207000021, 3);
         NewSkill(NewPet(213000001, 1, 50).uuid, 203001001, 1001, 1).dressed = true;
-        NewSkill(NewPet(213000002, 2, 50).uuid, 203001001, 1001, 2).dressed = true;
+        long turtle = NewPet(213000002, 2, 50).uuid;
+        NewSkill(turtle, 203001001, 1001, 5).dressed = true;
+        NewSkill(turtle, 203001002, 1002, 1).dressed = true;
         NewPet(213000001, 1, 0);
     }
 

@@ -22,6 +22,12 @@ public class RolePackage : ItemPackage<Item>
         return count;
     }
 
+    /// <summary>Puts the media (a video of ownerUuid's, at path) on the video fitment item.</summary>
+    public void setFitmentVideo(long itemUuid, long ownerUuid, long mediaUuid, string path)
+    {
+        Proxy().setFitmentVideo(itemUuid, ownerUuid, mediaUuid, path);
+    }
+
     public bool hasEnoughItem(int itemId, int count)
     {
         return getItemCount(itemId) >= count;

@@ -28,11 +28,39 @@ public static class NguiUtils
 
 public static class Expand
 {
+    public static void SetParent(GameObject child, GameObject parent)
+    {
+        child.transform.SetParent(parent.transform);
+    }
+
+    /// <summary>Not null, and not a destroyed engine object.</summary>
+    public static bool IsValid(object obj)
+    {
+        return obj != null && (!(obj is Object) || (Object)obj != null);
+    }
+
     public static Object InstantiateObject(GameObject prefab, Transform parent, string name)
     {
         GameObject obj = Object.Instantiate(prefab, parent);
         obj.name = name;
         return obj;
+    }
+
+    /// <summary>Puts child under parent, keeping its local position and turn.</summary>
+    public static void SetParent(Transform child, Transform parent)
+    {
+        child.SetParent(parent);
+    }
+
+    /// <summary>NGUI's colour code: "rrggbb".</summary>
+    public static string ColorToHex(Color color)
+    {
+        return Hex(color.r) + Hex(color.g) + Hex(color.b);
+    }
+
+    static string Hex(float value)
+    {
+        return ((int)(Mathf.Max(0f, Mathf.Min(1f, value)) * 255)).ToString("x2");
     }
 }
 
@@ -69,6 +97,7 @@ namespace hutil
 public static class LogicConst
 {
     public const int RoleNickMaxLength = 12;
+    public const int Diamond2Ticket = 100;
 }
 
 /// <summary>Usage statistics: counted in the log.</summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using hcore;
 
-// RolePackage: the role's item requests (use, open through the exchange table, sell), in the generated style.
+// RolePackage: the role's item requests (use, open through the exchange table, sell, a video fitment's video), in the generated style.
 
 public class role_package
 {
@@ -40,6 +40,20 @@ public class RolePackageProxy : ObjectProxy
 	public void recycleItem(int itemId, int count, Callback callback, Callback<runtime_exception> exception_callback = null)
 	{
 		RpcCalls.Send(this, recycleItem_method, new RpcCalls.VoidCall { onSuccess = callback }, exception_callback, itemId, count);
+	}
+
+	/// <summary>设置视频装饰物的视频</summary>
+	public static Method setFitmentVideo_method = new Method("setFitmentVideo", 4, true, 10000);
+	public void setFitmentVideo(long itemUuid, long ownerUuid, long mediaUuid, string path)
+	{
+		AsyncCall call = new AsyncCall();
+		call.Init(setFitmentVideo_method.MethodId(), setFitmentVideo_method.OneWay(), null);
+		call.SetCount(4);
+		call.Set(1, itemUuid);
+		call.Set(2, ownerUuid);
+		call.Set(3, mediaUuid);
+		call.Set(4, path);
+		OutGoing(setFitmentVideo_method, call);
 	}
 
 	public class exchangeCall : AsyncCall
@@ -81,6 +95,8 @@ public abstract class RolePackageServlet : Servlet
 
 	public abstract void recycleItem(int itemId, int count);
 
+	public abstract void setFitmentVideo(long itemUuid, long ownerUuid, long mediaUuid, string path);
+
 	public RolePackageServlet(bool reg, long id) : base(reg, id) {}
 
 	public override string InterfaceName()
@@ -93,6 +109,7 @@ public abstract class RolePackageServlet : Servlet
 		new Type[] { typeof(int), typeof(int), typeof(long), typeof(int), typeof(int) },
 		new Type[] { typeof(int) },
 		new Type[] { typeof(int), typeof(int) },
+		new Type[] { typeof(long), typeof(long), typeof(long), typeof(string) },
 	};
 
 	public override void Process(NetInStream inStream, NetOutStream outStream, int method_id, byte service_type)
@@ -117,6 +134,9 @@ public abstract class RolePackageServlet : Servlet
 			break;
 		case 3:
 			recycleItem((int)p[1], (int)p[2]);
+			break;
+		case 4:
+			setFitmentVideo((long)p[1], (long)p[2], (long)p[3], (string)p[4]);
 			break;
 		}
 	}

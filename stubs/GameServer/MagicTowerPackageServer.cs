@@ -543,15 +543,9 @@ public partial class MagicTowerServer
     }
 }
 
-public class ServerRolePackage : RolePackageServlet
+/// <summary>The item requests (its other part, in ServerHome.cs, makes it and serves the video fitment).</summary>
+public partial class ServerRolePackage
 {
-    ServerSession state;
-
-    public ServerRolePackage(ServerSession state) : base(false, 0)
-    {
-        this.state = state;
-    }
-
     public override void useItem(int itemId, int count, long targetUuid, int param1, int param2)
     {
         MagicTowerServer.Of(state).UseItem(itemId, count, targetUuid);

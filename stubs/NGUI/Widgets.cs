@@ -136,6 +136,13 @@ public class UISlider : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
     public UIPanel panel;
+    public bool shouldMoveVertically;
+    public Vector2 dragAmount;
+
+    public void SetDragAmount(float x, float y, bool updateScrollbars)
+    {
+        dragAmount = new Vector2(x, y);
+    }
 
     public void ResetPosition()
     {
@@ -165,12 +172,6 @@ public class UIGrid : MonoBehaviour
             i++;
         }
     }
-}
-
-/// <summary>The camera NGUI's events come through.</summary>
-public static class UICamera
-{
-    public static Camera currentCamera = new Camera();
 }
 
 /// <summary>Lays its active children out in one column, like UIGrid.</summary>

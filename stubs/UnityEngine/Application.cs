@@ -19,6 +19,15 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Unity's console: the standard error stream.</summary>
+    public static class Debug
+    {
+        public static void Log(object message)
+        {
+            Console.Error.WriteLine(message);
+        }
+    }
+
     /// <summary>Preferences kept in PlayerPrefs.txt of the working folder, a KEY TAB VALUE line each.</summary>
     public static class PlayerPrefs
     {
@@ -71,9 +80,20 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        /// <summary>Engine scenes are not part of this build: loading one adds what an empty scene holds, nothing.</summary>
+        /// <summary>Engine scenes are not part of this build: loading one adds what an empty scene holds, nothing;
+        /// loading one in place of the others (Single) destroys every object not kept by DontDestroyOnLoad.</summary>
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
         {
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (GameObject root in EngineLoop.roots.ToArray())
+                {
+                    if (!root.persistent)
+                    {
+                        Object.Destroy(root);
+                    }
+                }
+            }
         }
     }
 }

@@ -268,10 +268,13 @@ public class PackageTests : System.IDisposable
         Do("set InputBoxUIBehavior/Input 10");
         Do("click InputBoxUIBehavior OnBtnOk", "选择目标");
         Do("click ChooseFromListUIBehavior/ItemContainer/ItemGrid/2 OnBtnClick", "MagicTowerPetInfoUIBehavior/MpLabel \"10/99\"");
+
+        // with the pet window closed, the level-up notice still comes
+        Do("click MagicTowerPetInfoUIBehavior Hide");
         Menu(PE + "1", "升级", "MagicTowerLevelUpUIBehavior/MaxMpLabel \"99\"");
         Do("click MagicTowerLevelUpUIBehavior/LevelUpButton OnBtnLevelUp", Notice("魔宠升级了！"));
-        screen = StartedGame.Until("MagicTowerPetInfoUIBehavior/LevelLabel \"2\"");
         Assert.Contains(T + "0/CountLabel \"x38\"", Do("set " + P + "/ToolPanel/Category2 true"));
+        Menu(PE + "1", "查看属性", "MagicTowerPetInfoUIBehavior/LevelLabel \"2\"");
         Do("click MagicTowerPetInfoUIBehavior/LevelUpButton OnBtnLevelUp", Notice("当前已经达到最高等级，无法升级！"));
     }
 }

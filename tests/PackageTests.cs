@@ -277,4 +277,31 @@ public class PackageTests : System.IDisposable
         Menu(PE + "1", "查看属性", "MagicTowerPetInfoUIBehavior/LevelLabel \"2\"");
         Do("click MagicTowerPetInfoUIBehavior/LevelUpButton OnBtnLevelUp", Notice("当前已经达到最高等级，无法升级！"));
     }
+
+    /// <summary>Attributes as the server packs them (a count, then a field a key).</summary>
+    static hcore.NetBuffer Attrs(params int[] keyValues)
+    {
+        hcore.NetOutStream outStream = new hcore.NetOutStream();
+        outStream.WriteCount(keyValues.Length / 2);
+        for (int i = 0; i < keyValues.Length; i += 2)
+        {
+            hcore.Serializer.Save(outStream, keyValues[i], typeof(int), keyValues[i + 1]);
+        }
+        return new hcore.NetBuffer(outStream.ToArray());
+    }
+
+    [Fact]
+    public void AnotherPlayersPetShowsItsStatsButOffersNoLevelUps()
+    {
+        System.Collections.Generic.Dictionary<long, SkillData> skills = new System.Collections.Generic.Dictionary<long, SkillData> { { 7, new SkillData { uuid = 7, skillid = 1001, level = 1 } } };
+        MagicTowerPetInfoUIBehavior.Show(-1, 202, Attrs(AttributeTypeDef.Level, 3, AttributeTypeDef.CurHP, 40), Attrs(CombatAttrTypeDef.MaxHP, 60), skills);
+        string screen = Do("wait 1", "MagicTowerPetInfoWnd/HpLabel \"40/60\"");
+        Assert.Contains("MagicTowerPetInfoWnd/LevelLabel \"3\"", screen);
+        Assert.Contains("MagicTowerPetInfoWnd/SkillContainer/ItemGrid/0/LevelLabel \"Lv 1\"", screen);
+        Do("click MagicTowerPetInfoWnd/LevelUpButton OnBtnLevelUp");
+        Do("click MagicTowerPetInfoWnd/SkillContainer/ItemGrid/0 OnClickLevelUp");
+        screen = Do("click MagicTowerPetInfoWnd Hide");
+        Assert.DoesNotContain("MagicTowerLevelUpUIBehavior", screen);
+        Assert.DoesNotContain("MagicTowerSkillEnhanceUIBehavior", screen);
+    }
 }

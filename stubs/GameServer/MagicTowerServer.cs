@@ -30,6 +30,7 @@ public partial class MagicTowerServer
         Table_MagicTower first = Table_MagicTower.getById(floor);
         x = first.DownEntryPosX;
         y = first.DownEntryPosY;
+        GiveStartingItems();
     }
 
     long Uuid
@@ -37,11 +38,9 @@ public partial class MagicTowerServer
         get { return state.role.uuid; }
     }
 
-    /// <summary>
-    /// The role's tower, made on its first entry; the hero's logic object id is its uuid's low bits. The hero's data
-    /// goes before the scene is entered, so that it does not read as changes in the tower.
-    /// </summary>
-    public static void Enter(ServerSession state, Action enterScene)
+    /// <summary>The role's tower, made on its first entry; the hero's logic object id is its uuid's low bits. The hero
+    /// and the packages are synced before the scene switch (enterScene), the floor after it.</summary>
+    public static void Enter(ServerSession state, System.Action enterScene)
     {
         MagicTowerServer tower;
         if (!towers.TryGetValue(state.role.uuid, out tower))
@@ -50,7 +49,7 @@ public partial class MagicTowerServer
         }
         tower.Send(new MsgSyncRoleMagicTowerData { uuid = tower.Uuid, logicObjectId = (int)tower.Uuid });
         tower.SyncAttrs();
-        tower.Package().onSyncItems(tower.items);
+        tower.SyncPackages();
         enterScene();
         tower.SendEnter();
     }
@@ -87,7 +86,7 @@ public partial class MagicTowerServer
         {
             tower.Send(new MsgQueryAttrInfoRet { attrData = Attrs(tower.attrs), combatAttrData = Attrs(tower.combatAttrs) });
         }
-        else
+        else if (!tower.HandlePackage(msg))
         {
             return false;
         }

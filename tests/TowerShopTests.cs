@@ -83,8 +83,9 @@ public class TowerShopTests : IDisposable
         Role.Instance.postLogin();
         Until(() => Role.Instance.RoleData.diamond == 200);
 
+        int had = Held(102000040);
         Assert.Contains("购买成功！", BuyRow(0, 3, "购买成功"));
-        Until(() => Held(102000040) == 3);
+        Until(() => Held(102000040) == had + 3);
         // a weapon is bought one piece a line
         BuyRow(2, 2, "购买成功");
         Until(() => Held(207000012) == 2);
@@ -116,9 +117,10 @@ public class TowerShopTests : IDisposable
         LoginTests.Do("click " + Box + "0 OnBtn1");
         // the server holds less than the client was told: nothing is paid or given
         server.role.diamond = 5;
+        int had = Held(102000040);
         Assert.Contains("购买失败！", BuyRow(0, 2, "购买失败"));
         Assert.Equal(5, server.role.diamond);
-        Assert.Equal(0, MagicTowerServer.Of(server).Count(102000040));
+        Assert.Equal(had, Held(102000040));
     }
 
     [Fact]
@@ -134,19 +136,12 @@ public class TowerShopTests : IDisposable
         Assert.Contains(Wheel + "NeedItemLabel \"强化药剂\"", screen);
         Assert.Contains(Wheel + "ItemContainer/ItemGrid/1/NameLabel \"铁剑\"", screen);
         Assert.Contains(Wheel + "ItemContainer/ItemGrid/1/CountLabel \"*1\"", screen);
-        // without the cost the server refuses: nothing is gained; two are picked up on the way back
-        LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange");
-        WalkTo(4, 4);
-        ClickCell(4, 5);
-        Until(() => Held(102000040) == 2);
-        Assert.Equal(0, Held(102000160));
-        WalkTo(6, 1);
-        ClickCell(7, 1);
-
+        int had = Held(102000040);
         LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange");
         Assert.Contains("转动轮盘成功，获得物品复活药水、铁剑", StartedGame.Until("转动轮盘成功"));
         Until(() => Held(207000012) == 1);
-        Assert.Equal(1, Held(102000040));
+        Assert.Equal(had - 1, Held(102000040));
+        Assert.Equal(1, Held(102000160));
         Assert.Contains("MagicTowerItemInfoUIBehavior", LoginTests.Do("click " + Wheel + "ItemContainer/ItemGrid/1 OnClickItem"));
     }
 

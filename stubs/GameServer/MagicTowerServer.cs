@@ -1,6 +1,7 @@
 // Stand-in for the game server's tower (which cannot be had): keeps each role's floor, cell, explored nodes, items
 // and attributes in memory, reads the floors from the same Resources/Table files as the client, and answers the
 // client's tower messages with the messages and pushes the client waits for.
+using System;
 using System.Collections.Generic;
 using hcore;
 
@@ -29,6 +30,7 @@ public partial class MagicTowerServer
         Table_MagicTower first = Table_MagicTower.getById(floor);
         x = first.DownEntryPosX;
         y = first.DownEntryPosY;
+        GiveStartingItems();
     }
 
     long Uuid
@@ -36,8 +38,9 @@ public partial class MagicTowerServer
         get { return state.role.uuid; }
     }
 
-    /// <summary>The role's tower, made on its first entry; the hero's logic object id is its uuid's low bits.</summary>
-    public static void Enter(ServerSession state)
+    /// <summary>The role's tower, made on its first entry; the hero's logic object id is its uuid's low bits. The hero
+    /// and the packages are synced before the scene switch (enterScene), the floor after it.</summary>
+    public static void Enter(ServerSession state, System.Action enterScene)
     {
         MagicTowerServer tower;
         if (!towers.TryGetValue(state.role.uuid, out tower))
@@ -46,7 +49,8 @@ public partial class MagicTowerServer
         }
         tower.Send(new MsgSyncRoleMagicTowerData { uuid = tower.Uuid, logicObjectId = (int)tower.Uuid });
         tower.SyncAttrs();
-        tower.Package().onSyncItems(tower.items);
+        tower.SyncPackages();
+        enterScene();
         tower.SendEnter();
     }
 
@@ -82,7 +86,7 @@ public partial class MagicTowerServer
         {
             tower.Send(new MsgQueryAttrInfoRet { attrData = Attrs(tower.attrs), combatAttrData = Attrs(tower.combatAttrs) });
         }
-        else
+        else if (!tower.HandlePackage(msg))
         {
             return false;
         }
@@ -113,48 +117,15 @@ public partial class MagicTowerServer
             return;
         }
         explored.Add(node.Id);
-        Give(node.getParamByIndex(0), node.Count);
-        Send(new MsgMagicTowerExploreNode { pos = new Vector3f(pos.x, pos.y, floor) });
-    }
-
-    /// <summary>The role's tower; null before its first entry.</summary>
-    public static MagicTowerServer Of(ServerSession state)
-    {
-        MagicTowerServer tower;
-        return state.role != null && towers.TryGetValue(state.role.uuid, out tower) ? tower : null;
-    }
-
-    public int Count(int itemId)
-    {
-        ItemData item = items.Find(i => i.itemId == itemId);
-        return item == null ? 0 : item.count;
-    }
-
-    /// <summary>Adds the items to the role's stack of that item (made if it has none), and pushes it.</summary>
-    public void Give(int itemId, int count)
-    {
-        ItemData item = items.Find(i => i.itemId == itemId);
+        ItemData item = items.Find(i => i.itemId == node.getParamByIndex(0));
         if (item == null)
         {
-            item = new ItemData { uuid = ServerData.nextUuid++, itemId = itemId };
+            item = new ItemData { uuid = ServerData.nextUuid++, itemId = node.getParamByIndex(0) };
             items.Add(item);
         }
-        item.count += count;
+        item.count += node.Count;
         Package().onSyncItem(item);
-    }
-
-    /// <summary>Takes the items from the role's stack (Count says it holds them), and pushes what is left.</summary>
-    public void Take(int itemId, int count)
-    {
-        ItemData item = items.Find(i => i.itemId == itemId);
-        item.count -= count;
-        if (item.count > 0)
-        {
-            Package().onSyncItem(item);
-            return;
-        }
-        items.Remove(item);
-        Package().onRemoveItem(item.uuid);
+        Send(new MsgMagicTowerExploreNode { pos = new Vector3f(pos.x, pos.y, floor) });
     }
 
     Table_MagicTowerNode NodeAt(int cx, int cy)

@@ -1,26 +1,21 @@
-// Part of the game server stand-in: the tower's shop (RoleShop.buy, paid in diamonds or tickets from the role's money)
-// and its exchange wheels (RolePackage.exchange), both over the items the role's tower holds, with the rows read
-// from the same Resources/Table files as the client.
+// Part of the game server stand-in (which cannot be had): the tower's shop (RoleShop.buy), paid in diamonds or
+// tickets from the role's money, its goods given to the role's tower items; the rows are read from the same
+// Resources/Table files as the client.
 using System.Collections.Generic;
 using hcore;
 
-public static class MagicTowerShopServer
+public partial class MagicTowerServer
 {
     /// <summary>
     /// Goods with a count of 0 are one each. Diamond goods are paid in diamonds; ticket goods in tickets, and what
     /// the tickets lack in diamonds at LogicConst.Diamond2Ticket tickets a diamond. Nothing is paid or given
     /// unless the role can pay for all of the goods.
     /// </summary>
-    public static void Buy(ServerSession state, List<GoodsData> goodsList)
+    public void Buy(List<GoodsData> goodsList)
     {
-        MagicTowerServer tower = MagicTowerServer.Of(state);
-        if (tower == null || goodsList == null)
-        {
-            throw new runtime_exception("not in the tower");
-        }
         int diamonds = 0;
         int tickets = 0;
-        foreach (GoodsData goods in goodsList)
+        foreach (GoodsData goods in goodsList ?? new List<GoodsData>())
         {
             Table_Shop shop = Table_Shop.getById(goods.shopDataId);
             if (shop == null || !shop.Active || ShopUtils.GetCount(shop.getPriceByIndex(goods.priceIndex)) <= 0)
@@ -49,38 +44,7 @@ public static class MagicTowerShopServer
         foreach (GoodsData goods in goodsList)
         {
             Table_Shop shop = Table_Shop.getById(goods.shopDataId);
-            tower.Give(shop.ItemId, ShopUtils.GetCount(shop.getPriceByIndex(goods.priceIndex)) * System.Math.Max(goods.count, 1));
-        }
-    }
-
-    /// <summary>Exchanges the cost items of an exchange row for all of its gain items.</summary>
-    public static void Exchange(ServerSession state, int exchangeId, out List<int> itemIds, out List<int> itemCounts)
-    {
-        MagicTowerServer tower = MagicTowerServer.Of(state);
-        Table_Exchange exchange = Table_Exchange.getById(exchangeId);
-        if (tower == null || exchange == null)
-        {
-            throw new runtime_exception("exchange " + exchangeId + " not found");
-        }
-        for (int i = 0; i < exchange.GetCostItemIdCount() && exchange.getCostItemIdByIndex(i) > 0; ++i)
-        {
-            if (tower.Count(exchange.getCostItemIdByIndex(i)) < exchange.getCostItemCountByIndex(i))
-            {
-                throw new runtime_exception("not enough items");
-            }
-        }
-        for (int i = 0; i < exchange.GetCostItemIdCount() && exchange.getCostItemIdByIndex(i) > 0; ++i)
-        {
-            tower.Take(exchange.getCostItemIdByIndex(i), exchange.getCostItemCountByIndex(i));
-        }
-        itemIds = new List<int>();
-        itemCounts = new List<int>();
-        for (int i = 0; i < exchange.GetGainItemCount() && !string.IsNullOrEmpty(exchange.getGainItemByIndex(i)); ++i)
-        {
-            string[] gain = exchange.getGainItemByIndex(i).Split('/');
-            itemIds.Add(int.Parse(gain[0]));
-            itemCounts.Add(int.Parse(gain[1]));
-            tower.Give(itemIds[i], itemCounts[i]);
+            AddItem(shop.ItemId, ShopUtils.GetCount(shop.getPriceByIndex(goods.priceIndex)) * System.Math.Max(goods.count, 1));
         }
     }
 }

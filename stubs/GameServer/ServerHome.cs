@@ -1,4 +1,3 @@
-using System;
 // Stand-in for the game server's homes (part of the server stand-in): keeps each role's home and the videos put
 // on its fitment items, and sends the home's messages through the first commit's ClientRoleScene proxy.
 using System.Collections.Generic;
@@ -62,7 +61,7 @@ public static class ServerHome
     }
 }
 
-public class ServerRolePackage : RolePackageServlet
+public partial class ServerRolePackage : RolePackageServlet
 {
     ServerSession state;
 
@@ -76,20 +75,5 @@ public class ServerRolePackage : RolePackageServlet
     {
         if (state.role != null && ServerHome.Home(state.role.uuid).fitmentData.ContainsKey(itemUuid))
             ServerHome.videos[itemUuid] = new MediaData { ownerUuid = ownerUuid, uuid = mediaUuid, path = path };
-    }
-
-    public override void useItem(int itemId, int count, long targetUuid, int param1, int param2)
-    {
-        throw new Exception("useItem is not served");
-    }
-
-    public override void exchange(int exchangeId, out List<int> itemIds, out List<int> itemCounts)
-    {
-        MagicTowerShopServer.Exchange(state, exchangeId, out itemIds, out itemCounts);
-    }
-
-    public override void recycleItem(int itemId, int count)
-    {
-        throw new Exception("recycleItem is not served");
     }
 }

@@ -77,11 +77,12 @@ public class UIInput : MonoBehaviour
     public int characterLimit;
 }
 
-/// <summary>A toggle; a change calls the onChange method (NGUI's EventDelegate) on the window above it; so does a slider's.</summary>
+/// <summary>A toggle; a change calls the onChange method (NGUI's EventDelegate) on the window above it, with the
+/// widget as its bound parameter; so does a slider's.</summary>
 public class UIToggle : MonoBehaviour
 {
     public string onChange;
-    /// <summary>Of the toggles under one root with the same group (not 0), one at most is on.</summary>
+    /// <summary>Toggles of one group (a number other than 0) under the same parent: one is on at a time.</summary>
     public int group;
     public bool startsActive;
     bool mValue;
@@ -101,14 +102,12 @@ public class UIToggle : MonoBehaviour
         {
             bool changed = mValue != value;
             mValue = value;
-            if (changed && value && group != 0)
+            for (int i = 0; value && group != 0 && transform.parent != null && i < transform.parent.childCount; i++)
             {
-                foreach (UIToggle other in transform.root.GetComponentsInChildren<UIToggle>(true))
+                UIToggle other = transform.parent.GetChild(i).GetComponent<UIToggle>();
+                if (other != null && other != this && other.group == group)
                 {
-                    if (other != this && other.group == group)
-                    {
-                        other.value = false;
-                    }
+                    other.value = false;
                 }
             }
             if (changed)
@@ -137,7 +136,7 @@ public class UIToggle : MonoBehaviour
         {
             foreach (MonoBehaviour mb in t.GetComponents<MonoBehaviour>())
             {
-                if (mb.Call(method, null))
+                if (mb.Call(method, widget))
                 {
                     return;
                 }

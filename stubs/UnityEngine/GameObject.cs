@@ -365,6 +365,16 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal bool awoken;
         internal bool started;
+        internal readonly List<System.Collections.IEnumerator> coroutines = new List<System.Collections.IEnumerator>();
+
+        /// <summary>Runs to the first yield now; each later frame resumes it after Update (every yield waits a frame).</summary>
+        public void StartCoroutine(System.Collections.IEnumerator routine)
+        {
+            if (routine.MoveNext())
+            {
+                coroutines.Add(routine);
+            }
+        }
 
         internal void Activated(bool nowActive)
         {
@@ -411,7 +421,8 @@ namespace UnityEngine
             }
             try
             {
-                method.Invoke(this, method.GetParameters().Length == 0 ? null : new object[] { value });
+                ParameterInfo[] ps = method.GetParameters();
+                method.Invoke(this, ps.Length == 0 ? null : new object[] { ps[0].ParameterType.IsInstanceOfType(value) ? value : null });
             }
             catch (TargetInvocationException e)
             {
@@ -453,6 +464,29 @@ namespace UnityEngine
                 {
                     Send(mb, "Update");
                 }
+            }
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+            {
+                foreach (System.Collections.IEnumerator routine in mb.coroutines.ToArray())
+                {
+                    if (mb.destroyed || !mb.gameObject.activeInHierarchy || !Resume(routine))
+                    {
+                        mb.coroutines.Remove(routine);
+                    }
+                }
+            }
+        }
+
+        static bool Resume(System.Collections.IEnumerator routine)
+        {
+            try
+            {
+                return routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+                return false;
             }
         }
 

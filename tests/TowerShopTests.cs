@@ -32,7 +32,8 @@ public class TowerShopTests : IDisposable
         LoginTests.CreateRole(name);
         StartedGame.Until(A);
         LoginTests.Do("click " + A + "/EnterGameButton OnBtnEnterGame");
-        Until(() => RoleMagicTower.Instance != null && TextScreen.Render().Contains("MagicTowerMainWnd/LevelLabel \"第 1 层\""));
+        Until(() => RoleMagicTower.Instance != null && TextScreen.Render().Contains("PlayerInfoBar/NameLabel \"" + name + "\"")
+            && TextScreen.Render().Contains("MagicTowerMainWnd/LevelLabel \"第 1 层\""));
         return ServerOnline.sessions[Role.Instance.Uuid];
     }
 
@@ -43,7 +44,7 @@ public class TowerShopTests : IDisposable
     }
 
     /// <summary>Walks to the cell; the server hears of the walk once the hero stands there.</summary>
-    static void WalkTo(int x, int y)
+    internal static void WalkTo(int x, int y)
     {
         ClickCell(x, y);
         MagicTowerPlayerItem hero = SingletonUIBehaviour<MagicTowerMainWnd>.instance.PlayerItem;

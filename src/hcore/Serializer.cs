@@ -95,6 +95,14 @@ namespace hcore
             return (T)value;
         }
 
+        /// <summary>A record's fields alone, as Load&lt;T&gt; reads them.</summary>
+        public static NetBuffer SaveFields(object value)
+        {
+            NetOutStream outStream = new NetOutStream();
+            WriteFields(outStream, value.GetType(), value);
+            return new NetBuffer(outStream.ToArray());
+        }
+
         public static void SkipBuffer(DataType dataType, NetInStream inStream)
         {
             int size;

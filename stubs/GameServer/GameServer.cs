@@ -20,6 +20,7 @@ public static class GameServer
             session.Add(new ServerRoleInfo(state));
             session.Add(new ServerRoleScene(state));
             session.Add(new ServerRoleShop(state));
+            session.Add(new ServerRoleRank());
             session.Add(new ServerRoleSkillPackage(state));
             session.Add(new ServerRolePackage(state));
             session.Add(new ServerRoleWeaponPackage(state));
@@ -67,6 +68,7 @@ public class ServerSession
     public RoleData role;
     public NetSession session;
     public int sceneId;
+    public int zoneId;
     public Vector3f position;
 
     public ClientRoleProxy ClientRole()
@@ -100,6 +102,7 @@ public class ServerLogin : LoginServlet
         if (role == null)
             throw new runtime_exception("role " + uuid + " not found");
         state.role = role;
+        state.zoneId = zoneId;
         ServerOnline.sessions[uuid] = state;
         return role;
     }

@@ -34,9 +34,9 @@ public partial class MagicTowerServer
         NewSkill(Uuid, 203001001, 1001, 1).dressed = true;
         NewSkill(Uuid, 203001002, 1002, 1);
         NewSkill(Uuid, 203001001, 1001, 2);
-        NewWeapon(207000012, 1).dressed = true;
-        NewWeapon(207000013, 2);
-        NewWeapon(207000021, 3);
+        NewWeapon(207000012, 207000012).dressed = true;
+        NewWeapon(207000013, 207000013);
+        NewWeapon(207000021, 207000021);
         NewSkill(NewPet(213000001, 1, 50).uuid, 203001001, 1001, 1).dressed = true;
         long turtle = NewPet(213000002, 2, 50).uuid;
         NewSkill(turtle, 203001001, 1001, 5).dressed = true;

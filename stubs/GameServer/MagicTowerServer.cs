@@ -61,7 +61,7 @@ public partial class MagicTowerServer
         {
             return false;
         }
-        if (tower.HandleCombat(msg))
+        if (tower.HandleCombat(msg) || tower.HandleRank(msg))
         {
             return true;
         }
@@ -105,6 +105,7 @@ public partial class MagicTowerServer
         x = up ? next.DownEntryPosX : next.UpEntryPosX;
         y = up ? next.DownEntryPosY : next.UpEntryPosY;
         SendEnter();
+        CompleteGame();
     }
 
     /// <summary>An unexplored item node next to the role is taken: the package push, then the node is explored.</summary>

@@ -147,6 +147,12 @@ public class TowerShopTests : IDisposable
     }
 
     [Fact]
+    public void PriceStringsGiveTheirCountAndPrice()
+    {
+        Assert.Equal(new[] { 10, 300, 0 }, new[] { ShopUtils.GetCount("10/300"), ShopUtils.GetPrice("10/300"), ShopUtils.GetPrice("300") });
+    }
+
+    [Fact]
     public void CopyInfoTellsTheCopysRulesAndFirstReward()
     {
         EnterTower("13911000004", "秘境");

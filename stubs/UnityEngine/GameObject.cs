@@ -254,7 +254,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get { return mParent; } set { SetParent(value); } }
-        public Transform root { get { return mParent == null ? this : mParent.root; } }
         public int childCount { get { return children.Count; } }
 
         public Vector3 position

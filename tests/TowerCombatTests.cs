@@ -184,8 +184,9 @@ public class TowerCombatTests : System.IDisposable
         Assert.Contains("花费100钻石可以复活", Box(2));
         Assert.Contains("重置到初始状态", Box(1));
         Assert.Contains("游戏重启后生效", Box(1));
+        int entered = got.Count;
         RoleScene.Instance.sendSimulationMessage(new MsgOpenMagicTowerScene());
-        Wait(() => !Hero.Die);
+        Wait(() => got.Count > entered && !Hero.Die);
         Assert.Equal(At(1, 1), ((MsgPlayerEnterMagicTower)got[got.Count - 1]).enterPos);
     }
 

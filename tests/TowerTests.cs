@@ -144,6 +144,9 @@ public class TowerTests : System.IDisposable
 
         Assert.Contains("第 2 层", Click(28, 17));
         Assert.Equal(1, Hero.x);
+        // the sword found on floor 2 is a weapon: it goes to the weapon package, with its notice
+        Click(5, 4);
+        Assert.Contains("您获得了一个装备，打开背包可以进行使用！", Click(5, 5));
         Assert.Contains("请在达到100级后再来吧！", Click(28, 17));
         Assert.Contains("第 1 层", Click(0, 1));
         Assert.Equal(27, Hero.x);

@@ -165,7 +165,6 @@ public enum MagicTowerNodeTypeDef
 /// <summary>The shared nodes every floor's map names by id.</summary>
 public static class MagicTowerNodeStandId
 {
-    public const int Wall = 1;
     public const int Road = 2;
     public const int UpLevel = 3;
     public const int DownLevel = 4;

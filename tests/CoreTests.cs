@@ -35,7 +35,7 @@ public class CoreTests
     }
 
     [InitOnLoadMethod]
-    public static void MarkedAsMethod()
+    static void MarkedAsMethod()
     {
         initRuns += 10;
     }

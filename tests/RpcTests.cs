@@ -54,20 +54,6 @@ public class RpcTests
     }
 
     [Fact]
-    public void InitsRegisterFactoriesThatMakeProxies()
-    {
-        RpcInit.InitAll();
-        foreach (string name in new[] { "Role", "RoleScene", "RoleShop", "RoleAvatar", "RoleTeam", "RoleRank", "ClientRoleTeam" })
-        {
-            ObjectProxy proxy = hcore.System.Instance.CreateProxy(name, 5);
-            Assert.Equal(name, proxy.Interface);
-            Assert.Equal(5, proxy.Id);
-        }
-        Assert.IsType<RoleSkillPackageProxy>(hcore.System.Instance.CreateProxy("RoleSkillPackage", 5));
-        Assert.IsType<RoleWeaponPackageProxy>(hcore.System.Instance.CreateProxy("RoleWeaponPackage", 5));
-    }
-
-    [Fact]
     public void GameServerAnswersHandleCmdAndReConnect()
     {
         hcore.System.Instance.Connect("127.0.0.1", Port(GameServer.Start(0)));

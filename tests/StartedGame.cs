@@ -6,9 +6,6 @@ using UnityEngine;
 /// <summary>The program as ./start runs it, once for all tests: the server stand-in on loopback, then the start class.</summary>
 public static class StartedGame
 {
-    /// <summary>The scene the start reached (the tests go on to others).</summary>
-    public static readonly int StartSceneId;
-
     static StartedGame()
     {
         File.Delete("PlayerPrefs.txt");
@@ -16,7 +13,6 @@ public static class StartedGame
         int port = ((IPEndPoint)GameServer.Start(0).LocalEndpoint).Port;
         Environment.SetEnvironmentVariable("ServerPort", port.ToString());
         Host.Start();
-        StartSceneId = GameSceneManager.instance.CurSceneId;
     }
 
     public static void Ensure()

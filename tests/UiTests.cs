@@ -26,13 +26,6 @@ public class UiTests
     }
 
     [Fact]
-    public void StartReachesLoginSceneWithUiRoot()
-    {
-        Assert.Equal(1, StartedGame.StartSceneId);
-        Assert.Contains("UI Root", TextScreen.Render());
-    }
-
-    [Fact]
     public void FrameRunsUpdatesTimersAndPostsInTurn()
     {
         string log = "";

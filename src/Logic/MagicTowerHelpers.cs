@@ -170,7 +170,7 @@ public static class MagicTowerNodeStandId
     public const int DownLevel = 4;
 }
 
-/// <summary>A small game widget: plays a texture sequence; the stand-in keeps only its on/off state.</summary>
+/// <summary>The game's widget that plays a cell's texture sequence; the cells only turn it on and off (enabled).</summary>
 public class UITextureAnimation : MonoBehaviour
 {
 }

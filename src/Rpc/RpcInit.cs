@@ -9,9 +9,7 @@ public static class RpcInit
         role_package.Init();
         role_pet_package.Init();
         role_avatar.Init();
-        role_package.Init();
         role_rank.Init();
-        role_package.Init();
         role_scene.Init();
         role_shop.Init();
         role_skill_package.Init();

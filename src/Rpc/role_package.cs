@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using hcore;
 
-// RolePackage: the role's item requests (use, open through the exchange table, sell, a video fitment's video), in the generated style.
+// RolePackage: the role's item requests (use, open through the exchange table, sell, a video fitment's video); each request is sent through RpcCalls.
 
 public class role_package
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using hcore;
 
-// RolePetPackage: the role's pet requests (carry into battle, recall, revive, sell, fuse), in the generated style.
+// RolePetPackage: the role's pet requests (carry into battle, recall, revive, sell, fuse); each request is sent through RpcCalls.
 
 public class role_pet_package
 {

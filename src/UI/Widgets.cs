@@ -84,11 +84,10 @@ public class CountDownButton : MonoBehaviour
 }
 
 /// <summary>
-/// A label of free height, with a background texture under it that anchors to it.
+/// A label of free height.
 /// </summary>
 public class FreeHeightLabel : UILabel
 {
-    public UITexture Background;
 }
 
 /// <summary>

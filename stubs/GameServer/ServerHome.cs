@@ -6,13 +6,12 @@ using hcore;
 public static class ServerHome
 {
     public const int HomeScene = 20;
-    public static List<ServerSession> sessions = new List<ServerSession>();
     public static Dictionary<long, HomeData> homes = new Dictionary<long, HomeData>();
     public static Dictionary<long, MediaData> videos = new Dictionary<long, MediaData>();
 
     static ServerSession Find(long roleUuid)
     {
-        return sessions.FindLast(s => s.role != null && s.role.uuid == roleUuid);
+        return ServerOnline.sessions[roleUuid];
     }
 
     public static HomeData Home(long roleUuid)
@@ -68,7 +67,6 @@ public partial class ServerRolePackage : RolePackageServlet
     public ServerRolePackage(ServerSession state) : base(false, 0)
     {
         this.state = state;
-        ServerHome.sessions.Add(state);
     }
 
     public override void setFitmentVideo(long itemUuid, long ownerUuid, long mediaUuid, string path)

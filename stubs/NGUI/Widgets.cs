@@ -175,11 +175,9 @@ public class UIScrollView : MonoBehaviour
 {
     public UIPanel panel;
     public bool shouldMoveVertically;
-    public Vector2 dragAmount;
 
     public void SetDragAmount(float x, float y, bool updateScrollbars)
     {
-        dragAmount = new Vector2(x, y);
     }
 
     public void ResetPosition()

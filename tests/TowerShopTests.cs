@@ -65,6 +65,11 @@ public class TowerShopTests : IDisposable
         return RolePackage.Instance.getItemCount(itemId);
     }
 
+    static int Weapons(int itemId)
+    {
+        return new List<Item>(RoleWeaponPackage.Instance.getAllItems()).FindAll(w => w.ItemId == itemId).Count;
+    }
+
     [Fact]
     public void ShopBuysOneOrSeveralInDiamondsAndTopsUpTicketsWithDiamonds()
     {
@@ -87,9 +92,10 @@ public class TowerShopTests : IDisposable
         int had = Held(102000040);
         Assert.Contains("购买成功！", BuyRow(0, 3, "购买成功"));
         Until(() => Held(102000040) == had + 3);
-        // a weapon is bought one piece a line
+        // a weapon is bought one piece a line, each a weapon besides the one the role starts with
         BuyRow(2, 2, "购买成功");
-        Until(() => Held(207000012) == 2);
+        Until(() => Weapons(207000012) == 3);
+        Assert.Equal(0, Held(207000012));
         Assert.Equal(70, Role.Instance.RoleData.diamond);
 
         // 300 tickets with 250: one diamond tops them up once confirmed
@@ -140,10 +146,14 @@ public class TowerShopTests : IDisposable
         int had = Held(102000040);
         LoginTests.Do("click " + Wheel + "ExchangeButton OnBtnExchange");
         Assert.Contains("转动轮盘成功，获得物品复活药水、铁剑", StartedGame.Until("转动轮盘成功"));
-        Until(() => Held(207000012) == 1);
+        Until(() => Weapons(207000012) == 2);
         Assert.Equal(had - 1, Held(102000040));
         Assert.Equal(1, Held(102000160));
         Assert.Contains("MagicTowerItemInfoUIBehavior", LoginTests.Do("click " + Wheel + "ItemContainer/ItemGrid/1 OnClickItem"));
+        // the sword won is in the package's weapon tab, not among the tools
+        screen = LoginTests.Do("click MagicTowerMainWnd/MenuRoot/PackageButton OnBtnPackage");
+        Assert.Contains("WeaponPanel/ItemContainer/ItemGrid/2/NameLabel \"铁剑\"", screen);
+        Assert.DoesNotMatch("ToolPanel/ItemContainer/ItemGrid/\\d+/NameLabel \"铁剑\"", screen);
     }
 
     [Fact]

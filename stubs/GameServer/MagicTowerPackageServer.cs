@@ -118,8 +118,17 @@ public partial class MagicTowerServer
         return count;
     }
 
+    const int WeaponItemType = 2;
+
+    /// <summary>Each weapon goes into the weapon package, any other item into the items.</summary>
     void AddItem(int itemId, int count)
     {
+        if (Table_Item.getById(itemId).Type == WeaponItemType)
+        {
+            for (int i = 0; i < count; i++)
+                Weapons().onSyncWeaponItem(NewWeapon(itemId, itemId));
+            return;
+        }
         ItemData item = items.Find(i => i.itemId == itemId);
         if (item == null)
             items.Add(item = NewItem(itemId, 0, Uuid));

@@ -109,9 +109,6 @@ public partial class MagicTowerServer
     }
 
     /// <summary>An unexplored item node next to the role is taken: the package push, then the node is explored.</summary>
-    const int WeaponItemType = 2;
-
-    /// <summary>A weapon goes into the weapon package, any other item into the items.</summary>
     void GainItem(Vector3f pos)
     {
         Table_MagicTowerNode node = NodeAt((int)pos.x, (int)pos.y);
@@ -121,20 +118,7 @@ public partial class MagicTowerServer
             return;
         }
         explored.Add(node.Id);
-        if (Table_Item.getById(node.getParamByIndex(0)).Type == WeaponItemType)
-        {
-            Weapons().onSyncWeaponItem(NewWeapon(node.getParamByIndex(0), node.getParamByIndex(0)));
-            Send(new MsgMagicTowerExploreNode { pos = new Vector3f(pos.x, pos.y, floor) });
-            return;
-        }
-        ItemData item = items.Find(i => i.itemId == node.getParamByIndex(0));
-        if (item == null)
-        {
-            item = new ItemData { uuid = ServerData.nextUuid++, itemId = node.getParamByIndex(0) };
-            items.Add(item);
-        }
-        item.count += node.Count;
-        Package().onSyncItem(item);
+        AddItem(node.getParamByIndex(0), node.Count);
         Send(new MsgMagicTowerExploreNode { pos = new Vector3f(pos.x, pos.y, floor) });
     }
 

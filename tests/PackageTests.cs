@@ -253,7 +253,7 @@ public class PackageTests : System.IDisposable
     public void PetStatsAndLevelUpUpToTheTopLevel()
     {
         Enter("13900001006", "魔宠乙");
-        string screen = Menu(PE + "1", "查看属性", "MagicTowerPetInfoUIBehavior/HpLabel \"50/50\"");
+        string screen = Menu(PE + "1", "查看属性", "MagicTowerPetInfoUIBehavior/HpLabel \"37/37\"");
         Assert.Contains("MagicTowerPetInfoUIBehavior/StarFlags2 [star]", screen);
         Assert.Contains("MagicTowerPetInfoUIBehavior/SkillContainer/ItemGrid/1/LevelLabel \"Lv 1\"", screen);
         Do("click MagicTowerPetInfoUIBehavior/SkillContainer/ItemGrid/0 OnClickLevelUp", Notice("当前已经达到最高等级，无法升级！"));

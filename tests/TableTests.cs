@@ -36,7 +36,7 @@ public class TableTests
         Assert.Equal(3, Table_RandomName.getListByType(3).Count);
         Assert.Empty(Table_RandomName.getListByType(4));
         Assert.Equal(400, Table_CreatureLevel.getByKey(1, 2).MaxPower);
-        Assert.Null(Table_CreatureLevel.getByKey(1, 3));
+        Assert.Null(Table_CreatureLevel.getByKey(1, 4));
         Assert.Equal(9, Table_MagicTowerNode.getListByLevelId(1).Count);
         Assert.Empty(Table_MagicTowerNode.getListByLevelId(9));
     }

@@ -130,7 +130,7 @@ public class TowerCombatTests : System.IDisposable
             "[ff0000]斗士91使用了技能普通攻击。[-]", "[0000ff]史莱姆·怪受到了伤害，生命值-13。[-]", "[0000ff]史莱姆·怪战败死亡。[-]",
         }), Log());
         Assert.Equal("98/100", Text(C + "/PlayerInfo/HpLabel"));
-        Assert.Equal("15/20", Text(C + "/PlayerInfo/MpLabel"));
+        Assert.Equal("15/100", Text(C + "/PlayerInfo/MpLabel"));
         Assert.Equal("0/30", Text(C + "/EnemyInfo/HpLabel"));
         Assert.Equal(98, Hero.HP);
         Assert.Single(LogicObjectManager.instance.AllLogicObjects);
@@ -237,6 +237,26 @@ public class TowerCombatTests : System.IDisposable
         Assert.Equal("20", Text(I + "/HAttackLabel"));
         Assert.Equal("10", Text(I + "/AgilityLabel"));
         Assert.True(UIManager.Root.Find(I + "/LevelUpButton").gameObject.activeSelf);
+
+        // level 1 is raised by crystals alone: 10 reach its MaxPower; level 2 is manual: 20 more stop at 399, and the
+        // level-up window asks for its revive potion, picked up at (3, 1)
+        const string L = "click MagicTowerLevelUpUIBehavior/LevelUpButton OnBtnLevelUp";
+        LoginTests.Do("click " + I + "/LevelUpButton OnClickLevelUp");
+        Assert.Contains("请前往道具包裹吸收魔晶进行升级！", LoginTests.Do(L));
+        RolePackage.Instance.useItem(102000001, 10, RoleMagicTower.Instance.Uuid, -1, -1, null);
+        Wait(() => Text(I + "/LevelLabel") == "2");
+        RolePackage.Instance.useItem(102000001, 20, RoleMagicTower.Instance.Uuid, -1, -1, null);
+        Wait(() => Text(I + "/MpLabel") == "20/399");
+        LoginTests.Do("click " + I + "/LevelUpButton OnClickLevelUp");
+        Assert.Contains("当前升级所需物品不足！", LoginTests.Do(L));
+        WalkTo(2, 1);
+        Click(3, 1);
+        Wait(() => RolePackage.Instance.getItemCount(102000160) == 1);
+        LoginTests.Do("click " + I + "/LevelUpButton OnClickLevelUp");
+        LoginTests.Do(L);
+        Wait(() => Text(I + "/LevelLabel") == "3");
+        Assert.Equal("80", Text(I + "/HAttackLabel"));
+        Assert.Equal(0, RolePackage.Instance.getItemCount(102000160));
 
         // a ranked creature's attributes, from its GameObject row at the level its attributes say
         hcore.Packet combat = null;

@@ -117,7 +117,7 @@ public class TowerRankTests : IDisposable
         Do("click " + R + "ChallengeButton OnBtnChallenge", Row + "0/NameLabel \"全能\"");
         Do("click " + Row + "0 OnClickItem", "MagicTowerPopMenu/m_ItemGrid/0/m_BtnLabel \"查看信息\"");
         string screen = Do("click MagicTowerPopMenu/m_ItemGrid/0 OnBtnClick", Info + "InfoMenu/activate/HpLabel \"100/100\"");
-        Assert.Contains(Info + "InfoMenu/activate/HpLabel \"100/100\"", screen);
+        Assert.Contains(Info + "InfoMenu/activate/MpLabel \"20/100\"", screen);
         Assert.Contains(Info + "InfoMenu/activate/HAttackLabel \"20\"", screen);
         Assert.Contains(Info + "PetMenu (off)", screen);
 
@@ -132,6 +132,8 @@ public class TowerRankTests : IDisposable
         Assert.Contains("StarFlags2 [star alpha 0.40]", screen);
         screen = Do("click " + Info + "PetMenu/activate/ItemContainer/ItemGrid/0 OnClickItem", "MagicTowerPetInfoWnd/AgilityLabel");
         Assert.Contains("MagicTowerPetInfoWnd/SkillContainer/ItemGrid/2/NameLabel \"火球\"", screen);
+        Assert.Contains("MagicTowerPetInfoWnd/HpLabel \"37/37\"", screen);
+        Assert.Contains("MagicTowerPetInfoWnd/MpLabel \"10/50\"", screen);
     }
 
     [Fact]

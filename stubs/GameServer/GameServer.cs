@@ -229,11 +229,14 @@ public class ServerRoleScene : RoleSceneServlet
         new ClientRoleSceneProxy("ClientRoleScene", state.role.uuid) { Session = state.session }.sendSimulationMessage(RoleScene.ToBuffer(enter));
     }
 
+    /// <summary>The creature's combat attributes at its level, with the MP it has grown to.</summary>
     public override NetBuffer queryCombatInfoByAttr(int gameObjectId, NetBuffer attrData)
     {
         Packet attrs = new Packet();
         attrs.Load(attrData);
-        return MagicTowerServer.Attrs(MagicTowerCombatServer.CombatAttrs(gameObjectId, attrs.Get<int>(AttributeTypeDef.Level, 1)));
+        Dictionary<int, int> combat = MagicTowerCombatServer.CombatAttrs(gameObjectId, attrs.Get<int>(AttributeTypeDef.Level, 1));
+        combat[CombatAttrTypeDef.MaxMp] = attrs.Get<int>(AttributeTypeDef.MaxMp);
+        return MagicTowerServer.Attrs(combat);
     }
 
     public override Vector3f queryPlayerScenePos(long uuid)

@@ -237,8 +237,8 @@ public partial class MagicTowerServer
     int returnX;
     int returnY;
 
-    /// <summary>First the hero's attack, defense and agility for its level (the maxima are the role's own state).</summary>
-    bool HandleCombat(object msg)
+    /// <summary>The hero's attack, defense and agility for its level (the maxima are the role's own state).</summary>
+    void LevelAttrs()
     {
         if (Table_CreatureLevel.getByKey((int)CreatureType.PLAYER, attrs[AttributeTypeDef.Level]) != null)
         {
@@ -250,6 +250,12 @@ public partial class MagicTowerServer
                 }
             }
         }
+    }
+
+    /// <summary>First the hero's attributes for its level.</summary>
+    bool HandleCombat(object msg)
+    {
+        LevelAttrs();
         if (msg is MsgMagicTowerHitMonster)
         {
             HitMonster(((MsgMagicTowerHitMonster)msg).pos);

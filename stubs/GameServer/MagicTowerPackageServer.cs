@@ -25,10 +25,11 @@ public partial class MagicTowerServer
     }
 
     /// <summary>What a new role starts with: potions, crystals and a box; three skill gems (one in use), two swords
-    /// (one worn) and an armour; two live pets with their skills, and a dead one.</summary>
+    /// (one worn) and an armour; two live pets with their skills, and a dead one. The hero's and pets' MP has grown
+    /// to their level's MinPower.</summary>
     void GiveStartingItems()
     {
-        attrs[AttributeTypeDef.MaxMp] = combatAttrs[CombatAttrTypeDef.MaxMp];
+        attrs[AttributeTypeDef.MaxMp] = combatAttrs[CombatAttrTypeDef.MaxMp] = Table_CreatureLevel.getByKey(PlayerCreatureType, 1).MinPower;
         foreach (int[] stock in new[] { new[] { 102000001, 30 }, new[] { 102000002, 2 }, new[] { 102000040, 10 }, new[] { 102000050, 1 }, new[] { 102000020, 40 } })
             items.Add(NewItem(stock[0], stock[1], Uuid));
         NewSkill(Uuid, 203001001, 1001, 1).dressed = true;
@@ -37,11 +38,11 @@ public partial class MagicTowerServer
         NewWeapon(207000012, 207000012).dressed = true;
         NewWeapon(207000013, 207000013);
         NewWeapon(207000021, 207000021);
-        NewSkill(NewPet(213000001, 1, 50).uuid, 203001001, 1001, 1).dressed = true;
-        long turtle = NewPet(213000002, 2, 50).uuid;
+        NewSkill(NewPet(213000001, 1, true).uuid, 203001001, 1001, 1).dressed = true;
+        long turtle = NewPet(213000002, 2, true).uuid;
         NewSkill(turtle, 203001001, 1001, 5).dressed = true;
         NewSkill(turtle, 203001002, 1002, 1).dressed = true;
-        NewPet(213000001, 1, 0);
+        NewPet(213000001, 1, false);
     }
 
     static ItemData NewItem(int itemId, int count, long owner)
@@ -65,21 +66,20 @@ public partial class MagicTowerServer
         return weapon;
     }
 
-    ItemData NewPet(int itemId, int petId, int hp)
+    /// <summary>A level 1 pet with its row's combat attributes at that level.</summary>
+    ItemData NewPet(int itemId, int petId, bool alive)
     {
         ItemData pet = NewItem(itemId, 1, Uuid);
         pet.petData = new PetData { petId = petId };
+        pets.Add(pet);
+        Dictionary<int, int> combat = petCombatAttrs[pet.uuid] = MagicTowerCombatServer.CombatAttrs(Table_Pet.getById(petId).GameObjectId, 1);
+        combat[CombatAttrTypeDef.MaxMp] = Table_CreatureLevel.getByKey(CreatureTypeOf(pet.uuid), 1).MinPower;
         petAttrs[pet.uuid] = new Dictionary<int, int>
         {
-            { AttributeTypeDef.Level, 1 }, { AttributeTypeDef.CurHP, hp }, { AttributeTypeDef.CurMp, 10 }, { AttributeTypeDef.CurSp, 0 }, { AttributeTypeDef.MaxMp, 50 },
+            { AttributeTypeDef.Level, 1 }, { AttributeTypeDef.CurHP, alive ? combat[CombatAttrTypeDef.MaxHP] : 0 }, { AttributeTypeDef.CurMp, 10 }, { AttributeTypeDef.CurSp, 0 },
+            { AttributeTypeDef.MaxMp, combat[CombatAttrTypeDef.MaxMp] },
         };
-        petCombatAttrs[pet.uuid] = new Dictionary<int, int>
-        {
-            { CombatAttrTypeDef.MaxHP, 50 }, { CombatAttrTypeDef.MaxMp, 50 }, { CombatAttrTypeDef.MaxSp, 10 }, { CombatAttrTypeDef.HAttack, 8 }, { CombatAttrTypeDef.HDefense, 5 },
-            { CombatAttrTypeDef.MAttack, 3 }, { CombatAttrTypeDef.MDefense, 3 }, { CombatAttrTypeDef.SAttack, 1 }, { CombatAttrTypeDef.SDefense, 1 }, { CombatAttrTypeDef.Agility, 4 },
-        };
-        pets.Add(PetAttrs(pet));
-        return pet;
+        return PetAttrs(pet);
     }
 
     ItemData PetAttrs(ItemData pet)
@@ -221,10 +221,18 @@ public partial class MagicTowerServer
         List<int> changed = new List<int>();
         if (logic.ItemLogic == 10001)
         {
-            // crystals grow MP up to the level's MaxPower - 1
-            Table_CreatureLevel level = Table_CreatureLevel.getByKey(CreatureTypeOf(targetUuid), attr[AttributeTypeDef.Level]);
-            attr[AttributeTypeDef.MaxMp] = combat[CombatAttrTypeDef.MaxMp] = Math.Min(attr[AttributeTypeDef.MaxMp] + value, level.MaxPower - 1);
+            // crystals grow MP: reaching its MaxPower raises a level not flagged ManualLevelUp (while the next level
+            // has a row); a manual level waits at MaxPower - 1 for the level-up
+            int type = CreatureTypeOf(targetUuid);
+            Table_CreatureLevel level = Table_CreatureLevel.getByKey(type, attr[AttributeTypeDef.Level]);
+            int mp = attr[AttributeTypeDef.MaxMp] + value;
+            while (!level.ManualLevelUp && mp >= level.MaxPower && Table_CreatureLevel.getByKey(type, level.Level + 1) != null)
+                level = Table_CreatureLevel.getByKey(type, level.Level + 1);
+            attr[AttributeTypeDef.MaxMp] = combat[CombatAttrTypeDef.MaxMp] = Math.Min(mp, level.MaxPower - 1);
             changed.Add(AttributeTypeDef.MaxMp);
+            if (level.Level != attr[AttributeTypeDef.Level])
+                changed.Add(AttributeTypeDef.Level);
+            attr[AttributeTypeDef.Level] = level.Level;
         }
         else if (logic.ItemLogic >= 10006 && logic.ItemLogic <= 10012)
         {
@@ -414,11 +422,13 @@ public partial class MagicTowerServer
         return Table_Creature.getById(Table_GameObject.getById(pet.GameObjectId).CreatureId).Type;
     }
 
-    /// <summary>Tells the client a creature's new attributes: a pet's item again, and the sync naming the attributes
-    /// that changed.</summary>
+    /// <summary>Tells the client a creature's new attributes: a pet's item again (the hero's level attributes anew),
+    /// and the sync naming the attributes that changed.</summary>
     void SyncCreature(long uuid, List<int> changed)
     {
-        if (uuid != Uuid)
+        if (uuid == Uuid)
+            LevelAttrs();
+        else
             Pets().onSyncPetItem(PetAttrs(Find(pets, uuid)));
         Send(new MsgSyncAttrs { uuid = uuid, attrData = Attrs(AttrsOf(uuid, false)), combatAttrData = Attrs(AttrsOf(uuid, true)), attrTypes = changed });
     }

@@ -21,7 +21,7 @@ public partial class MagicTowerServer
     };
     readonly Dictionary<int, int> combatAttrs = new Dictionary<int, int>
     {
-        { CombatAttrTypeDef.MaxHP, 100 }, { CombatAttrTypeDef.MaxMp, 20 }, { CombatAttrTypeDef.MaxSp, 10 },
+        { CombatAttrTypeDef.MaxHP, 100 }, { CombatAttrTypeDef.MaxSp, 10 },
     };
 
     MagicTowerServer(ServerSession state)

@@ -174,12 +174,13 @@ public class RoleAreaTests
 
         RoleScene.Instance.sendSimulationMessage(new MsgOpenMagicTowerScene());
         Until(() => GameSceneManager.instance.CurSceneId == (int)SceneId.Game);
-        ServerOnline.sessions[uuid].position = new Vector3f(1, 2, 3);
+        // the hero walks to (2, 1) on floor 1: the role is there, and enters there again
+        RoleScene.Instance.sendSimulationMessage(new MsgMagicTowerPlayerMove(new List<Vector3f> { new Vector3f(2, 1, 1) }));
         GameSceneManager.instance.ChangeScene((int)SceneId.Login);
         scene.reEnter(() => got.Add("reEntered"));
         scene.queryPlayerScenePos(uuid, p => got.Add(p.x + "," + p.y + "," + p.z));
         Until(() => got.Count == 3 && GameSceneManager.instance.CurSceneId == (int)SceneId.Game);
-        Assert.Equal(new[] { "reEntered", "1,2,3" }, got.GetRange(1, 2));
+        Assert.Equal(new[] { "reEntered", "2,1,1" }, got.GetRange(1, 2));
 
         RoleSkillPackageProxy skills = (RoleSkillPackageProxy)hcore.System.Instance.CreateProxy("RoleSkillPackage", uuid);
         skills.setSkillBarPosition(501, 2);

@@ -72,6 +72,7 @@ public partial class MagicTowerServer
             {
                 tower.x = (int)path[path.Count - 1].x;
                 tower.y = (int)path[path.Count - 1].y;
+                state.position = new Vector3f(tower.x, tower.y, tower.floor);
             }
         }
         else if (msg is MsgMagicTowerTransfer)
@@ -133,9 +134,11 @@ public partial class MagicTowerServer
         return cx < 0 || cx >= cells.Length ? null : Table_MagicTowerNode.getById(int.Parse(cells[cx]));
     }
 
+    /// <summary>The role's cell and floor, where the session has the role.</summary>
     void SendEnter()
     {
-        Send(new MsgPlayerEnterMagicTower { uuid = Uuid, enterPos = new Vector3f(x, y, floor), exploredNodes = new List<int>(explored) });
+        state.position = new Vector3f(x, y, floor);
+        Send(new MsgPlayerEnterMagicTower { uuid = Uuid, enterPos = state.position, exploredNodes = new List<int>(explored) });
     }
 
     void SyncAttrs()

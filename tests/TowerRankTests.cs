@@ -80,6 +80,13 @@ public class TowerRankTests : IDisposable
         OpenRanking("13911000012", "守擂");
         Assert.Contains(R + "ChallengeButton (button)", Load("set " + R + "RankLeftMenu1 true"));
         Do("click " + R + "ChallengeButton OnBtnChallenge", Row + "0/NameLabel \"守擂\"");
+        // the defender dies to a group and declines the revive: its tower is reset only on its next entry
+        TowerShopTests.WalkTo(2, 6);
+        Do("click MagicTowerMainWnd/CellContainer/ItemGrid/" + (7 * MagicTowerUtils.TowerWidth + 2) + " OnClickItem", "吸引所有附近魔怪");
+        Do("click MessageBoxUIBehavior/Buttons0 OnBtn1", "花费100钻石可以复活");
+        Do("click MessageBoxUIBehavior/Buttons1 OnBtn2", "重置到初始状态");
+        Do("click MessageBoxUIBehavior/Buttons0 OnBtn1", "游戏重启后生效");
+        Do("click MessageBoxUIBehavior/Buttons0 OnBtn1");
         OpenRanking("13911000013", "攻擂");
         Assert.Contains(Row + "0/NameLabel \"守擂\"", Load("set " + R + "RankLeftMenu1 true"));
         string screen = Do("click " + Row + "0/ChallengeButton OnBtnChallenge", "挑战成功");

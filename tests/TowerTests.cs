@@ -156,7 +156,9 @@ public class TowerTests : System.IDisposable
     [Fact]
     public void CellsOpenTheirWindowsAndMenusSwitch()
     {
-        EnterTower("13900000083");
+        // the guide shows on the role's first entry only
+        Assert.Contains("UI Root/MagicTowerGuideUIBehavior", EnterTower("13900000083"));
+        LoginTests.Do("click MagicTowerGuideUIBehavior Hide");
         Assert.Contains("MagicTowerCopyInfoUIBehavior/RequireLevelLabel \"1 ~ 5\"", Click(7, 5));
         Assert.Contains("MagicTowerItemInfoUIBehavior/NameLabel \"强化药剂\"", Click(4, 5));
 
@@ -168,6 +170,8 @@ public class TowerTests : System.IDisposable
         Assert.DoesNotContain(Menu, screen);
         Assert.Contains(Menu + "LeaveButton", LoginTests.Do("click " + W + "/ShowMenusButton OnBtnShowMenus"));
         Assert.Contains("PrivateLoginUIBehavior/AutoLoginPanel", LoginTests.Do("click " + Menu + "LeaveButton OnBtnLeave"));
+        LoginTests.Do("click " + A + "/EnterGameButton OnBtnEnterGame");
+        Assert.DoesNotContain("MagicTowerGuideUIBehavior", StartedGame.Until(W + "/LevelLabel"));
     }
 
     [Fact]

@@ -236,6 +236,8 @@ public partial class MagicTowerServer
     int returnFloor;
     int returnX;
     int returnY;
+    /// <summary>Kept till the next entry, which makes the tower anew (its rankings still read it till then).</summary>
+    bool reset;
 
     /// <summary>The hero's attack, defense and agility for its level (the maxima are the role's own state).</summary>
     void LevelAttrs()
@@ -368,7 +370,7 @@ public partial class MagicTowerServer
         }
         if (!first)
         {
-            towers.Remove(Uuid);
+            reset = true;
             return;
         }
         int level = attrs[AttributeTypeDef.Level];

@@ -38,12 +38,14 @@ public partial class MagicTowerServer
         get { return state.role.uuid; }
     }
 
-    /// <summary>The role's tower, made on its first entry; the hero's logic object id is its uuid's low bits. The hero
-    /// and the packages are synced before the scene switch (enterScene), the floor after it.</summary>
+    /// <summary>The role's tower, made on its first entry (which shows the guide) and anew after a reset; the hero's
+    /// logic object id is its uuid's low bits. The hero and the packages are synced before the scene switch
+    /// (enterScene), the floor after it.</summary>
     public static void Enter(ServerSession state, System.Action enterScene)
     {
         MagicTowerServer tower;
-        if (!towers.TryGetValue(state.role.uuid, out tower))
+        bool first = !towers.TryGetValue(state.role.uuid, out tower);
+        if (first || tower.reset)
         {
             tower = towers[state.role.uuid] = new MagicTowerServer(state);
         }
@@ -51,7 +53,7 @@ public partial class MagicTowerServer
         tower.SyncAttrs();
         tower.SyncPackages();
         enterScene();
-        tower.SendEnter();
+        tower.SendEnter(first);
     }
 
     public static bool Handle(ServerSession state, object msg)
@@ -135,10 +137,10 @@ public partial class MagicTowerServer
     }
 
     /// <summary>The role's cell and floor, where the session has the role.</summary>
-    void SendEnter()
+    void SendEnter(bool showGuide = false)
     {
         state.position = new Vector3f(x, y, floor);
-        Send(new MsgPlayerEnterMagicTower { uuid = Uuid, enterPos = state.position, exploredNodes = new List<int>(explored) });
+        Send(new MsgPlayerEnterMagicTower { uuid = Uuid, enterPos = state.position, exploredNodes = new List<int>(explored), showGuide = showGuide });
     }
 
     void SyncAttrs()

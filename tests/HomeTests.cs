@@ -180,7 +180,7 @@ public class HomeTests : IDisposable
         ((E_ChooseVideo)events.Find(e => e is E_ChooseVideo)).onChoose(new MediaData { ownerUuid = uuid, uuid = 77, path = "v/77.mp4" });
         Until(() => ServerHome.videos.ContainsKey(501));
         Assert.Equal(uuid + " 77 v/77.mp4", ServerHome.videos[501].ownerUuid + " " + ServerHome.videos[501].uuid + " " + ServerHome.videos[501].path);
-        tv.gfx.videoUuid = 77;
+        Until(() => tv.gfx.videoUuid == 77);
         EventManager.DispatchEvent(new E_OnClickVideoFitment(tv, new Item { ItemUuid = 501 }));
         string screen = Host.Execute("screen");
         Assert.Contains("PopMenuUIBehavior/m_ItemGrid/0/m_BtnLabel \"选择视频\"", screen);

@@ -9,6 +9,7 @@ public class Fitment : LogicComponent
     public int fitmentId;
     public long parentItemId;
     public FitmentGfx gfx;
+    long videoUuid;
 
     public Fitment(long itemId, int fitmentId, FitmentData data)
     {
@@ -23,12 +24,18 @@ public class Fitment : LogicComponent
     public void SetFitmentData(FitmentData data)
     {
         parentItemId = data.parentItemId;
+        videoUuid = data.videoUuid;
+        if (gfx != null)
+        {
+            gfx.videoUuid = videoUuid;
+        }
     }
 
     public override void Start()
     {
         gfx = logicObject.gameObject.AddComponent<FitmentGfx>();
         gfx.TableFitment = Table_Fitment.getById(fitmentId);
+        gfx.videoUuid = videoUuid;
     }
 }
 

@@ -36,9 +36,11 @@ public static class ServerHome
         Send(state, new MsgSyncHomeData { homeData = Home(roleUuid) });
     }
 
-    /// <summary>Places an item, or moves one already placed.</summary>
+    /// <summary>Places an item, or moves one already placed, with the video put on it.</summary>
     public static void PlaceFitment(long roleUuid, long itemId, FitmentData data)
     {
+        MediaData video;
+        data.videoUuid = videos.TryGetValue(itemId, out video) ? video.uuid : 0;
         Home(roleUuid).fitmentData[itemId] = data;
         Send(Find(roleUuid), new MsgPlaceFitment { fitmentItemId = itemId, homeId = roleUuid, fitmentData = data });
     }
@@ -71,9 +73,12 @@ public partial class ServerRolePackage : RolePackageServlet
         ServerHome.sessions.Add(state);
     }
 
+    /// <summary>Puts the video on a placed item, which the client hears as the item placed again.</summary>
     public override void setFitmentVideo(long itemUuid, long ownerUuid, long mediaUuid, string path)
     {
-        if (state.role != null && ServerHome.Home(state.role.uuid).fitmentData.ContainsKey(itemUuid))
-            ServerHome.videos[itemUuid] = new MediaData { ownerUuid = ownerUuid, uuid = mediaUuid, path = path };
+        if (state.role == null || !ServerHome.Home(state.role.uuid).fitmentData.ContainsKey(itemUuid))
+            return;
+        ServerHome.videos[itemUuid] = new MediaData { ownerUuid = ownerUuid, uuid = mediaUuid, path = path };
+        ServerHome.PlaceFitment(state.role.uuid, itemUuid, ServerHome.Home(state.role.uuid).fitmentData[itemUuid]);
     }
 }

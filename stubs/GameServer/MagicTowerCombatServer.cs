@@ -236,7 +236,7 @@ public partial class MagicTowerServer
     int returnFloor;
     int returnX;
     int returnY;
-    /// <summary>Kept till the next entry, which makes the tower anew (its rankings still read it till then).</summary>
+    /// <summary>Set by a declined revive: the next entry makes the tower anew; till then its rankings still read this one.</summary>
     bool reset;
 
     /// <summary>The hero's attack, defense and agility for its level (the maxima are the role's own state).</summary>

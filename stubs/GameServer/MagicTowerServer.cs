@@ -136,7 +136,8 @@ public partial class MagicTowerServer
         return cx < 0 || cx >= cells.Length ? null : Table_MagicTowerNode.getById(int.Parse(cells[cx]));
     }
 
-    /// <summary>The role's cell and floor, where the session has the role.</summary>
+    /// <summary>Tells the client the role's floor, cell and explored nodes (and to show the guide); the session has the
+    /// role there.</summary>
     void SendEnter(bool showGuide = false)
     {
         state.position = new Vector3f(x, y, floor);

@@ -80,6 +80,13 @@ public class TowerRankTests : IDisposable
         OpenRanking("13911000012", "守擂");
         Assert.Contains(R + "ChallengeButton (button)", Load("set " + R + "RankLeftMenu1 true"));
         Do("click " + R + "ChallengeButton OnBtnChallenge", Row + "0/NameLabel \"守擂\"");
+        // the defender dies to a group and declines the revive: its tower is reset only on its next entry
+        TowerShopTests.WalkTo(2, 6);
+        Do("click MagicTowerMainWnd/CellContainer/ItemGrid/" + (7 * MagicTowerUtils.TowerWidth + 2) + " OnClickItem", "吸引所有附近魔怪");
+        Do("click MessageBoxUIBehavior/Buttons0 OnBtn1", "花费100钻石可以复活");
+        Do("click MessageBoxUIBehavior/Buttons1 OnBtn2", "重置到初始状态");
+        Do("click MessageBoxUIBehavior/Buttons0 OnBtn1", "游戏重启后生效");
+        Do("click MessageBoxUIBehavior/Buttons0 OnBtn1");
         OpenRanking("13911000013", "攻擂");
         Assert.Contains(Row + "0/NameLabel \"守擂\"", Load("set " + R + "RankLeftMenu1 true"));
         string screen = Do("click " + Row + "0/ChallengeButton OnBtnChallenge", "挑战成功");
@@ -117,7 +124,7 @@ public class TowerRankTests : IDisposable
         Do("click " + R + "ChallengeButton OnBtnChallenge", Row + "0/NameLabel \"全能\"");
         Do("click " + Row + "0 OnClickItem", "MagicTowerPopMenu/m_ItemGrid/0/m_BtnLabel \"查看信息\"");
         string screen = Do("click MagicTowerPopMenu/m_ItemGrid/0 OnBtnClick", Info + "InfoMenu/activate/HpLabel \"100/100\"");
-        Assert.Contains(Info + "InfoMenu/activate/HpLabel \"100/100\"", screen);
+        Assert.Contains(Info + "InfoMenu/activate/MpLabel \"20/100\"", screen);
         Assert.Contains(Info + "InfoMenu/activate/HAttackLabel \"20\"", screen);
         Assert.Contains(Info + "PetMenu (off)", screen);
 
@@ -132,6 +139,8 @@ public class TowerRankTests : IDisposable
         Assert.Contains("StarFlags2 [star alpha 0.40]", screen);
         screen = Do("click " + Info + "PetMenu/activate/ItemContainer/ItemGrid/0 OnClickItem", "MagicTowerPetInfoWnd/AgilityLabel");
         Assert.Contains("MagicTowerPetInfoWnd/SkillContainer/ItemGrid/2/NameLabel \"火球\"", screen);
+        Assert.Contains("MagicTowerPetInfoWnd/HpLabel \"37/37\"", screen);
+        Assert.Contains("MagicTowerPetInfoWnd/MpLabel \"10/50\"", screen);
     }
 
     [Fact]

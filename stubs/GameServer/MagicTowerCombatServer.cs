@@ -236,9 +236,11 @@ public partial class MagicTowerServer
     int returnFloor;
     int returnX;
     int returnY;
+    /// <summary>Set by a declined revive: the next entry makes the tower anew; till then its rankings still read this one.</summary>
+    bool reset;
 
-    /// <summary>First the hero's attack, defense and agility for its level (the maxima are the role's own state).</summary>
-    bool HandleCombat(object msg)
+    /// <summary>The hero's attack, defense and agility for its level (the maxima are the role's own state).</summary>
+    void LevelAttrs()
     {
         if (Table_CreatureLevel.getByKey((int)CreatureType.PLAYER, attrs[AttributeTypeDef.Level]) != null)
         {
@@ -250,6 +252,12 @@ public partial class MagicTowerServer
                 }
             }
         }
+    }
+
+    /// <summary>First the hero's attributes for its level.</summary>
+    bool HandleCombat(object msg)
+    {
+        LevelAttrs();
         if (msg is MsgMagicTowerHitMonster)
         {
             HitMonster(((MsgMagicTowerHitMonster)msg).pos);
@@ -362,7 +370,7 @@ public partial class MagicTowerServer
         }
         if (!first)
         {
-            towers.Remove(Uuid);
+            reset = true;
             return;
         }
         int level = attrs[AttributeTypeDef.Level];

@@ -21,7 +21,7 @@ public partial class MagicTowerServer
     };
     readonly Dictionary<int, int> combatAttrs = new Dictionary<int, int>
     {
-        { CombatAttrTypeDef.MaxHP, 100 }, { CombatAttrTypeDef.MaxMp, 20 }, { CombatAttrTypeDef.MaxSp, 10 },
+        { CombatAttrTypeDef.MaxHP, 100 }, { CombatAttrTypeDef.MaxSp, 10 },
     };
 
     MagicTowerServer(ServerSession state)
@@ -38,12 +38,14 @@ public partial class MagicTowerServer
         get { return state.role.uuid; }
     }
 
-    /// <summary>The role's tower, made on its first entry; the hero's logic object id is its uuid's low bits. The hero
-    /// and the packages are synced before the scene switch (enterScene), the floor after it.</summary>
+    /// <summary>The role's tower, made on its first entry (which shows the guide) and anew after a reset; the hero's
+    /// logic object id is its uuid's low bits. The hero and the packages are synced before the scene switch
+    /// (enterScene), the floor after it.</summary>
     public static void Enter(ServerSession state, System.Action enterScene)
     {
         MagicTowerServer tower;
-        if (!towers.TryGetValue(state.role.uuid, out tower))
+        bool first = !towers.TryGetValue(state.role.uuid, out tower);
+        if (first || tower.reset)
         {
             tower = towers[state.role.uuid] = new MagicTowerServer(state);
         }
@@ -51,7 +53,7 @@ public partial class MagicTowerServer
         tower.SyncAttrs();
         tower.SyncPackages();
         enterScene();
-        tower.SendEnter();
+        tower.SendEnter(first);
     }
 
     public static bool Handle(ServerSession state, object msg)
@@ -72,6 +74,7 @@ public partial class MagicTowerServer
             {
                 tower.x = (int)path[path.Count - 1].x;
                 tower.y = (int)path[path.Count - 1].y;
+                state.position = new Vector3f(tower.x, tower.y, tower.floor);
             }
         }
         else if (msg is MsgMagicTowerTransfer)
@@ -109,9 +112,6 @@ public partial class MagicTowerServer
     }
 
     /// <summary>An unexplored item node next to the role is taken: the package push, then the node is explored.</summary>
-    const int WeaponItemType = 2;
-
-    /// <summary>A weapon goes into the weapon package, any other item into the items.</summary>
     void GainItem(Vector3f pos)
     {
         Table_MagicTowerNode node = NodeAt((int)pos.x, (int)pos.y);
@@ -121,20 +121,7 @@ public partial class MagicTowerServer
             return;
         }
         explored.Add(node.Id);
-        if (Table_Item.getById(node.getParamByIndex(0)).Type == WeaponItemType)
-        {
-            Weapons().onSyncWeaponItem(NewWeapon(node.getParamByIndex(0), node.getParamByIndex(0)));
-            Send(new MsgMagicTowerExploreNode { pos = new Vector3f(pos.x, pos.y, floor) });
-            return;
-        }
-        ItemData item = items.Find(i => i.itemId == node.getParamByIndex(0));
-        if (item == null)
-        {
-            item = new ItemData { uuid = ServerData.nextUuid++, itemId = node.getParamByIndex(0) };
-            items.Add(item);
-        }
-        item.count += node.Count;
-        Package().onSyncItem(item);
+        AddItem(node.getParamByIndex(0), node.Count);
         Send(new MsgMagicTowerExploreNode { pos = new Vector3f(pos.x, pos.y, floor) });
     }
 
@@ -149,9 +136,12 @@ public partial class MagicTowerServer
         return cx < 0 || cx >= cells.Length ? null : Table_MagicTowerNode.getById(int.Parse(cells[cx]));
     }
 
-    void SendEnter()
+    /// <summary>Tells the client the role's floor, cell and explored nodes (and to show the guide); the session has the
+    /// role there.</summary>
+    void SendEnter(bool showGuide = false)
     {
-        Send(new MsgPlayerEnterMagicTower { uuid = Uuid, enterPos = new Vector3f(x, y, floor), exploredNodes = new List<int>(explored) });
+        state.position = new Vector3f(x, y, floor);
+        Send(new MsgPlayerEnterMagicTower { uuid = Uuid, enterPos = state.position, exploredNodes = new List<int>(explored), showGuide = showGuide });
     }
 
     void SyncAttrs()

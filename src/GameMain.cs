@@ -3,9 +3,9 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// The program's start, what Unity loads from the boot scene: runs the start-up methods, creates the managers,
-/// registers the tables, connects to the game server and switches to the login scene; then runs the timers and
-/// the posted work each frame.
+/// The program's start, what Unity loads from the boot scene: runs the start-up methods, creates the managers and
+/// the joystick and touch managers, registers the tables, connects to the game server and switches to the login
+/// scene; then runs the timers and the posted work each frame.
 /// </summary>
 public class GameMain : MonoBehaviour
 {
@@ -21,6 +21,8 @@ public class GameMain : MonoBehaviour
                 typeof(Singleton<>).MakeGenericType(type).GetProperty("instance").GetValue(null);
             }
         }
+        Instantiate(Resources.Load<GameObject>("JoystickManagerImp"), UIManager.Root).SetActive(true);
+        Instantiate(Resources.Load<GameObject>("TouchManagerImp"), UIManager.Root).SetActive(true);
         TableLoader.RegisterAll(game);
         ConnectServer();
         UIManager.Root.name = "UI Root";

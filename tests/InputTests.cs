@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The joystick and touch managers, placed as their scene holds them, fed by the input stand-ins (NGUI's
-/// UICamera, FingerGestures).</summary>
+/// <summary>The joystick and touch managers the start creates, fed by the input stand-ins (NGUI's UICamera,
+/// FingerGestures).</summary>
 public class InputTests
 {
     static readonly JoystickManagerImp joystick;
@@ -12,16 +12,8 @@ public class InputTests
     static InputTests()
     {
         StartedGame.Ensure();
-        joystick = Open<JoystickManagerImp>();
-        touch = Open<TouchManagerImp>();
-    }
-
-    /// <summary>As loading the scene that holds it (the host's open): built from its class, fields wired.</summary>
-    static T Open<T>() where T : Component
-    {
-        GameObject go = Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name));
-        go.SetActive(true);
-        return go.GetComponent<T>();
+        joystick = UIManager.Root.Find("JoystickManagerImp").GetComponent<JoystickManagerImp>();
+        touch = UIManager.Root.Find("TouchManagerImp").GetComponent<TouchManagerImp>();
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -82,8 +83,21 @@ public class TowerRankTests : IDisposable
         Do("click " + R + "ChallengeButton OnBtnChallenge", Row + "0/NameLabel \"守擂\"");
         OpenRanking("13911000013", "攻擂");
         Assert.Contains(Row + "0/NameLabel \"守擂\"", Load("set " + R + "RankLeftMenu1 true"));
-        string screen = Do("click " + Row + "0/ChallengeButton OnBtnChallenge", "挑战成功");
+        // the challenger has fought no monster before: its hero comes into the fight with its table row all the same
+        TextWriter err = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        string screen;
+        try
+        {
+            screen = Do("click " + Row + "0/ChallengeButton OnBtnChallenge", "挑战成功");
+        }
+        finally
+        {
+            Console.SetError(err);
+        }
         Assert.Contains("MagicTowerCombatUIBehavior", screen);
+        Assert.DoesNotContain("Exception", log.ToString());
         Load("set " + R + "RankLeftMenu0 true");
         screen = Load("set " + R + "RankLeftMenu1 true");
         Assert.Contains(Row + "0/NameLabel \"攻擂\"", screen);

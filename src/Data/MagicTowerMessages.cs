@@ -12,11 +12,13 @@ public class MsgPlayerEnterMagicTower
     [ProtoMember(4)] public bool showGuide;
 }
 
-/// <summary>The role's tower data, sent when the role enters the tower: its tower uuid and its logic object.</summary>
+/// <summary>The role's tower data, sent when the role enters the tower: its tower uuid, the hero's logic object and its
+/// game object row.</summary>
 public class MsgSyncRoleMagicTowerData
 {
     [ProtoMember(1)] public long uuid;
     [ProtoMember(2)] public int logicObjectId;
+    [ProtoMember(3)] public int gameObjectId;
 }
 
 public class MsgMagicTowerExploreNode

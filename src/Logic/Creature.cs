@@ -171,7 +171,8 @@ public partial class RoleMagicTower
             Role.Instance.logicObject.Destroy();
         }
         LogicObject hero = new LogicObject(msg.logicObjectId, 0);
-        hero.AddComponent(new Creature { Uuid = msg.uuid, Name = Role.Instance.Name });
+        Table_Creature row = Table_Creature.getById(Table_GameObject.getById(msg.gameObjectId).CreatureId);
+        hero.AddComponent(new Creature { Uuid = msg.uuid, Name = Role.Instance.Name, tableCreature = row });
         hero.AddComponent<CampOwner>();
         hero.AddComponent<Player>();
         Role.Instance.logicObject = hero;

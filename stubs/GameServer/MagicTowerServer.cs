@@ -47,7 +47,7 @@ public partial class MagicTowerServer
         {
             tower = towers[state.role.uuid] = new MagicTowerServer(state);
         }
-        tower.Send(new MsgSyncRoleMagicTowerData { uuid = tower.Uuid, logicObjectId = (int)tower.Uuid });
+        tower.Send(new MsgSyncRoleMagicTowerData { uuid = tower.Uuid, logicObjectId = (int)tower.Uuid, gameObjectId = HeroGameObjectId });
         tower.SyncAttrs();
         tower.SyncPackages();
         enterScene();

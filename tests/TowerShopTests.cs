@@ -75,6 +75,7 @@ public class TowerShopTests : IDisposable
         Assert.Contains(Shop + "1/PriceLabel \"300*金币\"", screen);
         Assert.Contains(Shop + "2/PriceLabel \"50*钻石\"", screen);
         Assert.Contains(Buy + "DescLabel \"用于强化装备\"", screen);
+        Assert.Contains(Buy + "TotalPriceLabel \"10*钻石\"", screen);
         Assert.Contains(Buy + "TotalPriceLabel \"30*钻石\"", LoginTests.Do("set " + Buy + "BuyCountInput 3"));
 
         Assert.Contains("钻石不足！", BuyRow(0, 1, "钻石不足"));

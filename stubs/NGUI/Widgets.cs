@@ -129,10 +129,10 @@ public class UIToggle : MonoBehaviour
         value = state;
     }
 
-    /// <summary>As NGUI: only a shown widget notifies.</summary>
+    /// <summary>As NGUI: only a shown widget notifies, but an input notifies a change of its value shown or not.</summary>
     internal static void Notify(Component widget, string method)
     {
-        for (Transform t = widget.transform; method != null && widget.gameObject.activeInHierarchy && t != null; t = t.parent)
+        for (Transform t = widget.transform; method != null && (widget is UIInput || widget.gameObject.activeInHierarchy) && t != null; t = t.parent)
         {
             foreach (MonoBehaviour mb in t.GetComponents<MonoBehaviour>())
             {

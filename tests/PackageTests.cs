@@ -5,8 +5,8 @@ using Xunit;
 /// test plays a new role entering the tower with the stand-in's starting items.</summary>
 public class PackageTests : System.IDisposable
 {
-    const string P = "MagicTowerPackageUIBehavior", T = P + "/ToolPanel/ItemContainer/ItemGrid/", W = P + "/WeaponPanel/ItemContainer/ItemGrid/",
-        S = P + "/SkillPanel/ItemContainer/ItemGrid/", PE = P + "/PetPanel/ItemContainer/ItemGrid/", OK = "click MessageBoxUIBehavior/Buttons0 OnBtn1";
+    const string P = "MagicTowerPackageUIBehavior", T = P + "/ToolMenu/activate/ItemContainer/ItemGrid/", W = P + "/WeaponMenu/activate/ItemContainer/ItemGrid/",
+        S = P + "/SkillMenu/activate/ItemContainer/ItemGrid/", PE = P + "/PetMenu/activate/ItemContainer/ItemGrid/", OK = "click MessageBoxUIBehavior/Buttons0 OnBtn1";
 
     static PackageTests()
     {
@@ -78,7 +78,13 @@ public class PackageTests : System.IDisposable
         LoginTests.CreateRole(name);
         StartedGame.Until("PrivateLoginUIBehavior/AutoLoginPanel");
         Do("click PrivateLoginUIBehavior/AutoLoginPanel/EnterGameButton OnBtnEnterGame", "MagicTowerMainWnd/MenuRoot/PackageButton");
-        return Do("click MagicTowerMainWnd/MenuRoot/PackageButton OnBtnPackage", PE + "2/DieTag");
+        return Do("click MagicTowerMainWnd/MenuRoot/PackageButton OnBtnPackage", T + "3/NameLabel");
+    }
+
+    /// <summary>The tabs whose panels the screen shows.</summary>
+    static string Shown(string screen)
+    {
+        return string.Join(" ", System.Array.FindAll(new[] { "Tool", "Weapon", "Skill", "Pet" }, t => screen.Contains(P + "/" + t + "Menu/activate/")));
     }
 
     [Fact]
@@ -86,22 +92,31 @@ public class PackageTests : System.IDisposable
     {
         string screen = Enter("13900001001", "包裹甲");
         Assert.Contains(P + "/DiamondLabel \"0\"", screen);
+        Assert.Contains(P + "/ToolMenu (on)", screen);
+        Assert.Contains(P + "/ToolMenu/activate/Category1 (on)", screen);
         Assert.Contains(T + "0/CountLabel \"x30\"", screen);
         Assert.Contains(T + "3/NameLabel \"宝箱\"", screen);
         Assert.DoesNotContain("魔宠经验", screen);
-        Assert.Contains(W + "0/EquipedTag \"已装备\"", screen);
+        Assert.Equal("Tool", Shown(screen));
+        screen = Do("set " + P + "/WeaponMenu true", W + "0/EquipedTag \"已装备\"");
+        Assert.Contains(P + "/WeaponMenu/activate/Position0 (on)", screen);
         Assert.Contains(W + "1/DescLabel \"单手剑，物理攻击+15\"", screen);
         Assert.DoesNotContain("皮甲", screen);
-        Assert.Contains(S + "0/EquipedTag \"使用中\"", screen);
+        Assert.Equal("Weapon", Shown(screen));
+        screen = Do("set " + P + "/SkillMenu true", S + "0/EquipedTag \"使用中\"");
         Assert.Contains(S + "2/DescLabel \"造成20点伤害\"", screen);
-        Assert.Contains(PE + "0/EquipButton \"出战\"", screen);
+        Assert.Equal("Skill", Shown(screen));
+        screen = Do("set " + P + "/PetMenu true", PE + "0/EquipButton \"出战\"");
+        Assert.Equal("Pet", Shown(screen));
         Assert.Contains(PE + "1/StarFlags2 [star]", screen);
         Assert.Contains(PE + "2/StarFlags2 [star alpha 0.40]", screen);
         Assert.Contains(PE + "2/ReliveButton \"复活\"", screen);
 
-        screen = Do("set " + P + "/ToolPanel/Category2 true", T + "0/NameLabel \"魔宠经验\"");
+        Do("set " + P + "/ToolMenu true", T + "0/");
+        screen = Do("set " + P + "/ToolMenu/activate/Category2 true", T + "0/NameLabel \"魔宠经验\"");
         Assert.DoesNotContain(T + "1/", screen);
-        Assert.Contains(W + "0/NameLabel \"皮甲\"", Do("set " + P + "/WeaponPanel/Position1 true"));
+        Do("set " + P + "/WeaponMenu true", W + "0/");
+        Assert.Contains(W + "0/NameLabel \"皮甲\"", Do("set " + P + "/WeaponMenu/activate/Position1 true"));
 
         Do("click " + P + "/DiamondPanel/DiamondButton OnBtnDiamond", "可以获取钻石");
         Do(OK, "请输入兑换码");
@@ -134,7 +149,7 @@ public class PackageTests : System.IDisposable
         Assert.Contains("MagicTowerItemInfoUIBehavior/DescLabel \"物理攻击+5\"", Menu(T + "1", "详细信息"));
         Menu(T + "1", "出售", "出售该物品将获得金币*5，是否确定出售？");
         Do(OK, Notice("出售成功！"));
-        screen = Do("set " + P + "/ToolPanel/Category2 true", "NameLabel \"金币\"");
+        screen = Do("set " + P + "/ToolMenu/activate/Category2 true", "NameLabel \"金币\"");
         Assert.Contains("CountLabel \"x5\"", screen);
     }
 
@@ -142,6 +157,7 @@ public class PackageTests : System.IDisposable
     public void WeaponsAreWornEnhancedFusedAndSold()
     {
         Enter("13900001003", "武器甲");
+        Do("set " + P + "/WeaponMenu true", W + "1/");
         string screen = Do("click " + W + "1/EquipButton OnBtnEquip", W + "0/NameLabel \"铜剑\"");
         Assert.Contains(W + "0/EquipedTag \"已装备\"", screen);
         Assert.DoesNotContain(W + "1/EquipedTag", screen);
@@ -176,14 +192,16 @@ public class PackageTests : System.IDisposable
 
         Menu(W + "0", "出售", "出售该装备将获得金币*80，是否确定出售？");
         Do(OK, Notice("出售成功！"));
-        StartedGame.Until(T + "3/NameLabel \"金币\"");
         Without(W + "0/");
+        Do("set " + P + "/ToolMenu true", T + "0/");
+        Assert.Contains(T + "0/CountLabel \"x80\"", Do("set " + P + "/ToolMenu/activate/Category2 true", T + "0/NameLabel \"金币\""));
     }
 
     [Fact]
     public void SkillsAreUsedWithinTheLimitEnhancedFusedAndSold()
     {
         Enter("13900001004", "技能甲");
+        Do("set " + P + "/SkillMenu true", S + "1/");
         Menu(S + "1", "使用", Notice("当前使用技能数量达到上限！"));
         Menu(S + "0", "收起");
         Without(S + "0/EquipedTag");
@@ -215,6 +233,7 @@ public class PackageTests : System.IDisposable
     public void PetsAreCarriedRevivedFusedAndSold()
     {
         Enter("13900001005", "魔宠甲");
+        Do("set " + P + "/PetMenu true", PE + "2/DieTag");
         Do("click " + PE + "0/EquipButton OnBtnCarry", PE + "0/EquipedTag \"出战中\"");
         Do("click " + PE + "1/EquipButton OnBtnCarry", Notice("当前出战宠物数量达到上限！"));
         Menu(PE + "0", "融合", Notice("目标宠物正在出战中，不能进行融合，请先取消出战！"));
@@ -253,6 +272,7 @@ public class PackageTests : System.IDisposable
     public void PetStatsAndLevelUpUpToTheTopLevel()
     {
         Enter("13900001006", "魔宠乙");
+        Do("set " + P + "/PetMenu true", PE + "1/");
         string screen = Menu(PE + "1", "查看属性", "MagicTowerPetInfoUIBehavior/HpLabel \"50/50\"");
         Assert.Contains("MagicTowerPetInfoUIBehavior/StarFlags2 [star]", screen);
         Assert.Contains("MagicTowerPetInfoUIBehavior/SkillContainer/ItemGrid/1/LevelLabel \"Lv 1\"", screen);
@@ -264,6 +284,7 @@ public class PackageTests : System.IDisposable
         Assert.Contains("MagicTowerLevelUpUIBehavior/NeedMaxMpLabel \"99\"", screen);
         Do("click MagicTowerLevelUpUIBehavior/LevelUpButton OnBtnLevelUp", Notice("请前往道具包裹吸收魔晶达到当前等级上限后再进行升级！"));
 
+        Do("set " + P + "/ToolMenu true", T + "0/");
         Menu(T + "0", "批量吸收");
         Do("set InputBoxUIBehavior/Input 10");
         Do("click InputBoxUIBehavior OnBtnOk", "选择目标");
@@ -271,9 +292,12 @@ public class PackageTests : System.IDisposable
 
         // with the pet window closed, the level-up notice still comes
         Do("click MagicTowerPetInfoUIBehavior Hide");
+        Do("set " + P + "/PetMenu true", PE + "1/");
         Menu(PE + "1", "升级", "MagicTowerLevelUpUIBehavior/MaxMpLabel \"99\"");
         Do("click MagicTowerLevelUpUIBehavior/LevelUpButton OnBtnLevelUp", Notice("魔宠升级了！"));
-        Assert.Contains(T + "0/CountLabel \"x38\"", Do("set " + P + "/ToolPanel/Category2 true"));
+        Do("set " + P + "/ToolMenu true", T + "0/");
+        Assert.Contains(T + "0/CountLabel \"x38\"", Do("set " + P + "/ToolMenu/activate/Category2 true"));
+        Do("set " + P + "/PetMenu true", PE + "1/");
         Menu(PE + "1", "查看属性", "MagicTowerPetInfoUIBehavior/LevelLabel \"2\"");
         Do("click MagicTowerPetInfoUIBehavior/LevelUpButton OnBtnLevelUp", Notice("当前已经达到最高等级，无法升级！"));
     }

@@ -110,7 +110,7 @@ public class TowerTests : System.IDisposable
         Assert.Contains(W + "/LevelLabel \"第 1 层\"", screen);
         Assert.Contains(Cells + "36/ItemTexture <lottery>", screen);
         Assert.Contains(Menu + "PlayerInfoBar/HPLabel \"100/100\"", screen);
-        Assert.DoesNotContain(Menu + "PlayerInfoBar/SPSprite", screen);
+        Assert.DoesNotContain(Menu + "PlayerInfoBar/SP", screen);
         Assert.Equal(1, Hero.x);
 
         Click(10, 5);

@@ -3,8 +3,6 @@ using Xunit;
 /// <summary>The auto-play robot placed on the tower scene (host's open), driving the map window against the server stand-in.</summary>
 public class TowerRobotTests
 {
-    const string A = "PrivateLoginUIBehavior/AutoLoginPanel";
-
     static TowerRobotTests()
     {
         StartedGame.Ensure();
@@ -22,11 +20,8 @@ public class TowerRobotTests
     [Fact]
     public void TheRobotClimbsAFloorAndComesBackToTheWeakestMonsterWithDirectMoves()
     {
-        LoginTests.PhoneLogin("13900000071");
-        LoginTests.CreateRole("机器人");
-        StartedGame.Until(A);
-        LoginTests.Do("click " + A + "/EnterGameButton OnBtnEnterGame");
-        Wait(() => MagicTowerMainWnd.instance != null && MagicTowerMainWnd.instance.tableMagicTower != null);
+        // the map window of an earlier test's role stays hidden: the robot starts once this role's floor shows
+        TowerShopTests.EnterTower("13900000071", "机器人");
         MagicTowerMainWnd wnd = MagicTowerMainWnd.instance;
         try
         {

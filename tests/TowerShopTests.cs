@@ -80,6 +80,7 @@ public class TowerShopTests : IDisposable
         Assert.Contains(Shop + "1/PriceLabel \"300*金币\"", screen);
         Assert.Contains(Shop + "2/PriceLabel \"50*钻石\"", screen);
         Assert.Contains(Buy + "DescLabel \"用于强化装备\"", screen);
+        Assert.Contains(Buy + "TotalPriceLabel \"10*钻石\"", screen);
         Assert.Contains(Buy + "TotalPriceLabel \"30*钻石\"", LoginTests.Do("set " + Buy + "BuyCountInput 3"));
 
         Assert.Contains("钻石不足！", BuyRow(0, 1, "钻石不足"));
@@ -152,8 +153,9 @@ public class TowerShopTests : IDisposable
         Assert.Contains("MagicTowerItemInfoUIBehavior", LoginTests.Do("click " + Wheel + "ItemContainer/ItemGrid/1 OnClickItem"));
         // the sword won is in the package's weapon tab, not among the tools
         screen = LoginTests.Do("click MagicTowerMainWnd/MenuRoot/PackageButton OnBtnPackage");
-        Assert.Contains("WeaponPanel/ItemContainer/ItemGrid/2/NameLabel \"铁剑\"", screen);
-        Assert.DoesNotMatch("ToolPanel/ItemContainer/ItemGrid/\\d+/NameLabel \"铁剑\"", screen);
+        Assert.DoesNotMatch("ToolMenu/activate/ItemContainer/ItemGrid/\\d+/NameLabel \"铁剑\"", screen);
+        screen = LoginTests.Do("set MagicTowerPackageUIBehavior/WeaponMenu true");
+        Assert.Contains("WeaponMenu/activate/ItemContainer/ItemGrid/2/NameLabel \"铁剑\"", screen);
     }
 
     [Fact]

@@ -152,9 +152,10 @@ public class TowerShopTests : IDisposable
         Assert.Equal(1, Held(102000160));
         Assert.Contains("MagicTowerItemInfoUIBehavior", LoginTests.Do("click " + Wheel + "ItemContainer/ItemGrid/1 OnClickItem"));
         // the sword won is in the package's weapon tab, not among the tools
-        screen = LoginTests.Do("click MagicTowerMainWnd/MenuRoot/PackageButton OnBtnPackage");
-        Assert.DoesNotMatch("ToolMenu/activate/ItemContainer/ItemGrid/\\d+/NameLabel \"铁剑\"", screen);
-        screen = LoginTests.Do("set MagicTowerPackageUIBehavior/WeaponMenu true");
+        LoginTests.Do("click MagicTowerMainWnd/MenuRoot/PackageButton OnBtnPackage");
+        Assert.DoesNotMatch("ToolMenu/activate/ItemContainer/ItemGrid/\\d+/NameLabel \"铁剑\"", LoginTests.Do("set MagicTowerPackageUIBehavior/ToolMenu true"));
+        LoginTests.Do("set MagicTowerPackageUIBehavior/WeaponMenu true");
+        screen = LoginTests.Do("set MagicTowerPackageUIBehavior/WeaponMenu/activate/Position0 true");
         Assert.Contains("WeaponMenu/activate/ItemContainer/ItemGrid/2/NameLabel \"铁剑\"", screen);
     }
 

@@ -77,6 +77,8 @@ public class HomeTests : IDisposable
     public void WholeHomeLoadsOnceWithAndWithoutHouseAndGoesOnLeaving()
     {
         LeaveForTower();
+        EnterHome(0, new Dictionary<long, FitmentData>());
+        Assert.Empty(home.AllFitmentObjects);
         EnterHome(1, new Dictionary<long, FitmentData> { { 103, At(3003, 102, 0.5f) }, { 101, At(3001, 0, 1, 90) }, { 102, At(3002, 0, 2) } });
         Assert.Equal(20, GameSceneManager.instance.CurSceneId);
         Assert.Equal(1, Count<E_EnterSceneComplete>());

@@ -11,8 +11,8 @@ public partial class HomeSceneManager {
 	public void CreateAllFitments(HomeData homeData){
 		int fitmentcount = 0;
 		Action callback = () => {
-			// The count is raised for every object before any can finish, assuming callbacks come
-			// later; with no house and no fitments the event never fires.
+			// The count is raised for every object before any can finish, as callbacks come
+			// later; a home with no house and no fitments calls this once itself.
 			if(--fitmentcount==0){
 				EventManager.DispatchEvent(new E_EnterSceneComplete());
 				DynamicNavMeshManager.instance.RebuildNavMesh();
@@ -32,6 +32,10 @@ public partial class HomeSceneManager {
 			logicObj.transform.Angle = new Vector3f(HomeUtils.GetRotateAngle(fitment.Value.rotateAngle));
 			_AllFitmentObjects.Add (fitment.Key, logicObj);
 			logicObj.Start (callback);
+		}
+		if (fitmentcount == 0) {
+			fitmentcount++;
+			callback ();
 		}
 		// Parenting waits until all items exist, since a parent may be listed after its child.
 		foreach (var item in _AllFitmentObjects) {

@@ -110,6 +110,25 @@ public class TowerEditorTests : IDisposable
     }
 
     [Fact]
+    public void NavDotsTakeTheShortestWayBetweenTheEntries()
+    {
+        Do("set MagicTowerEditorWnd/LevelInput 2");
+        Do("click MagicTowerEditorWnd OnBtnSetLevel");
+        // a wall below the up entry: the way round its near end is the shorter one
+        Do("click MagicTowerEditorWnd OnBtnSelectItem MagicTowerEditorWnd/Palette/Wall");
+        for (int x = 12; x <= 17; x++)
+        {
+            Do("click MagicTowerEditorWnd/CellContainer/ItemGrid/" + (2 * 29 + x) + " OnClickItem");
+        }
+        Do("click MagicTowerEditorWnd OnBtnSetUpEntryPos");
+        Do("click MagicTowerEditorWnd/CellContainer/ItemGrid/" + (1 * 29 + 12) + " OnClickItem");
+        Do("click MagicTowerEditorWnd OnBtnSetDownEntryPos");
+        Do("click MagicTowerEditorWnd/CellContainer/ItemGrid/" + (3 * 29 + 16) + " OnClickItem");
+        MagicTowerEditorItem[] cells = MagicTowerEditorWnd.instance.CellContainer.ItemGrid.GetComponentsInChildren<MagicTowerEditorItem>();
+        Assert.Equal(8, Array.FindAll(cells, c => c.NavDot.activeSelf).Length);
+    }
+
+    [Fact]
     public void GeneratingTheWholeTowerWritesEveryFloorDungeonAndCopyRule()
     {
         Do("click MagicTowerEditorWnd OnBtnGenerateAll");

@@ -82,6 +82,9 @@ public class TowerShopTests : IDisposable
         Assert.Contains(Buy + "DescLabel \"用于强化装备\"", screen);
         Assert.Contains(Buy + "TotalPriceLabel \"10*钻石\"", screen);
         Assert.Contains(Buy + "TotalPriceLabel \"30*钻石\"", LoginTests.Do("set " + Buy + "BuyCountInput 3"));
+        // a mistyped count totals nothing and buys nothing
+        Assert.Contains(Buy + "TotalPriceLabel \"0*钻石\"", LoginTests.Do("set " + Buy + "BuyCountInput x"));
+        LoginTests.Do("click " + Buy + "BuyButton OnBtnBuy");
 
         Assert.Contains("钻石不足！", BuyRow(0, 1, "钻石不足"));
         LoginTests.Do("click " + Box + "0 OnBtn1");

@@ -41,9 +41,10 @@ public class MagicTowerBuyItemUIBehavior : UIBehavior
         string unit = "钻石";
         if(cfg.PriceType==1)
             unit = "金币";
-        // int.Parse throws on an empty or non-numeric input, so the box must always hold a number
-        // when this runs.
-        TotalPriceLabel.text=(ShopUtils.GetPrice(priceString)*int.Parse(BuyCountInput.value)).ToString()+"*"+unit;
+        // An empty or non-numeric box counts as 0.
+        int count;
+        int.TryParse(BuyCountInput.value, out count);
+        TotalPriceLabel.text=(ShopUtils.GetPrice(priceString)*count).ToString()+"*"+unit;
     }
 
     public void OnBtnBuy()
@@ -54,17 +55,23 @@ public class MagicTowerBuyItemUIBehavior : UIBehavior
             Utils.CenterNotice("需要走到商店附近才能购买！");
             return;
         }
+        // Nothing is bought unless the box holds a count of at least 1.
+        int count;
+        if (!int.TryParse(BuyCountInput.value, out count) || count < 1)
+        {
+            return;
+        }
         
         Table_Item cfg = this.cfg.Item;
         List<GoodsData> goods = new List<GoodsData>();
         //道具、英灵装备等不可叠加的物品
         if (cfg.SubType == 7 || cfg.SubType == 3 || cfg.SubType == 13)
         { 
-            for (int i = 0; i < int.Parse(BuyCountInput.value); ++i)
+            for (int i = 0; i < count; ++i)
                 goods.Add(new GoodsData(this.cfg.Id, 0, 0));
         }
         else
-            goods.Add(new GoodsData(this.cfg.Id, 0, int.Parse(BuyCountInput.value)));
+            goods.Add(new GoodsData(this.cfg.Id, 0, count));
 
         Action buy = () => 
         {
@@ -83,7 +90,7 @@ public class MagicTowerBuyItemUIBehavior : UIBehavior
         string priceString = this.cfg.getPriceByIndex(0);
         // Price is units times unit price, e.g. 3 units at 50 gives 150, compared against the
         // currency chosen by PriceType.
-        int price= int.Parse(BuyCountInput.value)*ShopUtils.GetPrice(priceString);
+        int price= count*ShopUtils.GetPrice(priceString);
         //钻石不足
         if(this.cfg.PriceType==0)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using FrameWork.Event;
 using hcore;
 using MainLogic;
@@ -15,15 +16,15 @@ public class MagicTowerCombatCampInfoPanel : UIMonoBehaviour
 
     void OnEnable()
     {
-        // Clearing listData forces the count check below to rebuild on every enable.
+        // Clearing listData forces the check below to rebuild on every enable.
         WarpContainer.listData = null;
         Refresh();
     }
 
     void Update()
     {
-        // Rebuilds every frame while the combat UI cannot be hidden; the count check keeps it
-        // cheap.
+        // Rebuilds every frame while the combat UI cannot be hidden; the check for the same ids
+        // keeps it cheap.
         if (!MagicTowerCombatUIBehavior.CanHide)
             Refresh();
     }
@@ -47,7 +48,7 @@ public class MagicTowerCombatCampInfoPanel : UIMonoBehaviour
             }
         }
         //进入职业系统后item高度+20
-        if (WarpContainer.listData != null && WarpContainer.listData.Count == objects.Count)
+        if (WarpContainer.listData != null && WarpContainer.listData.Cast<int>().SequenceEqual(objects))
             return;
         // Rows are 120 high once the role reaches SpriteLevel, to fit the spirit bar, else 100.
         WarpContainer.ItemGrid.cellHeight = Role.Instance.logicObject.GetComponent<Creature>().Level >= MagicTowerUtils.SpriteLevel ? 120 : 100;

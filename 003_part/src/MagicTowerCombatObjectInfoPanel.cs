@@ -54,7 +54,7 @@ public class MagicTowerCombatObjectInfoPanel : MonoBehaviour
             _curMp = value;
             // MP and SP widgets are optional, unlike the HP ones.
             if (MpSlider != null)
-                MpSlider.fillAmount = (float)_curMp / _maxMp;
+                MpSlider.fillAmount = _maxMp == 0 ? 0 : (float)_curMp / _maxMp;
             if (MpLabel != null)
                 MpLabel.text = _curMp + "/" + _maxMp;
         }
@@ -67,7 +67,7 @@ public class MagicTowerCombatObjectInfoPanel : MonoBehaviour
         {
             _curSp = value;
             if (SpSlider != null)
-                SpSlider.fillAmount = (float)_curSp / _maxSp;
+                SpSlider.fillAmount = _maxSp == 0 ? 0 : (float)_curSp / _maxSp;
             if (SpLabel != null)
                 SpLabel.text = _curSp + "/" + _maxSp;
         }

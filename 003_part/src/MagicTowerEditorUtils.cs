@@ -57,9 +57,8 @@ public class MagicTowerEditorUtils
             var curNode = openSet[0];
             for (int i = 0, len = openSet.Count; i < len; i++)
             {
-                // Both conditions must hold, so a node with lower f but not lower h is not picked
-                // over the first node.
-                if (openSet[i].fCost <= curNode.fCost && openSet[i].hCost < curNode.hCost)
+                // The lowest f is picked; on equal f, the lower h.
+                if (openSet[i].fCost < curNode.fCost || openSet[i].fCost == curNode.fCost && openSet[i].hCost < curNode.hCost)
                 {
                     curNode = openSet[i];
                 }

@@ -58,10 +58,10 @@ public class MagicTowerPetInfoUIBehavior : SingletonUIBehaviour<MagicTowerPetInf
                                                                             {
                                                                                 if (Singleton<MagicTowerSceneManager>.instance != null && Singleton<MagicTowerSceneManager>.instance.IsInMagicTowerScene)
                                                                                 {
-                                                                                    // While the window is open, HandleMsgSyncAttrs
+                                                                                    // While the window shows this uuid, HandleMsgSyncAttrs
                                                                                     // already posts the level-up notice, so this returns
                                                                                     // to avoid a second one.
-                                                                                    if (IsShow<MagicTowerPetInfoUIBehavior>())
+                                                                                    if (IsShow<MagicTowerPetInfoUIBehavior>() && instance.mUuid == msg.uuid)
                                                                                     {
                                                                                         return;
                                                                                     }
@@ -135,8 +135,7 @@ public class MagicTowerPetInfoUIBehavior : SingletonUIBehaviour<MagicTowerPetInf
 
     private void Refresh()
     {
-        // These values are cached so the level-up window receives the values from before any later
-        // sync.
+        // The latest level and max MP, which the level-up window checks.
         _oldLevel = attrData.Get<int>(AttributeTypeDef.Level);
         _oldMaxMP = combatAttrData.Get<int>(CombatAttrTypeDef.MaxMp);
 

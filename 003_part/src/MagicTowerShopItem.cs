@@ -17,6 +17,7 @@ public class MagicTowerShopItem : MonoBehaviour
         if (_table == null)
         {
             hcore.LogSystem<GameLog>.Error("shop item not found!" + shopItemId);
+            return;
         }
 
         NameLabel.text = _table.Item.Name;

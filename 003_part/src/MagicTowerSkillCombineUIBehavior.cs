@@ -56,6 +56,7 @@ public class MagicTowerSkillCombineUIBehavior : UIBehavior
             CostLabel.text = "";
             WasteSkillNameLabel.text = "";
             WasteSkillLevelLabel.text = "";
+            RateLabel.text = "";
 
             Table.Reposition();
             ScrollView.ResetPosition();

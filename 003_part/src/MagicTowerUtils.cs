@@ -434,6 +434,7 @@ public class MagicTowerUtils
             if (tableSkillEnhance == null)
             {
                 GameLog.Error("skill enhance not found!");
+                return desc;
             }
             int idxEnd = origDesc.IndexOf("}", idxBegin);
             string subStr = origDesc.Substring(idxBegin, idxEnd - idxBegin + 1);

@@ -53,6 +53,7 @@ public class MagicTowerWeaponCombineUIBehavior : UIBehavior
             CostLabel.text = "";
             WasteWeaponNameLabel.text = "";
             WasteWeaponLevelLabel.text = "";
+            RateLabel.text = "";
 
             Table.Reposition();
             ScrollView.ResetPosition();

@@ -19,9 +19,9 @@ public class PopMenuItem : MonoBehaviour
 
     public void Init(int index, PopMenuItemInfo info, string spriteName, UIBehavior behavior)
     {
-        // With no info or no click action the item is left without setup, and a later click would
-        // fail on the null behaviour.
-        if (info == null || info.m_DelClick == null)
+        // With no info the item is left without setup; an item with no click action only hides the
+        // menu.
+        if (info == null)
         {
             return;
         }

@@ -21,8 +21,7 @@ public class TouchManagerImp : TouchManager
 		FingerGestures.GlobalTouchFilter = delegate(int fingerIndex, Vector2 position)
 		{
 			int touchCount = 0;
-			// Fingers are counted from index 0 up to the first finger that is not down, so a gap
-			// stops the count.
+			// Every finger that is down is counted, wherever it stands in the index order.
 			for(int i = 0;i < FingerGestures.Instance.InputProvider.MaxSimultaneousFingers; ++ i)
 			{
 				bool isDown;
@@ -30,7 +29,7 @@ public class TouchManagerImp : TouchManager
 				FingerGestures.Instance.InputProvider.GetInputState(i, out isDown, out position2);
 				if(!isDown)
 				{
-					break;
+					continue;
 				}
 
 				touchCount ++;

@@ -300,7 +300,7 @@ public class PackageTests : System.IDisposable
         Menu(T + "0", "批量吸收");
         Do("set InputBoxUIBehavior/Input 10");
         Do("click InputBoxUIBehavior OnBtnOk", "选择目标");
-        Do("click ChooseFromListUIBehavior/ItemContainer/ItemGrid/0 OnBtnClick", Notice("吸收成功！"));
+        Do("click ChooseFromListUIBehavior/ItemContainer/ItemGrid/0 OnBtnClick", "PlayerInfoBar/LevelLabel \"2\"");
         EventManager.RemoveEventHandler(told);
         Assert.Contains("#944", notices);
 

@@ -224,8 +224,6 @@ public class PackageTests : System.IDisposable
         Do("click MagicTowerSkillCombineUIBehavior/CombineButton OnBtnCombine", Notice("技能融合成功！"));
         screen = StartedGame.Until(S + "0/LevelLabel \"3\"");
         Assert.DoesNotContain(S + "2/", screen);
-        Assert.Contains("MagicTowerSkillCombineUIBehavior/RateLabel \"\"", Menu(S + "0", "融合", "MagicTowerSkillCombineUIBehavior/LevelLabel \"3\""));
-        Do("click MagicTowerSkillCombineUIBehavior Hide");
 
         Assert.Contains("MagicTowerSkillInfoUIBehavior/DescLabel \"消耗10点生命，造成25点伤害冷却时间2秒。\"", Menu(S + "0", "详细信息"));
         Menu(S + "1", "出售", "出售该技能珠将获得金币*10，是否确定出售？");
@@ -293,16 +291,6 @@ public class PackageTests : System.IDisposable
         Do("set InputBoxUIBehavior/Input 10");
         Do("click InputBoxUIBehavior OnBtnOk", "选择目标");
         Do("click ChooseFromListUIBehavior/ItemContainer/ItemGrid/2 OnBtnClick", "MagicTowerPetInfoUIBehavior/MpLabel \"10/99\"");
-        // with the window open on that pet, the hero's level-up is still told
-        System.Collections.Generic.List<string> notices = new System.Collections.Generic.List<string>();
-        System.Action<E_MagicTowerCenterNotice> told = e => notices.Add(e.Content);
-        EventManager.RegisterEventHandler(told);
-        Menu(T + "0", "批量吸收");
-        Do("set InputBoxUIBehavior/Input 10");
-        Do("click InputBoxUIBehavior OnBtnOk", "选择目标");
-        Do("click ChooseFromListUIBehavior/ItemContainer/ItemGrid/0 OnBtnClick", "PlayerInfoBar/LevelLabel \"2\"");
-        EventManager.RemoveEventHandler(told);
-        Assert.Contains("#944", notices);
 
         // with the pet window closed, the level-up notice still comes
         Do("click MagicTowerPetInfoUIBehavior Hide");

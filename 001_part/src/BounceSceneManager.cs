@@ -31,9 +31,9 @@ public class BounceSceneManager : Singleton<BounceSceneManager>
     /// <summary>摄像机transform</summary>
     private Transform _cameraTransform;
     /// <summary>终点位置</summary>
-    private Vector3 _rimPos;
+    private Vector3 _endPos;
     /// <summary>终点大小</summary>
-    private float _rimSize;
+    private float _endSize;
     /// <summary>每帧更新</summary>
     private void OnUpdate()
     {
@@ -53,9 +53,9 @@ public class BounceSceneManager : Singleton<BounceSceneManager>
             // Goal reached only when the player is fully at rest, horizontally within half the
             // last box's width plus 0.1, and standing on its top within 0.02; clearing isInGaming
             // first stops this from firing again every frame.
-            if (Singleton<BounceSceneManager>.instance.isInGaming && _playerRigidbody.velocity == Vector3.zero && Math.Abs(_playerTransform.position.x - _rimPos.x) < _rimSize / 2 + 0.1 && Math.Abs(_playerTransform.position.y - _rimPos.y - 0.5) < 0.02)
+            if (isInGaming && _playerRigidbody.velocity == Vector3.zero && Math.Abs(_playerTransform.position.x - _endPos.x) < _endSize / 2 + 0.1 && Math.Abs(_playerTransform.position.y - _endPos.y - 0.5) < 0.02)
             {
-                Singleton<BounceSceneManager>.instance.isInGaming = false;
+                isInGaming = false;
                 EventManager.DispatchEvent(new E_BounceJumpToLast());
             }
         }
@@ -79,14 +79,14 @@ public class BounceSceneManager : Singleton<BounceSceneManager>
 
         //建小人
         Avatar avatar = RoleAvatar.Instance.getAvatar();
-        LogicObject schemeObject = new LogicObject(123, 16);
-        schemeObject.AddComponent<Entity>(new Entity(avatar.modelId));
-        schemeObject.AddComponent<AvatarOwner>(new AvatarOwner(avatar));
-        schemeObject.AddComponent<EquipOwner>(new EquipOwner());
-        schemeObject.AddComponent<Animate>(new Animate());
-        schemeObject.Start(null);
-        BouncePlayer bouncePlayer = schemeObject.gameObject.AddComponent<BouncePlayer>();
-        _playerBC = schemeObject.gameObject.AddComponent<BoneController>();
+        LogicObject player = new LogicObject(123, 16);
+        player.AddComponent<Entity>(new Entity(avatar.modelId));
+        player.AddComponent<AvatarOwner>(new AvatarOwner(avatar));
+        player.AddComponent<EquipOwner>(new EquipOwner());
+        player.AddComponent<Animate>(new Animate());
+        player.Start(null);
+        player.gameObject.AddComponent<BouncePlayer>();
+        _playerBC = player.gameObject.AddComponent<BoneController>();
         if (Role.Instance.Gender == 2)
         {
             GameObject controllerModel = ResUtils.Load<GameObject>("Ingame/Bounce/FemaleBoneController");
@@ -99,26 +99,26 @@ public class BounceSceneManager : Singleton<BounceSceneManager>
         }
         // The default capsule is swapped for a thin box collider whose bottom sits at the feet
         // (centre 0.82, height 1.64), so the foot height check in BouncePlayer matches.
-        CapsuleCollider cc = schemeObject.gameObject.GetComponent<CapsuleCollider>();
+        CapsuleCollider cc = player.gameObject.GetComponent<CapsuleCollider>();
         if(cc!=null)
         {
             GameObject.Destroy(cc);
         }
-        BoxCollider charController=schemeObject.gameObject.AddComponent<BoxCollider>();
-        charController.center = new Vector3(0, 0.82f, 0);
-        charController.size = new Vector3(0.1f, 1.64f, 0.1f);
+        BoxCollider boxCollider=player.gameObject.AddComponent<BoxCollider>();
+        boxCollider.center = new Vector3(0, 0.82f, 0);
+        boxCollider.size = new Vector3(0.1f, 1.64f, 0.1f);
         
-        _playerRigidbody = schemeObject.gameObject.AddComponent<Rigidbody>();
+        _playerRigidbody = player.gameObject.AddComponent<Rigidbody>();
         // Z is frozen so the jump stays in the XY plane, and rotation is frozen so collisions
         // cannot tip the character over.
         _playerRigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
-        _playerTransform = schemeObject.gameObjectTransform;
+        _playerTransform = player.gameObjectTransform;
         _cameraTransform = Camera.main.transform;
 
-        Expand.SetParent(schemeObject.gameObject, _gameNode);
+        Expand.SetParent(player.gameObject, _gameNode);
         // Starts on top of the first box, which is expected at the origin with its top at y = 0.5.
-        schemeObject.gameObjectTransform.position = new Vector3(0, 0.5f, 0);
-        schemeObject.gameObjectTransform.localRotation = Quaternion.Euler(new Vector3(0, 90f, 0));
+        player.gameObjectTransform.position = new Vector3(0, 0.5f, 0);
+        player.gameObjectTransform.localRotation = Quaternion.Euler(new Vector3(0, 90f, 0));
         
         //初始化箱子
         for(int i=0;i<a.boxSizes.Count;i++)
@@ -166,13 +166,13 @@ public class BounceSceneManager : Singleton<BounceSceneManager>
 
         }
         //初始化终点
-        _rimPos = new Vector3(a.boxPosX[a.boxPosX.Count - 1], a.boxPosY[a.boxPosY.Count - 1], 0);
-        _rimSize = a.boxSizes[a.boxSizes.Count - 1];
+        _endPos = new Vector3(a.boxPosX[a.boxPosX.Count - 1], a.boxPosY[a.boxPosY.Count - 1], 0);
+        _endSize = a.boxSizes[a.boxSizes.Count - 1];
         GameObject flagMould = ResUtils.Load<GameObject>("Game/Common/EndFlag");
         GameObject endFlag = GameObject.Instantiate(flagMould);
         Expand.SetParent(endFlag, _gameNode);
         // Flag stands 0.3 inside the far edge of the goal box, on its top.
-        endFlag.transform.position = _rimPos + new Vector3(a.boxSizes[a.boxSizes.Count - 1] / 2 - 0.3f, 0.5f, 0);
+        endFlag.transform.position = _endPos + new Vector3(a.boxSizes[a.boxSizes.Count - 1] / 2 - 0.3f, 0.5f, 0);
 
         //开始游戏
         isInGaming = true;

@@ -43,7 +43,7 @@ public class FastBounceSceneManager : Singleton<FastBounceSceneManager> {
 			if (playerTransform.position.y <= 0) {
 				Fail ();
 			}
-			if (Singleton<FastBounceSceneManager>.instance.isInGaming) {
+			if (isInGaming) {
 				if (rigidbody.velocity == Vector3.zero) {
 					// Finish needs the player at rest, x within half the last box width plus 0.1
 					// of the flag, and y within 0.02 of box top.
@@ -271,9 +271,9 @@ public class FastBounceSceneManager : Singleton<FastBounceSceneManager> {
 	}
 
 	void OnSwitchSceneEnd(E_SwitchSceneEnd a){
-		// Scene 7 is the one this manager keeps its references for; other scenes drop them, since
-		// the scene change destroys those objects.
-		if (GameSceneManager.instance.CurSceneId != 7) {
+		// The FastBounce scene is the one this manager keeps its references for; other scenes drop
+		// them, since the scene change destroys those objects.
+		if (GameSceneManager.instance.CurSceneId != (int)SceneId.FastBounce) {
 			mapRoot = null;
 			rigidbody = null;
 			playerTransform = null;

@@ -46,8 +46,8 @@ public class FootBallSceneManager : Singleton<FootBallSceneManager> {
 	}
 
 	void OnSwitchSceneEnd(E_SwitchSceneEnd a){
-		// References are kept only while scene 11 is current.
-		if (GameSceneManager.instance.CurSceneId != 11) {
+		// References are kept only while the FootBall scene is current.
+		if (GameSceneManager.instance.CurSceneId != (int)SceneId.FootBall) {
 			mapRoot = null;
 			playerTransform = null;
 			mainCamTransform = null;

@@ -67,10 +67,9 @@ public partial class HomeSceneManager {
 		}
 	}
 
-	void OnClickVideoFitmentItem(E_OnClickVideoFitment a){
-		E_OnClickVideoFitment evt = a;
+	void OnClickVideoFitmentItem(E_OnClickVideoFitment evt){
 		if (IsInHomeScene) {
-			FitmentGfx gfx = (FitmentGfx)evt.fitment.gfx;
+			FitmentGfx gfx = evt.fitment.gfx;
 			// A fitment that already has a video gets a menu to change it or play it full screen;
 			// one without goes straight to choosing.
 			if (gfx.videoUuid != 0) {

@@ -426,9 +426,9 @@ public class RunSceneManager : Singleton<RunSceneManager>
     public static float moveSpeed = 3.0f;
     void OnSwitchSceneEnd(E_SwitchSceneEnd evt)
     {
-        // Leaving scene 8 drops every reference, since the level objects no longer exist after the
-        // switch.
-        if (Singleton<GameSceneManager>.instance.CurSceneId != 8)
+        // Leaving the Run scene drops every reference, since the level objects no longer exist after
+        // the switch.
+        if (Singleton<GameSceneManager>.instance.CurSceneId != (int)SceneId.Run)
         {
             mLevelRoot = null;
             playerRigidbody = null;

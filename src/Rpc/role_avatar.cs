@@ -1,5 +1,16 @@
 using hcore;
 
+public class role_avatar
+{
+	/// <summary>
+	/// Only constructs RoleAvatarProxyFactory; the new instance is not stored here.
+	/// </summary>
+	public static void Init()
+	{
+		new RoleAvatarProxyFactory();
+	}
+}
+
 /// <summary>
 /// Declares no methods; gives RoleAvatar a factory to register under its name (role_avatar.Init).
 /// </summary>

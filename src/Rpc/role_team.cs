@@ -1,5 +1,17 @@
 using hcore;
 
+public class role_team
+{
+	/// <summary>
+	/// Called at startup to make the team proxy factory available.
+	/// </summary>
+	public static void Init()
+	{
+		// Only the constructor's side effect matters here; the instance is not stored.
+		new RoleTeamProxyFactory();
+	}
+}
+
 /// <summary>
 /// Declares no methods; gives RoleTeam a factory to register under its name (role_team.Init).
 /// </summary>

@@ -65,7 +65,7 @@ public class MagicTowerCellItem : MonoBehaviour
     public bool canMoveTo
     {
         // Walkable if Id is 2, the node type is 7, 8 or 9, or the cell is already explored.
-        get{return Id == 2||node.Type==7||node.Type==8||node.Type==9 || Explored;}
+        get{return Id == MagicTowerNodeStandId.Road||node.Type==(int)MagicTowerNodeTypeDef.Exchange||node.Type==(int)MagicTowerNodeTypeDef.Shop||node.Type==(int)MagicTowerNodeTypeDef.Copy || Explored;}
     }
 
 

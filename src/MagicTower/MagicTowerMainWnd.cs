@@ -210,7 +210,7 @@ public class MagicTowerMainWnd : SingletonUIBehaviour<MagicTowerMainWnd>
     {
         // Id 4 acts as the down stairs: walk to the down entry, then ask to transfer down, but
         // never below level 1.
-        if (item.Id == 4)
+        if (item.Id == MagicTowerNodeStandId.DownLevel)
         {
             System.Action callback = delegate
             {
@@ -239,7 +239,7 @@ public class MagicTowerMainWnd : SingletonUIBehaviour<MagicTowerMainWnd>
 
         // Id 3 acts as the up stairs. Going up is allowed on type 1 levels, when a next level
         // exists, or on the last level only at MaxLevel, which also offers the reset dialog.
-        if (item.Id == 3)
+        if (item.Id == MagicTowerNodeStandId.UpLevel)
         {
             System.Action callback = delegate
             {
@@ -529,7 +529,7 @@ public class MagicTowerMainWnd : SingletonUIBehaviour<MagicTowerMainWnd>
         {
             var curPos = toHandle[0];
             toHandle.RemoveAt(0);
-            System.Action<Vector3f> f = delegate (Vector3f cellPos)
+            System.Action<Vector3f> checkNeighbour = delegate (Vector3f cellPos)
             {
                 MagicTowerCellItem cell = GetCell((int)cellPos.x, (int)cellPos.y);
                 if (monsters.Contains(cell))
@@ -552,26 +552,26 @@ public class MagicTowerMainWnd : SingletonUIBehaviour<MagicTowerMainWnd>
             if ((int)curPos.x - 1 >= 0)
             {
                 var dstPos = new Vector3f(curPos.x - 1, curPos.y);
-                f(dstPos);
+                checkNeighbour(dstPos);
             }
 
             if((int)curPos.x + 1 < MagicTowerUtils.TowerWidth)
             {
                 var dstPos = new Vector3f(curPos.x + 1, curPos.y);
-                f(dstPos);
+                checkNeighbour(dstPos);
             }
 
             // curPos.y > 0 is the same bound as (int)curPos.y - 1 >= 0 for whole-number positions.
             if(curPos.y > 0)
             {
                 var dstPos = new Vector3f(curPos.x , curPos.y - 1);
-                f(dstPos);
+                checkNeighbour(dstPos);
             }
 
             if((int)curPos.y + 1 < MagicTowerUtils.TowerHeight)
             {
                 var dstPos = new Vector3f(curPos.x, curPos.y + 1);
-                f(dstPos);
+                checkNeighbour(dstPos);
             }            
         }
     }

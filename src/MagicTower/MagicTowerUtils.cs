@@ -192,7 +192,7 @@ public class MagicTowerUtils
         // The revive item id steps up by one every 10 levels. For example, levels 0–9 give
         // 102000160 and levels 10–19 give 102000161.
         int itemId = 102000160 + level / 10;
-        if (RolePackage.Instance.hasEnoughItem((int)itemId, 1))
+        if (RolePackage.Instance.hasEnoughItem(itemId, 1))
         {
             EventManager.DispatchEvent(new E_MagicTowerPopUpConfirm("您的角色已经死亡，是否消耗一个" + Table_Item.getById(itemId).Name + "进行复活？", () => {
                 RoleScene.Instance.sendSimulationMessage(new MsgMagicTowerRelive(first: true));
@@ -266,7 +266,7 @@ public class MagicTowerUtils
         Animation.enabled = false;
         if (nodeTable == null)
             return;
-        if (nodeTable.Type == 6) // 怪物
+        if (nodeTable.Type == (int)MagicTowerNodeTypeDef.Monster) // 怪物
         {
             var tableMonster = Table_GameObject.getById(nodeTable.getParamByIndex(0));
             if (tableMonster == null)
@@ -286,9 +286,9 @@ public class MagicTowerUtils
                 ItemTexture.mainTexture = obj;
             });
         }
-        else if (nodeTable.Type == 5) // 道具
+        else if (nodeTable.Type == (int)MagicTowerNodeTypeDef.Item) // 道具
         {            
-            IconUtils.SetItemIcon(ItemTexture, (int)nodeTable.getParamByIndex(0), null);
+            IconUtils.SetItemIcon(ItemTexture, nodeTable.getParamByIndex(0), null);
         }
         else
         {
@@ -520,19 +520,19 @@ public class MagicTowerUtils
     {
         switch(combatAttr)
         {
-            case 3:
+            case CombatAttrTypeDef.HAttack:
                 return "物理攻击";
-            case 4:
+            case CombatAttrTypeDef.HDefense:
                 return "物理防御";
-            case 5:
+            case CombatAttrTypeDef.MAttack:
                 return "魔法攻击";
-            case 6:
+            case CombatAttrTypeDef.MDefense:
                 return "魔法防御";
-            case 7:
+            case CombatAttrTypeDef.SAttack:
                 return "精神攻击";
-            case 8:
+            case CombatAttrTypeDef.SDefense:
                 return "精神防御";
-            case 9:
+            case CombatAttrTypeDef.Agility:
                 return "敏捷";
         }
         // Attribute codes 3 to 9 have names. Any other code is shown with a generic

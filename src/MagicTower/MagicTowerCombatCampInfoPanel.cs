@@ -36,8 +36,8 @@ public class MagicTowerCombatCampInfoPanel : UIMonoBehaviour
         {
             if (o.GetComponent<Creature>() != null)
             {
-                CampOwner CampOwner = o.GetComponent<CampOwner>();
-                if (CampOwner != null && CampOwner.CampId == CampId)
+                CampOwner campOwner = o.GetComponent<CampOwner>();
+                if (campOwner != null && campOwner.CampId == CampId)
                 {
                     //主角排在第一个
                     if (o.GetComponent<Player>() != null)

@@ -15,13 +15,13 @@ public class MagicTowerCombatCampItem : MonoBehaviour
     /// <summary>
     /// Stays null if Init got an id with no logic object; OnAttrChanged and Refresh then throw.
     /// </summary>
-    Creature creatre;
+    Creature creature;
 
     public void Init(int logicObjectId)
     {
         LogicObject o = Singleton<LogicObjectManager>.instance.GetLogicObject(logicObjectId);
         if (o != null)
-            creatre = o.GetComponent<Creature>();
+            creature = o.GetComponent<Creature>();
         Refresh();
     }
 
@@ -38,26 +38,26 @@ public class MagicTowerCombatCampItem : MonoBehaviour
     void OnAttrChanged(E_AttrChanged evt)
     {
         // Attribute types 3, 4 and 5 trigger a full redraw; other types are ignored.
-        if (evt.logicObjectId == creatre.logicObjectId)
+        if (evt.logicObjectId == creature.logicObjectId)
         {
-            if (evt.changedAttrType == 3)
+            if (evt.changedAttrType == AttributeTypeDef.CurHP)
                 Refresh();
-            if (evt.changedAttrType == 4)
+            if (evt.changedAttrType == AttributeTypeDef.CurMp)
                 Refresh();
-            if (evt.changedAttrType == 5)
+            if (evt.changedAttrType == AttributeTypeDef.CurSp)
                 Refresh();
         }
     }
 
     void Refresh()
     {
-        NameLabel.text = creatre.Name;
-        HpLabel.text = creatre.HP + "/" + creatre.MaxHP;
-        HpSlider.fillAmount = creatre.CurHpRate;
-        MpLabel.text = creatre.MP + "/" + creatre.MaxMP;
-        MpSlider.fillAmount = creatre.GetCurMpRate();
-        SpLabel.text = creatre.SP + "/" + creatre.MaxSP;
-        SpSlider.fillAmount = creatre.GetCurSpRate();
+        NameLabel.text = creature.Name;
+        HpLabel.text = creature.HP + "/" + creature.MaxHP;
+        HpSlider.fillAmount = creature.CurHpRate;
+        MpLabel.text = creature.MP + "/" + creature.MaxMP;
+        MpSlider.fillAmount = creature.GetCurMpRate();
+        SpLabel.text = creature.SP + "/" + creature.MaxSP;
+        SpSlider.fillAmount = creature.GetCurSpRate();
         // The spirit bar shows only after the player's role reaches SpriteLevel, whichever
         // creature this row shows.
         SpSlider.gameObject.SetActive(Role.Instance.logicObject.GetComponent<Creature>().Level >= MagicTowerUtils.SpriteLevel);

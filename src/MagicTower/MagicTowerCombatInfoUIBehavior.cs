@@ -50,14 +50,14 @@ public class MagicTowerCombatInfoUIBehavior : UIBehavior
     
     protected override void OnShowImp(params object[] args)
     {
-		NetBuffer a = (NetBuffer)args[0];
-		NetBuffer b = (NetBuffer)args[1];
+		NetBuffer attrDataBuffer = (NetBuffer)args[0];
+		NetBuffer combatAttrDataBuffer = (NetBuffer)args[1];
 	    bool upgradeButtonVisible = (bool)args[2];
 
         attrData = new Packet();
-        attrData.Load(a);
+        attrData.Load(attrDataBuffer);
         combatAttrData = new Packet();
-        combatAttrData.Load(b);
+        combatAttrData.Load(combatAttrDataBuffer);
 
         Refresh();
 

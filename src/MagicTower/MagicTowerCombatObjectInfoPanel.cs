@@ -83,10 +83,10 @@ public class MagicTowerCombatObjectInfoPanel : MonoBehaviour
                 LogicObject o = Singleton<LogicObjectManager>.instance.GetLogicObject(logicObjectId);
                 if (o == null)
                     return "";
-                Creature b = o.GetComponent<Creature>();
-                if (b == null)
+                Creature creature = o.GetComponent<Creature>();
+                if (creature == null)
                     return "";
-                _name = b.Name;
+                _name = creature.Name;
             }
             return _name;
         }
@@ -140,12 +140,12 @@ public class MagicTowerCombatObjectInfoPanel : MonoBehaviour
             LogicObject o = Singleton<LogicObjectManager>.instance.GetLogicObject(logicObjectId);
             if (o == null)
                 return;
-            Creature b = o.GetComponent<Creature>();
-            if (b == null)
+            Creature creature = o.GetComponent<Creature>();
+            if (creature == null)
                 return;
             // Player-type creatures get no icon here; the player's icon is loaded in Init.
-            if (b.tableCreature.Type != (int)CreatureType.PLAYER)
-                Singleton<AssetLoader>.instance.LoadTexture("UI/Texture/MagicTower/Monster/" + b.tableCreature.HeadIcon, (Texture2D tex) =>
+            if (creature.tableCreature.Type != (int)CreatureType.PLAYER)
+                Singleton<AssetLoader>.instance.LoadTexture("UI/Texture/MagicTower/Monster/" + creature.tableCreature.HeadIcon, (Texture2D tex) =>
                 {
                     Icon.mainTexture = tex;
                 });

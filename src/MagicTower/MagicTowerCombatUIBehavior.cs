@@ -337,13 +337,13 @@ public class MagicTowerCombatUIBehavior : SingletonUIBehaviour<MagicTowerCombatU
         {
             return "";
         }
-        string temp = creature.Name;
+        string name = creature.Name;
         if(creature.GetComponent<Pet>() == null &&creature.GetComponent<Player>()==null)
         {
-            temp += "·怪";
+            name += "·怪";
         }
 
-        return temp;
+        return name;
     }
 
     // 隐藏面板

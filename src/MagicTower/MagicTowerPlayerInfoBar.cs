@@ -16,7 +16,7 @@ public class MagicTowerPlayerInfoBar : UIMonoBehaviour
     public UILabel LevelLabel;
     public UISprite Icon;
 
-    private Creature _logicObject;
+    private Creature _creature;
 
     protected void OnShow()
     {
@@ -25,19 +25,19 @@ public class MagicTowerPlayerInfoBar : UIMonoBehaviour
 
         // The creature is captured at show time; the event handlers match against its
         // logicObjectId.
-        _logicObject = Role.Instance.logicObject.GetComponent<Creature>();
+        _creature = Role.Instance.logicObject.GetComponent<Creature>();
 
         OnHPChanged();
         OnMPChanged();
         OnSPChanged();
 
-        NameLabel.text = _logicObject.Name;
-        LevelLabel.text = _logicObject.Level.ToString();
+        NameLabel.text = _creature.Name;
+        LevelLabel.text = _creature.Level.ToString();
         // The SP bar is shown only from MagicTowerUtils.SpriteLevel upward, and this is checked
         // again on each level change.
-        SPSprite.gameObject.SetActive(_logicObject.Level >= MagicTowerUtils.SpriteLevel);
+        SPSprite.gameObject.SetActive(_creature.Level >= MagicTowerUtils.SpriteLevel);
 
-        if (Role.Instance.Gender == 1)
+        if (Role.Instance.Gender == (int)PlayerGender.Male)
         {
             Icon.spriteName = "mdown0";	            
 	    }
@@ -55,7 +55,7 @@ public class MagicTowerPlayerInfoBar : UIMonoBehaviour
 
     private void OnAttrChanged(E_AttrChanged evt)
     {
-        if (evt.logicObjectId == _logicObject.logicObjectId)
+        if (evt.logicObjectId == _creature.logicObjectId)
         {
             if (evt.changedAttrType == AttributeTypeDef.CurHP)
             {
@@ -71,27 +71,27 @@ public class MagicTowerPlayerInfoBar : UIMonoBehaviour
             }
             if (evt.changedAttrType == AttributeTypeDef.Level)
             {                
-                LevelLabel.text = _logicObject.Level.ToString();
-                SPSprite.gameObject.SetActive(_logicObject.Level >= MagicTowerUtils.SpriteLevel);
+                LevelLabel.text = _creature.Level.ToString();
+                SPSprite.gameObject.SetActive(_creature.Level >= MagicTowerUtils.SpriteLevel);
             }
         }
     }
 
     private void OnCombatAttrChanged(E_CombatAttrChanged evt)
     {
-        if (evt.logicObjectId == _logicObject.logicObjectId)
+        if (evt.logicObjectId == _creature.logicObjectId)
         {
             // Combat attribute codes 0, 1 and 2 are handled as max HP, max MP and max SP; a change
             // to any of them redraws that bar.
-            if (evt.changedAttrType == 0)
+            if (evt.changedAttrType == CombatAttrTypeDef.MaxHP)
             {
                 OnHPChanged();
             }
-            if (evt.changedAttrType == 1)
+            if (evt.changedAttrType == CombatAttrTypeDef.MaxMp)
             {
                 OnMPChanged();
             }
-            if (evt.changedAttrType == 2)
+            if (evt.changedAttrType == CombatAttrTypeDef.MaxSp)
             {
                 OnSPChanged();
             }
@@ -102,20 +102,20 @@ public class MagicTowerPlayerInfoBar : UIMonoBehaviour
     {
         // A max of 0 makes the float division give NaN or infinity, which goes straight into
         // fillAmount.
-        HPSprite.fillAmount = (float)_logicObject.HP / (float)_logicObject.MaxHP;
-        HPLabel.text = string.Format("{0}/{1}", _logicObject.HP, _logicObject.MaxHP);
+        HPSprite.fillAmount = (float)_creature.HP / (float)_creature.MaxHP;
+        HPLabel.text = string.Format("{0}/{1}", _creature.HP, _creature.MaxHP);
     }
 
     public void OnMPChanged()
     {
-        MPSprite.fillAmount = (float)_logicObject.MP / (float)_logicObject.MaxMP;
-        MPLabel.text = string.Format("{0}/{1}", _logicObject.MP, _logicObject.MaxMP);
+        MPSprite.fillAmount = (float)_creature.MP / (float)_creature.MaxMP;
+        MPLabel.text = string.Format("{0}/{1}", _creature.MP, _creature.MaxMP);
     }
 
     public void OnSPChanged()
     {
-        SPSprite.fillAmount = (float)_logicObject.SP / (float)_logicObject.MaxSP;
-        SPLabel.text = string.Format("{0}/{1}", _logicObject.SP, _logicObject.MaxSP);
+        SPSprite.fillAmount = (float)_creature.SP / (float)_creature.MaxSP;
+        SPLabel.text = string.Format("{0}/{1}", _creature.SP, _creature.MaxSP);
     }
 
     public void OnBtnPlayerInfoBar()

@@ -39,7 +39,7 @@ public class MagicTowerPlayerItem : MonoBehaviour
 
     public void Init()
     {
-        if (Role.Instance.Gender == 1)
+        if (Role.Instance.Gender == (int)PlayerGender.Male)
             mPre = "m";
         else
             mPre = "f";

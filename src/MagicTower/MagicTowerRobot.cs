@@ -29,8 +29,8 @@ public class MagicTowerRobot:MonoBehaviour
             if (SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower.Type!=0)//要求在初始层
             {
                 var tableMagicTower = SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower;
-                var curLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(4);
-                SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(curLevelCell);
+                var downLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(MagicTowerNodeStandId.DownLevel);
+                SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(downLevelCell);
                 while (SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower==tableMagicTower) //正在传送
                 {
                     yield return null;
@@ -47,8 +47,8 @@ public class MagicTowerRobot:MonoBehaviour
             {
                 //到上一层
                 var tableMagicTower = SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower;
-                var lastLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(3);
-                SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(lastLevelCell);
+                var upLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(MagicTowerNodeStandId.UpLevel);
+                SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(upLevelCell);
                 while (SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower == tableMagicTower) //正在传送
                 {
                     yield return null;
@@ -59,8 +59,8 @@ public class MagicTowerRobot:MonoBehaviour
             {
                 //到下一层
                 var tableMagicTower = SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower;
-                var curLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(4);
-                SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(curLevelCell);
+                var downLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(MagicTowerNodeStandId.DownLevel);
+                SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(downLevelCell);
                 while (SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower == tableMagicTower) //正在传送
                 {
                     yield return null;
@@ -72,7 +72,7 @@ public class MagicTowerRobot:MonoBehaviour
             {
                 //找到传送门==》先走到传送门边二
                 var tableMagicTower = SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower;
-                var item = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCellByType(9);
+                var item = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCellByType((int)MagicTowerNodeTypeDef.Copy);
                 GotoItem(item); //先走到该层的传送格
                 while (!MagicTowerUtils.isNeighbour(SingletonUIBehaviour<MagicTowerMainWnd>.instance.PlayerItem, item))//走近才刷新该层的怪物位置
                 {
@@ -110,8 +110,8 @@ public class MagicTowerRobot:MonoBehaviour
         {
             //到上一层
             var tableMagicTower = SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower;
-            var curLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(3);
-            SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(curLevelCell);
+            var upLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(MagicTowerNodeStandId.UpLevel);
+            SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(upLevelCell);
             while (SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower == tableMagicTower) //正在传送
             {
                 yield return null;
@@ -122,8 +122,8 @@ public class MagicTowerRobot:MonoBehaviour
         {
             //到下一层
             var tableMagicTower = SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower;
-            var lastLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(4);
-            SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(lastLevelCell);
+            var downLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(MagicTowerNodeStandId.DownLevel);
+            SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(downLevelCell);
             while (SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower == tableMagicTower) //正在传送
             {
                 yield return null;
@@ -193,7 +193,7 @@ public class MagicTowerRobot:MonoBehaviour
         {
             //初始层在起来层查找怪物
             var tableMagicTower = SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower;
-            var item = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCellByType(9);
+            var item = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCellByType((int)MagicTowerNodeTypeDef.Copy);
             if (SingletonUIBehaviour<MagicTowerMainWnd>.instance.CanMoveTo(item.pos))
             {
                 GotoItem(item); //先走到该层的传送格
@@ -209,7 +209,7 @@ public class MagicTowerRobot:MonoBehaviour
                 //寻找初始层新刷新的怪物
                 levelEnemies[SingletonUIBehaviour<MagicTowerMainWnd>.instance.CurLevelId] = FindEnemies();
                 var portalTableMagicTower = SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower;
-                var backCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(4);
+                var backCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(MagicTowerNodeStandId.DownLevel);
                 SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(backCell);
                 while (SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower == portalTableMagicTower) //正在传送
                 {
@@ -221,8 +221,8 @@ public class MagicTowerRobot:MonoBehaviour
             if (Table_MagicTower.getById(SingletonUIBehaviour<MagicTowerMainWnd>.instance.CurLevelId - 1) != null)
             {
                 //前往下一层
-                var curLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(4);
-                SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(curLevelCell);
+                var downLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(MagicTowerNodeStandId.DownLevel);
+                SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(downLevelCell);
                 while (SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower == tableMagicTower) //正在传送
                 {
                     yield return null;
@@ -230,7 +230,7 @@ public class MagicTowerRobot:MonoBehaviour
                 //寻找初始层查找怪物位置
                 levelEnemies[SingletonUIBehaviour<MagicTowerMainWnd>.instance.CurLevelId] = FindEnemies();
                 tableMagicTower = null;
-                curLevelCell = null;
+                downLevelCell = null;
                 item = null;
                 continue;
             }
@@ -239,7 +239,7 @@ public class MagicTowerRobot:MonoBehaviour
         while (true)
         {
             var tableMagicTower = SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower;
-            var item = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCellByType(9);
+            var item = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCellByType((int)MagicTowerNodeTypeDef.Copy);
             if (SingletonUIBehaviour<MagicTowerMainWnd>.instance.CanMoveTo(item.pos))
             {
                 GotoItem(item); //先走到该层的传送格
@@ -255,7 +255,7 @@ public class MagicTowerRobot:MonoBehaviour
                 //寻找初始层新刷新的怪物
                 levelEnemies[SingletonUIBehaviour<MagicTowerMainWnd>.instance.CurLevelId] = FindEnemies();
                 var portalTableMagicTower = SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower;
-                var backCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(4);
+                var backCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(MagicTowerNodeStandId.DownLevel);
                 SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(backCell);
                 while (SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower == portalTableMagicTower) //正在传送
                 {
@@ -267,8 +267,8 @@ public class MagicTowerRobot:MonoBehaviour
             //前往上一层
             if (Table_MagicTower.getById(SingletonUIBehaviour<MagicTowerMainWnd>.instance.CurLevelId + 1) != null&&SingletonUIBehaviour<MagicTowerMainWnd>.instance.CanMoveTo(new Vector3f(tableMagicTower.UpEntryPosX, tableMagicTower.UpEntryPosY, tableMagicTower.Id)))
             {
-                var curLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(3);
-                SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(curLevelCell);
+                var upLevelCell = SingletonUIBehaviour<MagicTowerMainWnd>.instance.GetCell(MagicTowerNodeStandId.UpLevel);
+                SingletonUIBehaviour<MagicTowerMainWnd>.instance.OnClickItem(upLevelCell);
                 while (SingletonUIBehaviour<MagicTowerMainWnd>.instance.tableMagicTower == tableMagicTower) //正在传送
                 {
                     yield return null;
@@ -276,7 +276,7 @@ public class MagicTowerRobot:MonoBehaviour
                 //寻找初始层查找怪物位置
                 levelEnemies[SingletonUIBehaviour<MagicTowerMainWnd>.instance.CurLevelId] = FindEnemies();
                 tableMagicTower = null;
-                curLevelCell = null;
+                upLevelCell = null;
                 item = null;
                 continue;
             }

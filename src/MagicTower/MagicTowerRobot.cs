@@ -171,14 +171,14 @@ public class MagicTowerRobot:MonoBehaviour
     {
         EnemyGroup weakestEnemy=null;
         int weakCombatValue = 10000000;
-        foreach (var  item in levelEnemies.Values)
+        foreach (var  enemies in levelEnemies.Values)
         {
-            foreach (var item2 in item)
+            foreach (var enemy in enemies)
             {
-                var combatValue = item2.getCombatValue();
+                var combatValue = enemy.getCombatValue();
                 if (combatValue <  weakCombatValue)
                 {
-                    weakestEnemy = item2;
+                    weakestEnemy = enemy;
                     weakCombatValue = combatValue;
                 }
             }
@@ -295,10 +295,10 @@ public class MagicTowerRobot:MonoBehaviour
             var cellPos = toHandle[0];
             toHandle.RemoveAt(0);
             handled.Add(cellPos);
-            System.Action<Vector3f> tryAddCellPosToHandle = cellPos2 =>
+            System.Action<Vector3f> tryAddCellPosToHandle = neighbourPos =>
             {
-                MagicTowerCellItem item = magicTowerMainWnd.GetCell((int)cellPos2.x, (int)cellPos2.y);
-                if (handled.Contains(cellPos2) || toHandle.Contains(cellPos2))
+                MagicTowerCellItem item = magicTowerMainWnd.GetCell((int)neighbourPos.x, (int)neighbourPos.y);
+                if (handled.Contains(neighbourPos) || toHandle.Contains(neighbourPos))
                 {
                     //已经处理过了
                     return;
@@ -309,31 +309,31 @@ public class MagicTowerRobot:MonoBehaviour
                 }
                 if (item.node.Type == (int)MagicTowerUtils.MAGIC_TOWER_TYPE.ROAD)
                 {
-                    toHandle.Add(cellPos2);
+                    toHandle.Add(neighbourPos);
                     return;
                 }
 
                 //出现新怪
-                if (monsters.Exists(t=>t.pos.Equals(cellPos2)))
+                if (monsters.Exists(t=>t.pos.Equals(neighbourPos)))
                 {
                     return;
                 }
 
                 if (magicTowerMainWnd.exploredNodes.Contains(item.Id))
                 {
-                    toHandle.Add(cellPos2);
+                    toHandle.Add(neighbourPos);
                     return;
                 }
                 if (item.node.Type == (int)MagicTowerUtils.MAGIC_TOWER_TYPE.MONSTER)
                 {
                     EnemyGroup monster = new EnemyGroup();
                     List<MagicTowerCellItem> cellItems = new List<MagicTowerCellItem>();
-                    magicTowerMainWnd.getMonsters(cellPos2,cellItems);
-                    foreach (var item2 in cellItems)
+                    magicTowerMainWnd.getMonsters(neighbourPos,cellItems);
+                    foreach (var cellItem in cellItems)
                     {
-                        monster.nodes.Add(item2.node);
+                        monster.nodes.Add(cellItem.node);
                     }
-                    monster.pos = cellPos2;
+                    monster.pos = neighbourPos;
                     monsters.Add(monster);
                     return;
                 }
@@ -367,7 +367,7 @@ public class MagicTowerRobot:MonoBehaviour
     List<Vector3f> FindItems()
     {
         MagicTowerMainWnd magicTowerMainWnd = SingletonUIBehaviour<MagicTowerMainWnd>.instance;
-        List<Vector3f> monsters = new List<Vector3f>();
+        List<Vector3f> items = new List<Vector3f>();
         List<Vector3f> toHandle = new List<Vector3f>();
         List<Vector3f> handled = new List<Vector3f>();
         toHandle.Add(new Vector3f(magicTowerMainWnd.tableMagicTower.DownEntryPosX, magicTowerMainWnd.tableMagicTower.DownEntryPosY, 0));
@@ -376,10 +376,10 @@ public class MagicTowerRobot:MonoBehaviour
             var cellPos = toHandle[0];
             toHandle.RemoveAt(0);
             handled.Add(cellPos);
-            System.Action<Vector3f> tryAddCellPosToHandle = cellPos2 =>
+            System.Action<Vector3f> tryAddCellPosToHandle = neighbourPos =>
             {
-                MagicTowerCellItem item = magicTowerMainWnd.GetCell((int)cellPos2.x, (int)cellPos2.y);
-                if (handled.Contains(cellPos2) || toHandle.Contains(cellPos2))
+                MagicTowerCellItem item = magicTowerMainWnd.GetCell((int)neighbourPos.x, (int)neighbourPos.y);
+                if (handled.Contains(neighbourPos) || toHandle.Contains(neighbourPos))
                 {
                     //已经处理过了
                     return;
@@ -390,22 +390,22 @@ public class MagicTowerRobot:MonoBehaviour
                 }
                 if (item.node.Type == (int)MagicTowerUtils.MAGIC_TOWER_TYPE.ROAD)
                 {
-                    toHandle.Add(cellPos2);
+                    toHandle.Add(neighbourPos);
                     return;
                 }
-                if (monsters.Contains(cellPos2))
+                if (items.Contains(neighbourPos))
                 {
                     return;
                 }
 
                 if (magicTowerMainWnd.exploredNodes.Contains(item.Id))
                 {
-                    toHandle.Add(cellPos2);
+                    toHandle.Add(neighbourPos);
                     return;
                 }
                 if (item.node.Type == (int)MagicTowerUtils.MAGIC_TOWER_TYPE.ITEM)
                 {
-                    monsters.Add(cellPos2);
+                    items.Add(neighbourPos);
                     return;
                 }
 
@@ -432,7 +432,7 @@ public class MagicTowerRobot:MonoBehaviour
             }
 
         }
-        return monsters;
+        return items;
     }
     void GetNeighbourRoad(MagicTowerCellItem node, ref int x, ref int y)
     {

@@ -158,20 +158,19 @@ public class MagicTowerEditorUtils
     /// </summary>
     public static List<MagicTowerEditorItem> GenerateAllRoads(List<MagicTowerEditorItem> allItems, int srcX, int srcY, int dstX, int dstY)
     {
-        List<MagicTowerEditorItem> t = FindingPath(allItems, srcX, srcY, dstX, dstY);
+        List<MagicTowerEditorItem> path = FindingPath(allItems, srcX, srcY, dstX, dstY);
         List<MagicTowerEditorItem> ret = new List<MagicTowerEditorItem>();
         var start = GetItem(allItems, srcX, srcY);
-        var end = GetItem(allItems, dstX, dstY);
         ret.Add(start);
-        ret.AddRange(t);
+        ret.AddRange(path);
 
         List<MagicTowerEditorItem> openSet = new List<MagicTowerEditorItem>();
         HashSet<MagicTowerEditorItem> closeSet = new HashSet<MagicTowerEditorItem>();
         openSet.Add(start);
-        RoadVisitor init = null;
+        RoadVisitor visit = null;
         // The delegate receives itself so the lambda can recurse; recursion depth can grow with
         // the number of reachable tiles.
-        init = (self, curNode) =>
+        visit = (self, curNode) =>
         {
             if (!ret.Contains(curNode))
             {
@@ -202,7 +201,7 @@ public class MagicTowerEditorUtils
         while (openSet.Count > 0)
         {
             var curNode = openSet[0];
-            init(init, curNode);
+            visit(visit, curNode);
         }
         return ret;
     }

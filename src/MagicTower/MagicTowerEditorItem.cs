@@ -35,7 +35,7 @@ public class MagicTowerEditorItem : MonoBehaviour
     public bool canMoveTo
     {
         get {
-            return this.Id != 1 && this.Id != 4 && this.Id != 3;
+            return this.Id != 1 && this.Id != MagicTowerNodeStandId.DownLevel && this.Id != MagicTowerNodeStandId.UpLevel;
         }
     }
 

@@ -153,7 +153,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 		int roadCount = 0;
 		foreach (var item in mAllCells)
 		{
-			if (item.node.Type != 1)
+			if (item.node.Type != (int)MagicTowerNodeTypeDef.Block)
 			{
 				++roadCount;
 			}
@@ -250,12 +250,12 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 			}
 			int count = 1;
 			// For any type other than 5, count stays at 1.
-			if ((mSelectItemType == 5) && !int.TryParse(ItemCountInput.value, out count))
+			if ((mSelectItemType == MagicTowerNodeType.Item) && !int.TryParse(ItemCountInput.value, out count))
 			{
 				return;
 			}
 
-			if (mSelectItemType != 5 && mSelectItemType != 6)
+			if (mSelectItemType != MagicTowerNodeType.Item && mSelectItemType != MagicTowerNodeType.Monster)
 			{
 				return;
 			}
@@ -634,7 +634,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
         // placed. Type 1 cells keep the maze layout.
         foreach (var cell in mAllCells)
         {
-            if (cell.node.Type != 1)
+            if (cell.node.Type != (int)MagicTowerNodeTypeDef.Block)
             {
                 cell.SetNodeId(MagicTowerNodeStandId.Road);
             }
@@ -1116,7 +1116,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
         {
             if (node.x > 0)
             {
-                if (GetCell(node.x - 1, node.y).node.Type == 2)
+                if (GetCell(node.x - 1, node.y).node.Type == (int)MagicTowerNodeTypeDef.Road)
                 {
                     return true;
                 }
@@ -1124,7 +1124,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 
             if ((node.x + 1) < MagicTowerUtils.TowerWidth)
             {
-                if (GetCell(node.x + 1, node.y).node.Type == 2)
+                if (GetCell(node.x + 1, node.y).node.Type == (int)MagicTowerNodeTypeDef.Road)
                 {
                     return true;
                 }
@@ -1132,7 +1132,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 
             if (node.y > 0)
             {
-                if (GetCell(node.x, node.y - 1).node.Type == 2)
+                if (GetCell(node.x, node.y - 1).node.Type == (int)MagicTowerNodeTypeDef.Road)
                 {
                     return true;
                 }
@@ -1140,7 +1140,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 
             if ((node.y + 1) < MagicTowerUtils.TowerHeight)
             {
-                if (GetCell(node.x, node.y + 1).node.Type == 2)
+                if (GetCell(node.x, node.y + 1).node.Type == (int)MagicTowerNodeTypeDef.Road)
                 {
                     return true;
                 }
@@ -1736,7 +1736,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
     {
         foreach (var cell in mAllCells)
         {
-            if (cell.node.Type != 1)
+            if (cell.node.Type != (int)MagicTowerNodeTypeDef.Block)
             {
                 cell.SetNodeId(MagicTowerNodeStandId.Road);
             }

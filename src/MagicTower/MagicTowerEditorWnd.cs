@@ -1217,7 +1217,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
             }
         };
 
-        Action GenerateEntry = () =>
+        Action generateEntries = () =>
         {
             generateUpLevel();
             while (!isValidEntry(GetCell(upLevelX, upLevelY)))
@@ -1278,7 +1278,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
             }
         };
 
-        GenerateEntry();
+        generateEntries();
         var road = MagicTowerEditorUtils.FindingPath(mAllCells, upEntryX, upEntryY, downEntryX, downEntryY);
 
         int minLength = 30;
@@ -1312,7 +1312,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
         // the number of tries.
         while (road.Count < minLength || road.Count > maxLength)
         {
-            GenerateEntry();
+            generateEntries();
             road = MagicTowerEditorUtils.FindingPath(mAllCells, upEntryX, upEntryY, downEntryX, downEntryY);
         }
 
@@ -1362,9 +1362,9 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 
         var rand = new System.Random();
 
-        // Reward entries go into slots in the random order given by weaponIds, so the reward kinds
+        // Reward entries go into slots in the random order given by slotOrder, so the reward kinds
         // do not keep fixed positions.
-        var weaponIds = RandomUtils.RandomNumbers(12, 12, rand);
+        var slotOrder = RandomUtils.RandomNumbers(12, 12, rand);
         int index = 0;
 
         List<int> items;
@@ -1400,7 +1400,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 
             // Each reward is stored as "itemId/x/y". For id 3 and offset 1 this gives
             // "207000032/0/32".
-            table.GainItem[weaponIds[index++]] = (207000000 + id * 10 + offset + 1) + "/0/" + itemCounts[offset];
+            table.GainItem[slotOrder[index++]] = (207000000 + id * 10 + offset + 1) + "/0/" + itemCounts[offset];
         }
 
         {
@@ -1421,7 +1421,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
             {
                 int[] itemCounts = { 60, 55, 50, 45, 40, 35, 30 };
                 // The count list has 7 entries, which matches the largest range of 7 loot kinds.
-                table.GainItem[weaponIds[index++]] = (102000040 + id * 10 + (level - 1) / 10) + "/1/" + itemCounts[id];
+                table.GainItem[slotOrder[index++]] = (102000040 + id * 10 + (level - 1) / 10) + "/1/" + itemCounts[id];
             }
 
             List<int> slotItemIndex;
@@ -1441,7 +1441,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
             foreach (var id in slotItemIndex)
             {
                 int[] itemCounts = { 60, 55, 50, 45, 40, 35, 30 };
-                table.GainItem[weaponIds[index++]] = (102000220 + id * 10 + (level - 1) / 10) + "/1/" + itemCounts[id];
+                table.GainItem[slotOrder[index++]] = (102000220 + id * 10 + (level - 1) / 10) + "/1/" + itemCounts[id];
             }
 
             {
@@ -1449,29 +1449,29 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
                 {
                     if (mTable.Level <= 5)
                     {
-                        table.GainItem[weaponIds[index++]] = (102000010 + (level - 1) / 10) + "/1/200";
+                        table.GainItem[slotOrder[index++]] = (102000010 + (level - 1) / 10) + "/1/200";
                     }
                     else
                     {
-                        table.GainItem[weaponIds[index++]] = (102000010 + (level - 1) / 10) + "/1/100";
+                        table.GainItem[slotOrder[index++]] = (102000010 + (level - 1) / 10) + "/1/100";
                     }
                 }
                 else
                 {
                     if (mTable.Level <= 5)
                     {
-                        table.GainItem[weaponIds[index++]] = (102000290 + (level - 1) / 10) + "/2/200";
+                        table.GainItem[slotOrder[index++]] = (102000290 + (level - 1) / 10) + "/2/200";
                     }
                     else
                     {
-                        table.GainItem[weaponIds[index++]] = (102000290 + (level - 1) / 10) + "/2/100";
+                        table.GainItem[slotOrder[index++]] = (102000290 + (level - 1) / 10) + "/2/100";
                     }
 
                 }
             }
 
-            table.GainItem[weaponIds[index++]] = "102000001/" + (level * 2) + "/100";
-            table.GainItem[weaponIds[index++]] = "102000002/" + (level * 2) + "/100";
+            table.GainItem[slotOrder[index++]] = "102000001/" + (level * 2) + "/100";
+            table.GainItem[slotOrder[index++]] = "102000002/" + (level * 2) + "/100";
 
             {
                 List<int> petItemIds = new List<int>();
@@ -1529,7 +1529,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 
                 if (level % 7 == 0)
                 {
-                    table.GainItem[weaponIds[index++]] = (102000150 + (level - 1) / 10) + "/1/20";
+                    table.GainItem[slotOrder[index++]] = (102000150 + (level - 1) / 10) + "/1/20";
                 }
 
                 if (level % 2 == 0)
@@ -1538,7 +1538,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
                     // On even levels, k goes from 0 to 4 within each block of ten levels. Level 4
                     // gives k = 1, with ratio 40 and id 102000180.
                     var k = (level - 1 )% 10 / 2;
-                    table.GainItem[weaponIds[index++]] = (102000170 + k * 10 + (level - 1) / 10) + "/1/" + ratios[k];
+                    table.GainItem[slotOrder[index++]] = (102000170 + k * 10 + (level - 1) / 10) + "/1/" + ratios[k];
 
                 }
 
@@ -1546,32 +1546,32 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
                 {
                     var ratios = new int[] { 30, 20, 10, 5, 1 };
                     var k = rand.Next(0, 5);
-                    table.GainItem[weaponIds[index++]] = (102000320 + k) + "/1/" + ratios[k];
+                    table.GainItem[slotOrder[index++]] = (102000320 + k) + "/1/" + ratios[k];
                 }
 
                 if (rand.Next(0, 4) == 0)
                 {
                     var ratios = new int[] { 40, 30, 20, 10, 5, 1 };
                     var k = rand.Next(0, 6);
-                    table.GainItem[weaponIds[index++]] = (102000330 + k) + "/1/" + ratios[k];
+                    table.GainItem[slotOrder[index++]] = (102000330 + k) + "/1/" + ratios[k];
                 }
 
                 // This is the only optional reward that checks whether a slot is still free.
                 if (rand.Next(0, 4) == 0)
                 {
-                    if (index < weaponIds.Count)
+                    if (index < slotOrder.Count)
                     {
                         var ratios = new int[] { 50, 40, 30, 20, 10, 5, 1 };
                         var k = rand.Next(0, 7);
-                        table.GainItem[weaponIds[index++]] = (102000340 + k) + "/1/" + ratios[k];
+                        table.GainItem[slotOrder[index++]] = (102000340 + k) + "/1/" + ratios[k];
                     }
                 }
 
                 // All slots still free are filled with distinct picks from the common item list.
-                var ids = RandomUtils.RandomNumbers(petItemIds.Count, weaponIds.Count - index, rand);
+                var ids = RandomUtils.RandomNumbers(petItemIds.Count, slotOrder.Count - index, rand);
                 foreach (var id in ids)
                 {
-                    table.GainItem[weaponIds[index++]] = petItemIds[id] + "/" + petItemCounts[id] + "/" + petItemRatios[id];
+                    table.GainItem[slotOrder[index++]] = petItemIds[id] + "/" + petItemCounts[id] + "/" + petItemRatios[id];
                 }
                 return exchangeId;
             }
@@ -1714,8 +1714,8 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
 
         foreach (var id in weaponIds)
         {
-            var ss = rand.Next(0, 6);
-            table.ShopItemId[index++] = 10161 + id * 10 + ss;
+            var grade = rand.Next(0, 6);
+            table.ShopItemId[index++] = 10161 + id * 10 + grade;
         }
 
         return shopId;
@@ -1888,8 +1888,7 @@ public class MagicTowerEditorWnd : SingletonMonoBehavior<MagicTowerEditorWnd>
                             // singles get id + 6000.
                             if (realSkipCount == 1)
                             {
-                                var offsetLevel = i;
-                                realMonsterId = monsterId + 2000 * offsetLevel;
+                                realMonsterId = monsterId + 2000 * i;
                             }
 
                             item = allRoads[curNodeIndex];

@@ -29,7 +29,7 @@ public abstract class ClientRoleOtherServlet : Servlet
                 uint count2 = inStream.ReadCount();
                 for (uint i = 0; i < count2; ++i)
                 {
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)

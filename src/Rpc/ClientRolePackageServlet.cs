@@ -39,8 +39,7 @@ public abstract class ClientRolePackageServlet : Servlet
                 uint count1 = inStream.ReadCount();
                 for (uint i = 0; i < count1; ++i)
                 {
-                    // Only the low 16 bits of the value become the field code.
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)
@@ -65,7 +64,7 @@ public abstract class ClientRolePackageServlet : Servlet
                 uint count1 = inStream.ReadCount();
                 for (uint i = 0; i < count1; ++i)
                 {
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)
@@ -89,7 +88,7 @@ public abstract class ClientRolePackageServlet : Servlet
                 uint count1 = inStream.ReadCount();
                 for (uint i = 0; i < count1; ++i)
                 {
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)
@@ -115,7 +114,7 @@ public abstract class ClientRolePackageServlet : Servlet
                 uint count2 = inStream.ReadCount();
                 for (uint i = 0; i < count2; ++i)
                 {
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)
@@ -147,7 +146,7 @@ public abstract class ClientRolePackageServlet : Servlet
                 uint count4 = inStream.ReadCount();
                 for (uint i = 0; i < count4; ++i)
                 {
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)

@@ -32,7 +32,7 @@ public abstract class ClientRolePetPackageServlet : Servlet
                 for (uint i = 0; i < count1; ++i)
                 {
                     // The code's low 16 bits carry both the field index and its data type.
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)
@@ -58,7 +58,7 @@ public abstract class ClientRolePetPackageServlet : Servlet
                 uint count1 = inStream.ReadCount();
                 for (uint i = 0; i < count1; ++i)
                 {
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)
@@ -85,7 +85,7 @@ public abstract class ClientRolePetPackageServlet : Servlet
                 uint count1 = inStream.ReadCount();
                 for (uint i = 0; i < count1; ++i)
                 {
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)

@@ -32,7 +32,7 @@ public abstract class ClientRoleRoomServlet : Servlet
                 uint count4 = inStream.ReadCount();
                 for (uint i = 0; i < count4; ++i)
                 {
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)

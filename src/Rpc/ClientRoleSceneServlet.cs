@@ -31,8 +31,7 @@ public abstract class ClientRoleSceneServlet : SessionServlet
                 uint count1 = inStream.ReadCount();
                 for (uint i = 0; i < count1; ++i)
                 {
-                    // Only the low 16 bits of the value read are used as the field code.
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)
@@ -56,7 +55,7 @@ public abstract class ClientRoleSceneServlet : SessionServlet
                 uint count1 = inStream.ReadCount();
                 for (uint i = 0; i < count1; ++i)
                 {
-                    ushort code = (ushort)inStream.ReadCount();
+                    ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
                     Serializer.DataType dt = Serializer.ParseDataType(code);
                     switch(field_id)

@@ -338,8 +338,8 @@ public abstract class RoleSkillPackageServlet : Servlet
 				uint _count = inStream.ReadCount();
 				for (uint _i = 0; _i < _count; ++_i)
 				{
-					// The combined index/type tag is read as a count and cut to 16 bits.
-					ushort typeField = (ushort)inStream.ReadCount();
+					// The combined index/type tag is read as a count.
+					ushort typeField = inStream.ReadCount();
 					ushort index = Serializer.ParseFieldIndex(typeField);
 					Serializer.DataType dt = Serializer.ParseDataType(typeField);
 					switch (index)
@@ -371,7 +371,7 @@ public abstract class RoleSkillPackageServlet : Servlet
 				uint _count = inStream.ReadCount();
 				for (uint _i = 0; _i < _count; ++_i)
 				{
-					ushort typeField = (ushort)inStream.ReadCount();
+					ushort typeField = inStream.ReadCount();
 					ushort index = Serializer.ParseFieldIndex(typeField);
 					Serializer.DataType dt = Serializer.ParseDataType(typeField);
 					switch (index)
@@ -399,7 +399,7 @@ public abstract class RoleSkillPackageServlet : Servlet
 				uint _count = inStream.ReadCount();
 				for (uint _i = 0; _i < _count; ++_i)
 				{
-					ushort typeField = (ushort)inStream.ReadCount();
+					ushort typeField = inStream.ReadCount();
 					ushort index = Serializer.ParseFieldIndex(typeField);
 					Serializer.DataType dt = Serializer.ParseDataType(typeField);
 					switch (index)
@@ -426,7 +426,7 @@ public abstract class RoleSkillPackageServlet : Servlet
 				uint _count = inStream.ReadCount();
 				for (uint _i = 0; _i < _count; ++_i)
 				{
-					ushort typeField = (ushort)inStream.ReadCount();
+					ushort typeField = inStream.ReadCount();
 					ushort index = Serializer.ParseFieldIndex(typeField);
 					Serializer.DataType dt = Serializer.ParseDataType(typeField);
 					switch (index)
@@ -450,7 +450,7 @@ public abstract class RoleSkillPackageServlet : Servlet
 				uint _count = inStream.ReadCount();
 				for (uint _i = 0; _i < _count; ++_i)
 				{
-					ushort typeField = (ushort)inStream.ReadCount();
+					ushort typeField = inStream.ReadCount();
 					ushort index = Serializer.ParseFieldIndex(typeField);
 					Serializer.DataType dt = Serializer.ParseDataType(typeField);
 					switch (index)
@@ -479,7 +479,7 @@ public abstract class RoleSkillPackageServlet : Servlet
 				uint _count = inStream.ReadCount();
 				for (uint _i = 0; _i < _count; ++_i)
 				{
-					ushort typeField = (ushort)inStream.ReadCount();
+					ushort typeField = inStream.ReadCount();
 					ushort index = Serializer.ParseFieldIndex(typeField);
 					Serializer.DataType dt = Serializer.ParseDataType(typeField);
 					switch (index)
@@ -504,7 +504,7 @@ public abstract class RoleSkillPackageServlet : Servlet
 				uint _count = inStream.ReadCount();
 				for (uint _i = 0; _i < _count; ++_i)
 				{
-					ushort typeField = (ushort)inStream.ReadCount();
+					ushort typeField = inStream.ReadCount();
 					ushort index = Serializer.ParseFieldIndex(typeField);
 					Serializer.DataType dt = Serializer.ParseDataType(typeField);
 					switch (index)

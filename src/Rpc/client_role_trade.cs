@@ -161,7 +161,7 @@ public abstract class ClientRoleTradeServlet : Servlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					switch (param_fieldId)
@@ -191,7 +191,7 @@ public abstract class ClientRoleTradeServlet : Servlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					switch (param_fieldId)
@@ -225,7 +225,7 @@ public abstract class ClientRoleTradeServlet : Servlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					switch (param_fieldId)
@@ -249,7 +249,7 @@ public abstract class ClientRoleTradeServlet : Servlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					switch (param_fieldId)

@@ -133,7 +133,7 @@ public abstract class ClientRoleWeaponPackageServlet : Servlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					switch (param_fieldId)
@@ -157,7 +157,7 @@ public abstract class ClientRoleWeaponPackageServlet : Servlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					switch (param_fieldId)
@@ -182,7 +182,7 @@ public abstract class ClientRoleWeaponPackageServlet : Servlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					switch (param_fieldId)

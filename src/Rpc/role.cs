@@ -175,7 +175,7 @@ public abstract class RoleServlet : SessionServlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					Serializer.SkipBuffer(param_dataType, inStream);
@@ -190,7 +190,7 @@ public abstract class RoleServlet : SessionServlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					switch (param_fieldId)
@@ -215,7 +215,7 @@ public abstract class RoleServlet : SessionServlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					// reConnect likewise takes no arguments, so any field sent is discarded.
@@ -322,7 +322,7 @@ public abstract class RoleCallBackServlet : Servlet
 				uint param_count = inStream.ReadCount();
 				for (uint param_i = 0; param_i < param_count; ++param_i)
 				{
-					ushort param_head = (ushort)inStream.ReadCount();
+					ushort param_head = inStream.ReadCount();
 					ushort param_fieldId = Serializer.ParseFieldIndex(param_head);
 					Serializer.DataType param_dataType = Serializer.ParseDataType(param_head);
 					switch (param_fieldId)

@@ -27,8 +27,8 @@ public abstract class ClientRoleMissionServlet : Servlet
         case 1:
             {
                 object conditions = null;
-                uint count1 = inStream.ReadCount();
-                for (uint i = 0; i < count1; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
@@ -52,8 +52,8 @@ public abstract class ClientRoleMissionServlet : Servlet
         case 2:
             {
                 object missionId = null;
-                uint count1 = inStream.ReadCount();
-                for (uint i = 0; i < count1; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);

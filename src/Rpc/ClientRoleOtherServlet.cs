@@ -26,8 +26,8 @@ public abstract class ClientRoleOtherServlet : Servlet
             {
                 object hour = null;
                 object count = null;
-                uint count2 = inStream.ReadCount();
-                for (uint i = 0; i < count2; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);

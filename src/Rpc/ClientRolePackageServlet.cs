@@ -36,8 +36,8 @@ public abstract class ClientRolePackageServlet : Servlet
                 // Slots start null; reference-typed arguments left unset reach the handler as
                 // null, not as empty objects.
                 object data = null;
-                uint count1 = inStream.ReadCount();
-                for (uint i = 0; i < count1; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
@@ -61,8 +61,8 @@ public abstract class ClientRolePackageServlet : Servlet
         case 2:
             {
                 object itemUuid = null;
-                uint count1 = inStream.ReadCount();
-                for (uint i = 0; i < count1; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
@@ -85,8 +85,8 @@ public abstract class ClientRolePackageServlet : Servlet
         case 3:
             {
                 object data = null;
-                uint count1 = inStream.ReadCount();
-                for (uint i = 0; i < count1; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
@@ -109,10 +109,10 @@ public abstract class ClientRolePackageServlet : Servlet
             {
                 object rewardId = null;
                 object noticeId = null;
-                // count2 is the number of fields the sender wrote, not the number expected; extra
+                // field_count is the number of fields the sender wrote, not the number expected; extra
                 // or missing fields are handled per field.
-                uint count2 = inStream.ReadCount();
-                for (uint i = 0; i < count2; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
@@ -143,8 +143,8 @@ public abstract class ClientRolePackageServlet : Servlet
                 object noticeParams = null;
                 // For onRecvItem only noticeId (field 3) must be present; the two lists and
                 // noticeParams may reach the handler as null.
-                uint count4 = inStream.ReadCount();
-                for (uint i = 0; i < count4; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);

@@ -28,8 +28,8 @@ public abstract class ClientRolePetPackageServlet : Servlet
         case 1:
             {
                 object data = null;
-                uint count1 = inStream.ReadCount();
-                for (uint i = 0; i < count1; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     // The code's low 16 bits carry both the field index and its data type.
                     ushort code = inStream.ReadCount();
@@ -55,8 +55,8 @@ public abstract class ClientRolePetPackageServlet : Servlet
         case 2:
             {
                 object itemUuid = null;
-                uint count1 = inStream.ReadCount();
-                for (uint i = 0; i < count1; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
@@ -82,8 +82,8 @@ public abstract class ClientRolePetPackageServlet : Servlet
                 object data = null;
                 // The loop runs once per field the sender wrote; with zero fields it goes straight
                 // to the handler.
-                uint count1 = inStream.ReadCount();
-                for (uint i = 0; i < count1; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);

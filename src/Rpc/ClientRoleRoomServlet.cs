@@ -28,9 +28,9 @@ public abstract class ClientRoleRoomServlet : Servlet
                 object requestName = null;
                 object roomId = null;
                 object roomName = null;
-                // count4 is read from the stream, so fewer or more than four fields can arrive.
-                uint count4 = inStream.ReadCount();
-                for (uint i = 0; i < count4; ++i)
+                // field_count is read from the stream, so fewer or more than four fields can arrive.
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);

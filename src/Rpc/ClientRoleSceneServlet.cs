@@ -28,8 +28,8 @@ public abstract class ClientRoleSceneServlet : SessionServlet
         case 1:
             {
                 object msgBuffer = null;
-                uint count1 = inStream.ReadCount();
-                for (uint i = 0; i < count1; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);
@@ -52,8 +52,8 @@ public abstract class ClientRoleSceneServlet : SessionServlet
         case 2:
             {
                 object msgBuffer = null;
-                uint count1 = inStream.ReadCount();
-                for (uint i = 0; i < count1; ++i)
+                uint field_count = inStream.ReadCount();
+                for (uint i = 0; i < field_count; ++i)
                 {
                     ushort code = inStream.ReadCount();
                     ushort field_id = Serializer.ParseFieldIndex(code);

@@ -85,35 +85,35 @@ public abstract class RoleRoomServlet : Servlet
                     Object varnum = null;
                     // The count is a ushort, so at most 65535 tagged fields are read per call. A
                     // count of zero leaves every parameter null.
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         // A repeated field index loads into the same variable again.
                         switch (fieldIndex)
                         {
                             case 1:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varroomType);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varroomType);
                                 break;
                             case 2:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varingameId);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varingameId);
                                 break;
                             case 3:
-                                Serializer.Load(inStream, ducktype, typeof(byte), ref varroomStatus);
+                                Serializer.Load(inStream, dataType, typeof(byte), ref varroomStatus);
                                 break;
                             case 4:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varbeginIndex);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varbeginIndex);
                                 break;
                             case 5:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varnum);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varnum);
                                 break;
                             default:
                                 // Skipping the payload keeps the stream aligned, so the next
                                 // ReadCount reads a tag. Without it, the unknown field's bytes
                                 // would be parsed as the next tag.
-                                Serializer.SkipBuffer(ducktype, inStream);
+                                Serializer.SkipBuffer(dataType, inStream);
                                 LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleRoomServlet!");
                                 break;
                         }
@@ -137,37 +137,37 @@ public abstract class RoleRoomServlet : Servlet
                     Object varpasswd = null;
                     Object varisTop = null;
                     Object varingameInfo = null;
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         switch (fieldIndex)
                         {
                             case 1:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varroomType);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varroomType);
                                 break;
                             case 2:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varsceneId);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varsceneId);
                                 break;
                             case 3:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varingameId);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varingameId);
                                 break;
                             case 4:
-                                Serializer.Load(inStream, ducktype, typeof(string), ref varname);
+                                Serializer.Load(inStream, dataType, typeof(string), ref varname);
                                 break;
                             case 5:
-                                Serializer.Load(inStream, ducktype, typeof(string), ref varpasswd);
+                                Serializer.Load(inStream, dataType, typeof(string), ref varpasswd);
                                 break;
                             case 6:
-                                Serializer.Load(inStream, ducktype, typeof(bool), ref varisTop);
+                                Serializer.Load(inStream, dataType, typeof(bool), ref varisTop);
                                 break;
                             case 7:
-                                Serializer.Load(inStream, ducktype, typeof(NetBuffer), ref varingameInfo);
+                                Serializer.Load(inStream, dataType, typeof(NetBuffer), ref varingameInfo);
                                 break;
                             default:
-                                Serializer.SkipBuffer(ducktype, inStream);
+                                Serializer.SkipBuffer(dataType, inStream);
                                 LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleRoomServlet!");
                                 break;
                         }
@@ -180,22 +180,22 @@ public abstract class RoleRoomServlet : Servlet
                 {
                     Object varroomIdentity = null;
                     Object varpasswd = null;
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         switch (fieldIndex)
                         {
                             case 1:
-                                Serializer.Load(inStream, ducktype, typeof(RoomIdentity), ref varroomIdentity);
+                                Serializer.Load(inStream, dataType, typeof(RoomIdentity), ref varroomIdentity);
                                 break;
                             case 2:
-                                Serializer.Load(inStream, ducktype, typeof(string), ref varpasswd);
+                                Serializer.Load(inStream, dataType, typeof(string), ref varpasswd);
                                 break;
                             default:
-                                Serializer.SkipBuffer(ducktype, inStream);
+                                Serializer.SkipBuffer(dataType, inStream);
                                 LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleRoomServlet!");
                                 break;
                         }
@@ -207,19 +207,19 @@ public abstract class RoleRoomServlet : Servlet
             case 4:
                 {
                     Object varreason = null;
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         // With a single parameter an if stands in for the switch. Any index other
                         // than 1 is skipped and logged the same way.
                         if (fieldIndex == 1)
-                            Serializer.Load(inStream, ducktype, typeof(string), ref varreason);
+                            Serializer.Load(inStream, dataType, typeof(string), ref varreason);
                         else
                         {
-                            Serializer.SkipBuffer(ducktype, inStream);
+                            Serializer.SkipBuffer(dataType, inStream);
                             LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleRoomServlet!");
                         }
                     }
@@ -232,28 +232,28 @@ public abstract class RoleRoomServlet : Servlet
                     Object varingameId = null;
                     Object varroomId = null;
                     Object varroomName = null;
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         switch (fieldIndex)
                         {
                             case 1:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varroomType);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varroomType);
                                 break;
                             case 2:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varingameId);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varingameId);
                                 break;
                             case 3:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varroomId);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varroomId);
                                 break;
                             case 4:
-                                Serializer.Load(inStream, ducktype, typeof(string), ref varroomName);
+                                Serializer.Load(inStream, dataType, typeof(string), ref varroomName);
                                 break;
                             default:
-                                Serializer.SkipBuffer(ducktype, inStream);
+                                Serializer.SkipBuffer(dataType, inStream);
                                 LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleRoomServlet!");
                                 break;
                         }
@@ -265,17 +265,17 @@ public abstract class RoleRoomServlet : Servlet
             case 6:
                 {
                     Object varchatChannels = null;
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         if (fieldIndex == 1)
-                            Serializer.Load(inStream, ducktype, typeof(List<ChatChannel>), ref varchatChannels);
+                            Serializer.Load(inStream, dataType, typeof(List<ChatChannel>), ref varchatChannels);
                         else
                         {
-                            Serializer.SkipBuffer(ducktype, inStream);
+                            Serializer.SkipBuffer(dataType, inStream);
                             LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleRoomServlet!");
                         }
                     }
@@ -286,22 +286,22 @@ public abstract class RoleRoomServlet : Servlet
                 {
                     Object varroomType = null;
                     Object varingameId = null;
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         switch (fieldIndex)
                         {
                             case 1:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varroomType);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varroomType);
                                 break;
                             case 2:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref varingameId);
+                                Serializer.Load(inStream, dataType, typeof(int), ref varingameId);
                                 break;
                             default:
-                                Serializer.SkipBuffer(ducktype, inStream);
+                                Serializer.SkipBuffer(dataType, inStream);
                                 LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleRoomServlet!");
                                 break;
                         }

@@ -245,17 +245,17 @@ public abstract class RoleSceneServlet : Servlet
             case 1:
                 {
                     Object varmsgBuffer = null;
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         if (fieldIndex == 1)
-                            Serializer.Load(inStream, ducktype, typeof(NetBuffer), ref varmsgBuffer);
+                            Serializer.Load(inStream, dataType, typeof(NetBuffer), ref varmsgBuffer);
                         else
                         {
-                            Serializer.SkipBuffer(ducktype, inStream);
+                            Serializer.SkipBuffer(dataType, inStream);
                             LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleSceneServlet!");
                         }
                     }
@@ -265,15 +265,15 @@ public abstract class RoleSceneServlet : Servlet
                 break;
             case 2:
                 {
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         // reEnter takes no parameters, so every incoming field is skipped and
                         // logged, and reEnter still runs.
-                        Serializer.SkipBuffer(ducktype, inStream);
+                        Serializer.SkipBuffer(dataType, inStream);
                         LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleSceneServlet!");
                     }
                     reEnter();
@@ -283,22 +283,22 @@ public abstract class RoleSceneServlet : Servlet
                 {
                     Object vargameObjectId = null;
                     Object varattrData = null;
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         switch (fieldIndex)
                         {
                             case 1:
-                                Serializer.Load(inStream, ducktype, typeof(int), ref vargameObjectId);
+                                Serializer.Load(inStream, dataType, typeof(int), ref vargameObjectId);
                                 break;
                             case 2:
-                                Serializer.Load(inStream, ducktype, typeof(NetBuffer), ref varattrData);
+                                Serializer.Load(inStream, dataType, typeof(NetBuffer), ref varattrData);
                                 break;
                             default:
-                                Serializer.SkipBuffer(ducktype, inStream);
+                                Serializer.SkipBuffer(dataType, inStream);
                                 LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleSceneServlet!");
                                 break;
                         }
@@ -310,17 +310,17 @@ public abstract class RoleSceneServlet : Servlet
             case 4:
                 {
                     Object varuuid = null;
-                    ushort count64 = inStream.ReadCount();
-                    for (int i = 0; i < count64; ++i)
+                    ushort fieldCount = inStream.ReadCount();
+                    for (int i = 0; i < fieldCount; ++i)
                     {
                         ushort Tag = inStream.ReadCount();
                         ushort fieldIndex = Serializer.ParseFieldIndex(Tag);
-                        Serializer.DataType ducktype = Serializer.ParseDataType(Tag);
+                        Serializer.DataType dataType = Serializer.ParseDataType(Tag);
                         if (fieldIndex == 1)
-                            Serializer.Load(inStream, ducktype, typeof(long), ref varuuid);
+                            Serializer.Load(inStream, dataType, typeof(long), ref varuuid);
                         else
                         {
-                            Serializer.SkipBuffer(ducktype, inStream);
+                            Serializer.SkipBuffer(dataType, inStream);
                             LogSystem<LogicLog>.Warn("method " + method_id + " param " + fieldIndex + " not found in RoleSceneServlet!");
                         }
                     }

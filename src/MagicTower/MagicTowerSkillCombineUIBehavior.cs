@@ -107,13 +107,13 @@ public class MagicTowerSkillCombineUIBehavior : UIBehavior
         // The rate starts at 100% and drops by a factor of 0.9 for each result level above the
         // role level. Two levels above gives 10000*0.81 = 8100, shown as 81%. At or below the role
         // level it stays 100%.
-        int requestLevel = RoleMagicTower.Instance.Level;
-        float price = 10000;
-        for (int i = 0; i < _resultLevel - requestLevel; i++)
+        int roleLevel = RoleMagicTower.Instance.Level;
+        float rate = 10000;
+        for (int i = 0; i < _resultLevel - roleLevel; i++)
         {
-            price *= 0.9f;
+            rate *= 0.9f;
         }
-        RateLabel.text = (int)price * 100 / 10000f + "%";
+        RateLabel.text = (int)rate * 100 / 10000f + "%";
 
         Table.Reposition();
         ScrollView.ResetPosition();

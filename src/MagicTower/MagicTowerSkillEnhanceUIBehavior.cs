@@ -57,12 +57,12 @@ public class MagicTowerSkillEnhanceUIBehavior : UIBehavior
 
         // Each skill level above the owner's level multiplies the rate by 0.9. One level above
         // gives 90%.
-        float price = 10000;
+        float rate = 10000;
         for (int i = 0; i < _skill.level - e_getLevel.level; i++)
         {
-            price *= 0.9f;
+            rate *= 0.9f;
         }
-        RateLabel.text = (int)price * 100 / 10000f + "%";
+        RateLabel.text = (int)rate * 100 / 10000f + "%";
     }
 
     protected void OnShow()

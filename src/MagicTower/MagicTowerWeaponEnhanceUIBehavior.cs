@@ -38,15 +38,15 @@ public class MagicTowerWeaponEnhanceUIBehavior : UIBehavior
 
         CostLabel.text = MagicTowerUtils.GetWeaponEnhanceCostDesc(_weapon.weaponId, _weapon.level);
 
-        int requestLevel = RoleMagicTower.Instance.Level;
-        float price = 10000;
+        int roleLevel = RoleMagicTower.Instance.Level;
+        float rate = 10000;
         // Each current weapon level above the role level multiplies the rate by 0.9. At or below
         // the role level the rate stays 100%.
-        for (int i = 0; i < _weapon.level - requestLevel; i++)
+        for (int i = 0; i < _weapon.level - roleLevel; i++)
         {
-            price *= 0.9f;
+            rate *= 0.9f;
         }
-        RateLabel.text = (int)price * 100 / 10000f + "%";
+        RateLabel.text = (int)rate * 100 / 10000f + "%";
 
         Table.Reposition();
         ScrollView.ResetPosition();

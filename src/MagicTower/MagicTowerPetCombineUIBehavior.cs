@@ -40,8 +40,6 @@ public class MagicTowerPetCombineUIBehavior : UIBehavior
         _srcItem = (ItemPet)args[0];
         _wastePet = null;
 
-        Table_Pet tablePet = Table_Pet.getById(_srcItem.petId);
-
         NameLabel.text = _srcItem.Table.Name;
         LevelLabel.text = _srcItem.level.ToString();
 

@@ -38,15 +38,14 @@ public class MagicTowerSkillEnhanceInfoUIBehavior : UIBehavior
         int dstLevel = (int)args[1];
 
         var tableSkill = Table_Skill.getById(_skill.skillid);
-        var tableSkillEnhance = Table_SkillEnhance.getById(_skill.skillid);
 
         NameLabel.text = tableSkill.Name;
         LevelLabel.text = _skill.level.ToString();
 
         NextLevelLabel.text = dstLevel.ToString();
 
-        DescLabel.text = MagicTowerUtils.GetSkillFullDesc(_skill.skillid, _skill.level); ;
-        NextDescLabel.text = MagicTowerUtils.GetSkillFullDesc(_skill.skillid, dstLevel); ;
+        DescLabel.text = MagicTowerUtils.GetSkillFullDesc(_skill.skillid, _skill.level);
+        NextDescLabel.text = MagicTowerUtils.GetSkillFullDesc(_skill.skillid, dstLevel);
     }
 
     protected void OnShow()

@@ -46,7 +46,7 @@ public class MagicTowerSkillEnhanceUIBehavior : UIBehavior
 
         NextLevelLabel.text = (_skill.level + tableSkillEnhance.LevelUpStep).ToString();
 
-        DescLabel.text = MagicTowerUtils.GetSkillFullDesc(_skill.skillid, _skill.level); ;
+        DescLabel.text = MagicTowerUtils.GetSkillFullDesc(_skill.skillid, _skill.level);
         NextDescLabel.text = MagicTowerUtils.GetSkillFullDesc(_skill.skillid, _skill.level + tableSkillEnhance.LevelUpStep);
 
         CostLabel.text = MagicTowerUtils.GetSkillEnhanceCostDesc(_skill.skillid, _skill.level);

@@ -34,8 +34,6 @@ public class MagicTowerWeaponCombineUIBehavior : UIBehavior
         // Clear any choice from a previous opening so the preview starts empty.
         _wasteWeapon = null;
 
-        var tableWeapon = Table_Weapon.getById(_weapon.weaponId);
-
         NameLabel.text = _weapon.Table.Name;
         LevelLabel.text = _weapon.level.ToString();
 

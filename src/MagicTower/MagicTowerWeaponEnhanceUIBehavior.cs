@@ -26,8 +26,6 @@ public class MagicTowerWeaponEnhanceUIBehavior : UIBehavior
     {
         _weapon = (ItemWeapon) args[0];
 
-        var tableWeapon = Table_Weapon.getById(_weapon.weaponId);
-
         NameLabel.text = _weapon.Table.Name;
         LevelLabel.text = _weapon.level.ToString();
 

@@ -89,7 +89,7 @@ public class MagicTowerPackagePetItem : UIMonoBehaviour
         }
     }	
     public void OnClickItem(){
-        System.Collections.Generic.List<PopMenuItemInfo> itemList = new System.Collections.Generic.List<PopMenuItemInfo>();
+        List<PopMenuItemInfo> itemList = new List<PopMenuItemInfo>();
         itemList.Add(new PopMenuItemInfo("查看属性", () => {
             RoleScene.Instance.sendSimulationMessage(new MsgQueryCombatInfo(itemPet.ItemUuid));
         }));

@@ -23,7 +23,7 @@ public class MagicTowerPackageSkillPanel : UIMonoBehaviour
     void Refresh(){
         var datas = new List<Item>();
         foreach(var item in RoleSkillPackage.Instance.getAllItems()){
-            if(item.Table.SubType == 3 && item.OwnerUuid == RoleMagicTower.Instance.Uuid){
+            if(item.Table.SubType == (int)ItemSubType.IST_skill && item.OwnerUuid == RoleMagicTower.Instance.Uuid){
                 datas.Add(item);
             }
         }

@@ -35,7 +35,7 @@ public class MagicTowerPackageWeaponPanel : SingletonUIMonoBehavior<MagicTowerPa
         {
             // Only sub-type 7 items are cast to ItemWeapon, so the cast cannot meet another item
             // type.
-            if (item.Table.SubType == 7 && (int)((ItemWeapon)item).PartType == _position)
+            if (item.Table.SubType == (int)ItemSubType.IST_weapon && ((ItemWeapon)item).PartType == _position)
             {
                 list.Add(item);
             }

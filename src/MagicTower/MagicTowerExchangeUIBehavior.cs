@@ -12,7 +12,7 @@ public class MagicTowerExchangeUIBehavior : UIBehavior
     public UIWarpContainer ItemContainer;
     
     private int m_exchangeId;
-    private bool m_needReplaceItemIcon;
+    private bool m_canUse;
 
     public static void Show(int exchangeId, bool canUse)
     {
@@ -22,7 +22,7 @@ public class MagicTowerExchangeUIBehavior : UIBehavior
     protected override void OnShowImp(params object[] args)
     {
         m_exchangeId = (int)args[0];
-        m_needReplaceItemIcon = (bool)args[1];
+        m_canUse = (bool)args[1];
         
         Table_Exchange exchange = Table_Exchange.getById(m_exchangeId);
 
@@ -80,7 +80,7 @@ public class MagicTowerExchangeUIBehavior : UIBehavior
     {
         // The flag from Show decides this: away from the wheel only a notice is shown and no
         // exchange request is sent.
-        if (!m_needReplaceItemIcon)
+        if (!m_canUse)
         {
             EventManager.DispatchEvent(new E_MagicTowerCenterNotice("需要走到轮盘附近才能使用！"));
             return;

@@ -25,8 +25,8 @@ public class TouchManagerImp : TouchManager
 			for(int i = 0;i < FingerGestures.Instance.InputProvider.MaxSimultaneousFingers; ++ i)
 			{
 				bool isDown;
-				Vector2 position2;
-				FingerGestures.Instance.InputProvider.GetInputState(i, out isDown, out position2);
+				Vector2 fingerPosition;
+				FingerGestures.Instance.InputProvider.GetInputState(i, out isDown, out fingerPosition);
 				if(!isDown)
 				{
 					continue;

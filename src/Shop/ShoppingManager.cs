@@ -45,7 +45,7 @@ public class ShoppingManager : BaseManager<ShoppingManager>
         if (!ShopTypeData.TryGetValue(type, out var shopSubTypeData))
         {
             return new List<Table_Shop>();
-        };
+        }
         if (!shopSubTypeData.TryGetValue(subType, out var shopItems))
         {
             return new List<Table_Shop>();
@@ -77,7 +77,7 @@ public class ShoppingManager : BaseManager<ShoppingManager>
         {
             shopSubTypeData = new Dictionary<int, List<Table_Shop>>();
             _shopTypeData.Add(shopType, shopSubTypeData);
-        };
+        }
         
         if (!shopSubTypeData.TryGetValue(shopSubType, out var shopItems))
         {

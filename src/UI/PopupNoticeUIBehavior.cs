@@ -27,8 +27,8 @@ public class PopupNoticeUIBehavior : UIBehavior
     {
         string content = (string)args[0];
         MessageLabel.text = StrDictionary.ParseStr(content);
-        // The label's child texture re-anchors to the new text height, presumably a background
-        // sized to the message.
+        // The label's child background texture re-anchors to the new text height, so it is sized
+        // to the message.
         MessageLabel.GetComponentInChildren<UITexture>().ResetAndUpdateAnchors();
         TweenAlpha.ResetToBeginning();
         TweenAlpha.PlayForward();
